@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class GlassMission : IPuzzleMission
+{
+    public GlassMission(PuzzleEventManager eventManager, PuzzleGrid grid, PuzzleScore score)
+        : base(score)
+    {
+        type = PuzzleMissionType.Glass;
+        int num = 0;
+        for (int i = 0; i < 9; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                if (grid[j, i].hasGlass)
+                {
+                    num++;
+                }
+            }
+        }
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Glass, num));
+        eventManager.cell.onRemoveGlass.AddListener(OnRemoveGlass);
+    }
+    private void OnRemoveGlass(PuzzleCell cell)
+    {
+        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
+        puzzleMissionTarget.count--;
+        OnChanged();
+        onChanged.Invoke(puzzleMissionTarget);
+    }
+}

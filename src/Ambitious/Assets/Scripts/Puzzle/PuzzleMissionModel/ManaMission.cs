@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class ManaMission : IPuzzleMission
+{
+    public ManaMission(PuzzleEventManager eventManager, PuzzleGrid grid, PuzzleScore score)
+        : base(score)
+    {
+        type = PuzzleMissionType.Mana;
+        int num = 0;
+        for (int i = 0; i < 9; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                PuzzleCell puzzleCell = grid[j, i];
+                if (puzzleCell.exists && puzzleCell.hasMana == false)
+                {
+                    num++;
+                }
+            }
+        }
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Mana, num));
+        eventManager.cell.onSpreadMana.AddListener(OnSpreadMana);
+    }
+    private void OnSpreadMana(PuzzleCell cell)
+    {
+        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
+        puzzleMissionTarget.count--;
+        OnChanged();
+        onChanged.Invoke(puzzleMissionTarget);
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class StoneMission : IPuzzleMission
+{
+    public StoneMission(PuzzleEventManager eventManager, PuzzleGrid grid, PuzzleScore score)
+        : base(score)
+    {
+        type = PuzzleMissionType.Stone;
+        int num = 0;
+        for (int i = 0; i < 9; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                PuzzleCell puzzleCell = grid[j, i];
+                if (puzzleCell.hasPiece && puzzleCell.piece.obstacleType == PuzzleObstacleType.Stone)
+                {
+                    num++;
+                }
+            }
+        }
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Stone, num));
+        eventManager.piece.onRemove.AddListener(OnRemovePiece);
+    }
+    private void OnRemovePiece(PuzzlePiece piece)
+    {
+        if (piece.obstacleType != PuzzleObstacleType.Stone)
+        {
+            return;
+        }
+        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
+        puzzleMissionTarget.count--;
+        OnChanged();
+        onChanged.Invoke(puzzleMissionTarget);
+    }
+}

@@ -1,0 +1,3 @@
+using UnityEngine.Events;
+
+public class PuzzleScoreModelEvent : UnityEvent<PuzzleScore> { }

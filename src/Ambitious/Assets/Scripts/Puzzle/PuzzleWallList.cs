@@ -1,0 +1,93 @@
+using UnityEngine;
+
+public class PuzzleWallList : MonoBehaviour
+{
+    [SerializeField] private GameObject wallPrefab;
+    [SerializeField] private GameObject warpbarPrefab;
+    private Transform parent;
+    private bool[,] verticalWallList;
+    private bool[,] horizontalWallList;
+    public void Init(Transform parent, PuzzleGrid grid, PuzzleJSON json)
+    {
+        this.parent = parent;
+        verticalWallList = new bool[9, 9];
+        horizontalWallList = new bool[10, 8];
+        for (int i = 0; i < json.wall_vertical.Length; i++)
+        {
+            PuzzleJSON.Position position = json.wall_vertical[i];
+            CreateVerticalWall(position.x, 8 - position.y, false);
+        }
+        for (int i = 0; i < json.wall_horizontal.Length; i++)
+        {
+            PuzzleJSON.Position position = json.wall_horizontal[i];
+            CreateHorizontalWall(position.x, 9 - position.y, false);
+        }
+        for (int i = 0; i < 9; i++)
+        {
+            for (int j = 0; j < 8; j++)
+            {
+                PuzzleCell puzzleCell = grid[j, i];
+                if (!puzzleCell.featherCollector)
+                {
+                    continue;
+                }
+                switch (puzzleCell.gravity)
+                {
+                    case PuzzleGravityType.Top:
+                        CreateHorizontalWall(puzzleCell.column, puzzleCell.row, true);
+                        break;
+                    case PuzzleGravityType.Right:
+                        CreateVerticalWall(puzzleCell.column + 1, puzzleCell.row, true);
+                        break;
+                    case PuzzleGravityType.Left:
+                        CreateVerticalWall(puzzleCell.column, puzzleCell.row, true);
+                        break;
+                    default:
+                        CreateHorizontalWall(puzzleCell.column, puzzleCell.row + 1, true);
+                        break;
+                }
+            }
+        }
+    }
+    private void CreateVerticalWall(int x, int y, bool teleportable)
+    {
+        if (teleportable == false)
+        {
+            verticalWallList[y, x] = true;
+        }
+        GameObject gameObject = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
+        gameObject.transform.SetParent(parent, false);
+        gameObject.transform.localPosition = new Vector3((x - 4f) * 90f, -((y - 4.5f) * 90f + 45f), 5000 - (teleportable ? 1 : 0));
+    }
+    private void CreateHorizontalWall(int x, int y, bool teleportable)
+    {
+        if (teleportable == false)
+        {
+            horizontalWallList[y, x] = true;
+        }
+        GameObject gameObject = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
+        gameObject.transform.SetParent(parent, false);
+        gameObject.transform.localPosition = new Vector3((x - 4f) * 90f + 45f, -((y - 4.5f) * 90f), 5000 - (teleportable ? 1 : 0));
+        gameObject.transform.Rotate(0f, 0f, 90f);
+    }
+    public bool HasWallBetween(PuzzleCell cell1, PuzzleCell cell2)
+    {
+        if (cell1.column < cell2.column)
+        {
+            return verticalWallList[cell2.row, cell2.column];
+        }
+        if (cell1.column > cell2.column)
+        {
+            return verticalWallList[cell1.row, cell1.column];
+        }
+        if (cell1.row < cell2.row)
+        {
+            return horizontalWallList[cell2.row, cell2.column];
+        }
+        if (cell1.row > cell2.row)
+        {
+            return horizontalWallList[cell1.row, cell1.column];
+        }
+        return false;
+    }
+}

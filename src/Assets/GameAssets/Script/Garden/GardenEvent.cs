@@ -1,0 +1,8 @@
+using UnityEngine.Events;
+
+public class GardenEvent : UnityEvent<IGardenDecoration>
+{
+	public GardenEvent()
+	{
+	}
+}

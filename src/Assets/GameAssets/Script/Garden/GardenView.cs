@@ -1,0 +1,299 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using TouchScript.Layers;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+public class GardenView : MonoBehaviour
+{
+	private const int ReceiveTime = 30;
+
+	[SerializeField]
+	private GardenLayer layer;
+
+	[SerializeField]
+	private GardenContentController contentController;
+
+	[SerializeField]
+	private GardenDecorationController decorationController;
+
+	[Header("Balloon")]
+	[SerializeField]
+	private GameObject giftBalloonPrefab;
+
+	private GameManager gameManager;
+
+	private List<IGardenDecoration> decorationList;
+
+	private List<IGardenCharacter> characterList;
+
+	private GardenGrid grid;
+
+	private GardenEntityLoader entityLoader;
+
+	private bool[,] unlockedSectionFlags;
+
+	public GardenEvent onAdd
+	{
+		get
+		{
+			return decorationController.onAdd;
+		}
+	}
+
+	public GardenEvent onRemove
+	{
+		get
+		{
+			return decorationController.onRemove;
+		}
+	}
+
+	public GardenEvent onSelect
+	{
+		get
+		{
+			return decorationController.onSelect;
+		}
+	}
+
+	public GardenEvent onDeselect
+	{
+		get
+		{
+			return decorationController.onDeselect;
+		}
+	}
+
+	public GardenEvent onChanged
+	{
+		get
+		{
+			return decorationController.onChanged;
+		}
+	}
+
+	public GardenCharacterEvent onGift
+	{
+		get;
+		private set;
+	}
+
+	public void Init(GameManager gameManager, bool interactable)
+	{
+		this.gameManager = gameManager;
+		((Component)this).gameObject.AddComponent<CameraLayer>();
+		decorationList = new List<IGardenDecoration>();
+		characterList = new List<IGardenCharacter>();
+		grid = new GardenGrid();
+		entityLoader = new GardenEntityLoader(gameManager.assetBundle);
+		unlockedSectionFlags = new bool[4, 4];
+		onGift = new GardenCharacterEvent();
+		Camera component = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+		layer.Init(component);
+		contentController.Init(component);
+		decorationController.Init(component, layer, contentController, interactable);
+		decorationController.onAdd.AddListener(OnAddDecoration);
+		decorationController.onRemove.AddListener(OnRemoveDecoration);
+	}
+
+	public void Loop()
+	{
+		contentController.Loop();
+		decorationController.Loop();
+		for (int i = 0; i < characterList.Count; i++)
+		{
+			characterList[i].Loop();
+		}
+		layer.Loop();
+	}
+
+	public void Dispose()
+	{
+		if (grid != null)
+		{
+			contentController.Dispose();
+			decorationController.Dispose();
+		}
+	}
+
+	public void Load(int id, int quantity, bool hasOwner)
+	{
+		if (!decorationController.isSelected)
+		{
+			base.StartCoroutine(LoadInternal(id, quantity, hasOwner));
+		}
+	}
+
+	private IEnumerator LoadInternal(int id, int quantity, bool hasOwner)
+	{
+		yield return entityLoader.LoadDecorationAsync(id, quantity, hasOwner);
+		IGardenDecoration decoration = entityLoader.FetchDecoration();
+		decoration.Init(grid.GetCell(0f - contentController.rectTransform.anchoredPosition.x, 0f - contentController.rectTransform.anchoredPosition.y), false, hasOwner);
+		decoration.onTap.AddListener(OnTapDecoration);
+		decorationController.Select(decoration, entityLoader.quantity + 1);
+	}
+
+	public IEnumerator Import(GardenGetResponseJSON json, bool showProgress)
+	{
+		float loadedCount = 0f;
+		float totalCount = 0f;
+		if (showProgress)
+		{
+			for (int j = 0; j < json.response.garden.Length; j++)
+			{
+				totalCount += (float)json.response.garden[j].deco.Length;
+			}
+			gameManager.scene.SetProgress(0f);
+		}
+		for (int i = 0; i < json.response.garden.Length; i++)
+		{
+			GardenGetResponseJSON.Garden garden = json.response.garden[i];
+			unlockedSectionFlags[garden.offset.y, garden.offset.x] = true;
+			Vector2 offset = new Vector2(garden.offset.x * 12, garden.offset.y * 12);
+			for (int k = 0; k < garden.deco.Length; k++)
+			{
+				GardenGetResponseJSON.Deco decorationData = garden.deco[k];
+				if (!entityLoader.LoadDecoration(decorationData.id, 1, hasOwner: true))
+				{
+					yield return entityLoader.LoadDecorationAsync(decorationData.id, 1, hasOwner: true);
+				}
+				IGardenDecoration decoration = entityLoader.FetchDecoration();
+				decoration.Init(grid.GetCell(Mathf.FloorToInt((float)decorationData.x + offset.x), Mathf.FloorToInt((float)decorationData.y + offset.y)), decorationData.is_reversed > 0, hasOwner: true);
+				decoration.onTap.AddListener(OnTapDecoration);
+				decoration.Add(layer);
+				decorationList.Add(decoration);
+				if (showProgress)
+				{
+					loadedCount += 1f;
+					gameManager.scene.SetProgress(loadedCount / totalCount);
+				}
+			}
+		}
+		if (!entityLoader.LoadDecoration(0, 16, hasOwner: false))
+		{
+			yield return entityLoader.LoadDecorationAsync(0, 16, hasOwner: false);
+		}
+		for (int l = 0; l < 4; l++)
+		{
+			for (int m = 0; m < 4; m++)
+			{
+				if (!unlockedSectionFlags[l, m])
+				{
+					IGardenDecoration obj = entityLoader.FetchDecoration();
+					obj.Init(grid.GetCell(m * 12, l * 12), isReversed: false, hasOwner: false);
+					obj.Add(layer);
+				}
+			}
+		}
+	}
+
+	public IEnumerator Import(DradavanFriendsWalkListResponseJSON json)
+	{
+		bool duringGiftTime = false;
+		DateTime endTime = DateTime.Now;
+		DateTime now = DateTime.Now;
+		DateTime lastReceived = DateTime.Parse(gameManager.saveData.GardenGiftReceived);
+		List<DateTime> startTimeList = new List<DateTime>();
+		DradavanFriendsWalkListResponseJSON.GiveTime[] give_times = json.response.give_times;
+		foreach (DradavanFriendsWalkListResponseJSON.GiveTime giveTime in give_times)
+		{
+			DateTime dateTime = DateTime.Parse(giveTime.start) + TimeSpan.FromMinutes(gameManager.saveData.GardenGiftWaitTime);
+			DateTime dateTime2 = dateTime + TimeSpan.FromMinutes(30.0);
+			startTimeList.Add(dateTime);
+			startTimeList.Add(dateTime + TimeSpan.FromDays(1.0));
+			if (!(dateTime <= now) || !(now <= dateTime2) || (dateTime <= lastReceived && lastReceived <= dateTime2))
+			{
+				continue;
+			}
+			duringGiftTime = true;
+			endTime = dateTime2;
+			if (DateTime.Parse(gameManager.saveData.GardenCharacterSetTime) < dateTime)
+			{
+				DradavanFriendsWalkListResponseJSON.Character[] array = json.response.characters.Where((DradavanFriendsWalkListResponseJSON.Character goods) => goods.goods_flag != 0).ToArray();
+				if (array.Length > 0)
+				{
+					DradavanFriendsWalkListResponseJSON.Character character = array[UnityEngine.Random.Range(0, array.Length)];
+					gameManager.saveData.GardenCharacterId = character.id;
+					gameManager.saveData.GardenCharacterSeriesId = character.series_id;
+					gameManager.saveData.GardenCharacterSetTime = now.ToString();
+				}
+			}
+			if (gameManager.saveData.GardenCharacterId != 0)
+			{
+				DradavanFriendsWalkListResponseJSON.Character[] array2 = json.response.characters.Where((DradavanFriendsWalkListResponseJSON.Character character) => character.series_id == gameManager.saveData.GardenCharacterSeriesId).ToArray();
+				if (array2.Length > 0)
+				{
+					array2[0].id = gameManager.saveData.GardenCharacterId;
+				}
+				else
+				{
+					json.response.characters[UnityEngine.Random.Range(0, json.response.characters.Length)].id = gameManager.saveData.GardenCharacterId;
+				}
+			}
+		}
+		TimeSpan minSpan = TimeSpan.MaxValue;
+		foreach (DateTime item in startTimeList)
+		{
+			TimeSpan timeSpan = item - now;
+			if (now < item && timeSpan < minSpan)
+			{
+				minSpan = timeSpan;
+			}
+		}
+		gameManager.notification.ScheduleGardenGift(minSpan, "ポポロキャラのプレゼント", "ポポロキャラクターズがプレゼントを持ってきたよ♪受け取れる時間は限定だから見逃さずに！");
+		for (int i = 0; i < json.response.characters.Length; i++)
+		{
+			DradavanFriendsWalkListResponseJSON.Character characterData = json.response.characters[i];
+			yield return entityLoader.LoadCharacterAsync(characterData.id);
+			IGardenCharacter character2 = entityLoader.FetchCharacter();
+			character2.Init(grid.GetRandomWalkableCell());
+			if (duringGiftTime && characterData.goods_flag > 0 && characterData.id == gameManager.saveData.GardenCharacterId)
+			{
+				GardenGiftBalloon gardenGiftBalloon = UnityEngine.Object.Instantiate(giftBalloonPrefab).GetComponent<GardenGiftBalloon>();
+				gardenGiftBalloon.Init(character2, endTime);
+				character2.SetGiftBalloon(gardenGiftBalloon);
+				character2.onGift.AddListener(OnGiftCharacter);
+			}
+			character2.AddTo(layer);
+			characterList.Add(character2);
+		}
+		yield return null;
+	}
+
+	public GardenSaveRequestJSON Export()
+	{
+		return new GardenSaveRequestJSON(decorationList, unlockedSectionFlags);
+	}
+
+	private void OnTapDecoration(IGardenDecoration decoration, PointerEventData eventData)
+	{
+		decorationController.Select(decoration, 0);
+	}
+
+	private void OnAddDecoration(IGardenDecoration decoration)
+	{
+		decorationList.Add(decoration);
+		IGardenDecoration gardenDecoration = entityLoader.FetchDecoration();
+		if ((UnityEngine.Object)gardenDecoration != (UnityEngine.Object)null)
+		{
+			gardenDecoration.Init(decoration.cell.grid.GetNextCell(decoration), isReversed: false, entityLoader.hasOwner);
+			gardenDecoration.onTap.AddListener(OnTapDecoration);
+			decorationController.Select(gardenDecoration, entityLoader.quantity + 1);
+		}
+	}
+
+	private void OnRemoveDecoration(IGardenDecoration decoration)
+	{
+		decorationList.Remove(decoration);
+	}
+
+	private void OnGiftCharacter(IGardenCharacter character)
+	{
+		character.onGift.RemoveListener(OnGiftCharacter);
+		onGift.Invoke(character);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PuzzleCompleteModal : MonoBehaviour 
+{
+    public int count;
+
+    public void Loop()
+    {
+        count++;
+    }
+}

@@ -1,0 +1,4 @@
+public class MailBoxModal : IModal
+{
+    public MailBoxModalContainer container;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TutorialShot {
+  public string naviText;
+  public Sprite playingImage;
+}

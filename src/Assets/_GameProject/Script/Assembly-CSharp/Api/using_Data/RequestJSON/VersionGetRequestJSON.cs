@@ -1,0 +1,17 @@
+using System;
+
+[Serializable]
+public class VersionGetRequestJSON : IRequestJSON
+{
+    public Request request;
+
+    [Serializable]
+    public class Request
+    {
+    }
+
+    public VersionGetRequestJSON()
+    {
+        request = new Request();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public class UserLikeResponseJSON : IResponseJSON
+{
+    public Response response;
+
+    [Serializable]
+    public class Response
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public class UserQuestPlayGiveupResponseJSON : IResponseJSON
+{
+    public Response response;
+
+    [Serializable]
+    public class Response
+    {
+    }
+}

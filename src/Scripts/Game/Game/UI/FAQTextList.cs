@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "ScriptableObject/FAQTextList")]
+public class FAQTextList : ScriptableObject {
+    public int[] FAQCount;
+}

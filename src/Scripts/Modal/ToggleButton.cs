@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(Toggle))]
+public class ToggleButton : MonoBehaviour {
+	public Graphic off;
+
+	private Toggle toggle;
+
+	private void Start() {
+		this.toggle = this.GetComponent<Toggle>();
+
+		this.toggle.onValueChanged.AddListener(this.OnValueChanged);
+
+		if (this.off) {
+			this.off.enabled = !this.toggle.isOn;
+		}
+	}
+
+	private void OnValueChanged(bool value) {
+		if (this.off) {
+			this.off.enabled = !value;
+			this.off.color = ((string)"#FFFFFFFF").ToColor();
+			if (!this.toggle.enabled) {
+				this.off.color = ((string)"#808080FF").ToColor();
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+public class PuzzleHint
+{
+    public PuzzlePiece source;
+
+    public PuzzlePiece target;
+
+    public PuzzleSolution solution;
+}
