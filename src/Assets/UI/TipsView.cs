@@ -63,13 +63,13 @@ public class TipsView : MonoBehaviour
         gameObject.SetActive(true);
         animator.SetTrigger("Show");
         // 表示が終わるまで待機
-        yield return new WaitWhile(() => Mathf.Approximately(canvasGroup.alpha, 1));
+        yield return new WaitWhile(() => !Mathf.Approximately(canvasGroup.alpha, 1));
     }
 
     public IEnumerator Hide()
     {
         animator.SetTrigger("Hide");
-        yield return new WaitWhile(() => Mathf.Approximately(canvasGroup.alpha, 0));
+        yield return new WaitWhile(() => !Mathf.Approximately(canvasGroup.alpha, 0));
         gameObject.SetActive(false);
         backgroundObject.SetActive(false);
     }

@@ -1,0 +1,303 @@
+// Stand-in for the Unity engine: UI state and events (UnityEngine.UI, .Events, .EventSystems), the Animator
+// (no clips: a trigger completes at once and sends the clip's end event), audio and cameras (silent, blank).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+	public abstract class UnityEventBase { }
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public void Invoke() { foreach (var call in listeners.ToArray()) { call(); } }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public void Invoke(T0 arg0) { foreach (var call in listeners.ToArray()) { call(arg0); } }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
+		public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public void Invoke(T0 arg0, T1 arg1) { foreach (var call in listeners.ToArray()) { call(arg0, arg1); } }
+	}
+}
+
+namespace UnityEngine
+{
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
+	}
+
+	public class Canvas : Behaviour
+	{
+		public int sortingOrder;
+		public Camera worldCamera;
+	}
+
+	public interface ICanvasRaycastFilter
+	{
+		bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+	}
+
+	// an orthographic camera over the whole screen: orthographicSize is half the view's height in world units
+	public class Camera : Behaviour
+	{
+		public static Camera main { get { return FindObjectOfType<Camera>(); } }
+		public float orthographicSize = 5f;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			var center = transform.position;
+			return new Vector3(
+				(position.x - center.x) / (orthographicSize * aspect) * (Screen.width / 2f) + Screen.width / 2f,
+				(position.y - center.y) / orthographicSize * (Screen.height / 2f) + Screen.height / 2f,
+				position.z - center.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			var center = transform.position;
+			return new Vector3(
+				center.x + (position.x - Screen.width / 2f) / (Screen.width / 2f) * orthographicSize * aspect,
+				center.y + (position.y - Screen.height / 2f) / (Screen.height / 2f) * orthographicSize,
+				center.z + position.z);
+		}
+	}
+
+	public static class RectTransformUtility
+	{
+		// without a camera (an overlay canvas) a screen point is a world point; the rectangle's plane is not tilted
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			Vector3 world = cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(screenPoint);
+			localPoint = world - rect.position;
+			return true;
+		}
+	}
+
+	public class AudioClip : Object { }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip) { }
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+		// no clips: the trigger's clip ends at once; "Show"/"Hide" clips fade a CanvasGroup in or out,
+		// and the clip's end event ("On<Trigger>Complete") reaches the object as the clip would send it
+		public void SetTrigger(string name)
+		{
+			var group = gameObject.GetComponent<CanvasGroup>();
+			if (group != null && name == "Show") {
+				group.alpha = 1f;
+			} else if (group != null && name == "Hide") {
+				group.alpha = 0f;
+			}
+			gameObject.SendMessage("On" + name + "Complete", SendMessageOptions.DontRequireReceiver);
+		}
+
+		public void ResetTrigger(string name) { }
+		public void SetBool(string name, bool value) { parameters[name] = value; }
+		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public void Play(string stateName) { }
+		public float speed = 1f;
+	}
+}
+
+namespace UnityEngine.Audio
+{
+	public class AudioMixer : Object
+	{
+		readonly Dictionary<string, float> values = new Dictionary<string, float>();
+		public bool SetFloat(string name, float value) { values[name] = value; return true; }
+		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class BaseEventData { }
+
+	public class PointerEventData : BaseEventData
+	{
+		public Vector2 position;
+		public Vector2 delta;
+		public int pointerId;
+		public GameObject pointerPress;
+		public bool dragging;
+		public Vector2 pressPosition;
+		public Camera pressEventCamera;
+	}
+
+	public interface IEventSystemHandler { }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : EventSystems.UIBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+		public RectTransform rectTransform { get { return (RectTransform)transform; } }
+		public virtual void SetNativeSize() { }
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+		public Font font;
+		public bool resizeTextForBestFit;
+		public int resizeTextMaxSize = 40;
+		public TextAnchor alignment;
+		public float preferredWidth { get { return (text ?? "").Length * fontSize; } }
+		public float preferredHeight { get { return fontSize * (1 + (text ?? "").Split('\n').Length - 1); } }
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+		public Type type;
+		public bool preserveAspect;
+
+		public enum Type { Simple, Sliced, Tiled, Filled }
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture;
+	}
+
+	public class Selectable : EventSystems.UIBehaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+	}
+
+	public class Button : Selectable
+	{
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		[Serializable]
+		public class ButtonClickedEvent : UnityEvent { }
+	}
+
+	public class Toggle : Selectable
+	{
+		bool value;
+		public ToggleGroup group;
+		public ToggleEvent onValueChanged = new ToggleEvent();
+
+		public bool isOn
+		{
+			get { return value; }
+			set {
+				if (this.value != value) {
+					this.value = value;
+					onValueChanged.Invoke(value);
+				}
+			}
+		}
+
+		[Serializable]
+		public class ToggleEvent : UnityEvent<bool> { }
+	}
+
+	public class ToggleGroup : EventSystems.UIBehaviour
+	{
+		public bool allowSwitchOff;
+	}
+
+	public class InputField : Selectable
+	{
+		public string text = "";
+		public int characterLimit;
+		public Text textComponent;
+		public Graphic placeholder;
+		public SubmitEvent onEndEdit = new SubmitEvent();
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
+
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string> { }
+
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+	}
+
+	public class ScrollRect : EventSystems.UIBehaviour
+	{
+		public RectTransform content;
+		public RectTransform viewport;
+		public bool horizontal;
+		public bool vertical = true;
+		public float verticalNormalizedPosition;
+		public float horizontalNormalizedPosition;
+		public Vector2 normalizedPosition;
+		public Vector2 velocity;
+		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
+		public void StopMovement() { velocity = Vector2.zero; }
+
+		[Serializable]
+		public class ScrollRectEvent : UnityEvent<Vector2> { }
+	}
+
+	public class LayoutGroup : EventSystems.UIBehaviour { }
+	public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
+	public class ContentSizeFitter : EventSystems.UIBehaviour { }
+	public class RectMask2D : EventSystems.UIBehaviour { }
+}
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	// One game on the stand-ins: the stand-in server on a free loopback port, a fresh save folder, a clean engine.
+	public sealed class GameHost : IDisposable
+	{
+		public readonly GameServer.Server server = new GameServer.Server(Settings.DataPath);
+		public readonly int port = GameServer.Server.FreePort();
+		readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+		public GameHost(bool startServer = true)
+		{
+			Engine.Reset();
+			Settings.PersistentDataPath = saveFolder;
+			Settings.ServerUrl = "http://127.0.0.1:" + port + "/";
+			if (startServer) {
+				server.Start(port);
+			}
+		}
+
+		// the app starts from its first scene, as Unity loads it
+		public void Boot()
+		{
+			Engine.LoadScene("Boot");
+		}
+
+		// the app is closed and started again on the same device
+		public void Restart()
+		{
+			Engine.Reset();
+			Boot();
+		}
+
+		public GameManager gameManager { get { return UnityEngine.Object.FindObjectOfType<GameManager>(); } }
+
+		public string scene
+		{
+			get {
+				var root = GameObject.FindWithTag("GameScene");
+				return root != null ? root.name : null;
+			}
+		}
+
+		public bool RunUntilScene(string name)
+		{
+			return Engine.RunUntil(() => scene == name);
+		}
+
+		public bool RunUntilErrorShown()
+		{
+			return Engine.RunUntil(() => Find<ErrorModal>() != null && Find<ErrorModal>().isOpening);
+		}
+
+		// the active component of a type, as on screen
+		public T Find<T>() where T : Component
+		{
+			return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).FirstOrDefault();
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			Engine.Reset();
+			Engine.Scenes.Clear();
+			if (Directory.Exists(saveFolder)) {
+				Directory.Delete(saveFolder, true);
+			}
+		}
+	}
+}

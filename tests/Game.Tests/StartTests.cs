@@ -1,0 +1,94 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The start: Boot inits the managers, Title checks the version and signs the device in.
+	public class StartTests
+	{
+		static string Shown(Component modal, string child)
+		{
+			return modal.transform.Find(child).GetComponent<Text>().text;
+		}
+
+		static bool Visible(Component modal, string child)
+		{
+			return modal.transform.Find(child).gameObject.activeInHierarchy;
+		}
+
+		[Fact]
+		public void NewDeviceCreatesUserAndGoesToTutorialMap()
+		{
+			using (var host = new GameHost()) {
+				host.Boot();
+
+				Assert.True(host.RunUntilScene("AreaMap"));
+				var user = Assert.Single(host.server.Users.Values);
+				Assert.Equal(user.id, host.gameManager.saveData.userId);
+				Assert.Equal(host.gameManager.saveData.deviceId, user.deviceId);
+				Assert.Equal(new[] { "api/token", "api/version/get", "api/user/create" }, host.server.Actions);
+				Assert.Equal(host.server.StoreUrl, host.gameManager.data.store_url);
+			}
+		}
+
+		[Fact]
+		public void KnownDeviceSignsInAndGoesToMypage()
+		{
+			using (var host = new GameHost()) {
+				host.Boot();
+				Assert.True(host.RunUntilScene("AreaMap"));
+				int userId = host.gameManager.saveData.userId;
+
+				host.Restart();
+
+				Assert.True(host.RunUntilScene("Mypage"));
+				Assert.Equal("api/user/auth", host.server.Actions.Last());
+				Assert.Single(host.server.Users);
+				Assert.Equal(userId, host.gameManager.api.userId);
+			}
+		}
+
+		[Fact]
+		public void ServerErrorShowsItsMessageAndRebootSignsInAgain()
+		{
+			using (var host = new GameHost()) {
+				PlayerPrefs.SetInt("userId", 42);
+				host.Boot();
+
+				Assert.True(host.RunUntilErrorShown());
+				var error = host.Find<ErrorModal>();
+				Assert.Equal("user not found", Shown(error, "errorText"));
+				Assert.False(Visible(error, "retryButton"));
+				Assert.True(Visible(error, "rebootButton"));
+				Assert.Equal("Title", host.scene);
+
+				error.OnClickRebootButton();
+
+				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.server.Actions.Count(a => a == "api/user/auth") == 2));
+				Assert.Equal("Title", host.scene);
+			}
+		}
+
+		[Fact]
+		public void UnreachableServerOffersRetryThatSendsAgain()
+		{
+			using (var host = new GameHost(startServer: false)) {
+				host.Boot();
+
+				Assert.True(host.RunUntilErrorShown());
+				var error = host.Find<ErrorModal>();
+				Assert.Equal(host.gameManager.text.GetText("TIMEOUT"), Shown(error, "errorText"));
+				Assert.True(Visible(error, "retryButton"));
+
+				host.server.Start(host.port);
+				error.OnClickRetryButton();
+
+				Assert.True(host.RunUntilScene("AreaMap"));
+				Assert.Single(host.server.Users);
+				Assert.False(error.gameObject.activeInHierarchy);
+			}
+		}
+	}
+}
