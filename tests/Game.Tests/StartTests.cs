@@ -90,5 +90,26 @@ namespace Game.Tests
 				Assert.False(error.gameObject.activeInHierarchy);
 			}
 		}
+	
+
+		[Fact]
+		public void ForcedUpdateAlertsAndOpensTheStore()
+		{
+			using (var host = new GameHost()) {
+				host.server.ForceUpdate = true;
+				host.server.PublishVersion = "9.0.0";
+				host.Boot();
+
+				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.Find<AlertModal>() != null && host.Find<AlertModal>().isOpening));
+				var alert = host.Find<AlertModal>();
+				Assert.Equal(host.gameManager.text.GetText("FORCE_UPDATE"), Shown(alert, "bodyText"));
+
+				alert.OnClickOKButton();
+
+				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.server.Actions.Count(a => a == "api/version/get") == 2));
+				Assert.Contains(host.server.StoreUrl, Application.openedURLs);
+				Assert.Empty(host.server.Users);
+			}
+		}
 	}
 }
