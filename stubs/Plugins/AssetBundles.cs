@@ -60,12 +60,6 @@ namespace AssetBundles
 				asset.name = assetName;
 				return asset;
 			}
-			if (type == typeof(GameObject)) {
-				// a prefab template: inactive, as a prefab asset is no live object of the scene
-				var prefab = new GameObject(assetName);
-				prefab.SetActive(false);
-				return prefab;
-			}
 			return Engine.Blank(type, assetName);
 		}
 	}

@@ -590,7 +590,10 @@ namespace UnityEngine.StandIn
 		public static Object Blank(Type type, string name)
 		{
 			Object asset;
-			if (type == typeof(Sprite)) {
+			if (type == typeof(GameObject)) {
+				// a prefab asset: no live object where it lies, active where it is instantiated
+				asset = new GameObject(name) { placeholder = true, prefab = true, self = false };
+			} else if (type == typeof(Sprite)) {
 				asset = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
 			} else if (type == typeof(Texture) || type == typeof(Texture2D)) {
 				asset = new Texture2D(1, 1);
@@ -616,7 +619,7 @@ namespace UnityEngine.StandIn
 				}
 				clone.name = go.name + "(Clone)";
 				clone.transform.SetParent(parent, false);
-				clone.self = go.self;
+				clone.self = go.self || go.prefab;
 				if (clone.activeInHierarchy) {
 					Activate(clone);
 				}

@@ -87,6 +87,7 @@ namespace UnityEngine
 		internal bool self = true;
 		internal bool keep;
 		internal bool placeholder;
+		internal bool prefab;
 
 		public string tag = "Untagged";
 		public int layer;
