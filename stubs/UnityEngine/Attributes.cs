@@ -9,10 +9,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
-
-
 	[AttributeUsage(AttributeTargets.Field)]
-	public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+	public class MultilineAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
@@ -21,13 +19,9 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public class CreateAssetMenuAttribute : Attribute
 	{
-		public string fileName;
 		public string menuName;
-		public int order;
 	}
-
 }

@@ -56,7 +56,6 @@ namespace UnityEngine
 	{
 		public virtual bool isDone { get { return true; } }
 		public virtual float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public string name { get; set; }
 
-		public int GetInstanceID() { return instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
@@ -63,8 +61,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var transform = Engine.TransformOf(target);
@@ -73,11 +69,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
-		public static T[] FindObjectsOfType<T>() where T : Object
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			return Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().ToArray();
+			return Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().FirstOrDefault();
 		}
 	}
 
@@ -129,8 +123,6 @@ namespace UnityEngine
 				Engine.Deactivate(this);
 			}
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -186,13 +178,9 @@ namespace UnityEngine
 			Engine.SendMessage(this, methodName, value);
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
-			return Engine.objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
+			return Engine.objects.FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
 		}
 
 		public static GameObject Find(string name)
@@ -213,9 +201,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-		public bool CompareTag(string tag) { return owner.tag == tag; }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
@@ -275,7 +261,6 @@ namespace UnityEngine
 
 		public void CancelInvoke() { Engine.StopInvokes(this); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -298,9 +283,6 @@ namespace UnityEngine
 		}
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return localScale; } }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -340,8 +322,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTransform != null) {
@@ -351,25 +331,6 @@ namespace UnityEngine
 		}
 
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void DetachChildren()
-		{
-			foreach (var child in children.ToArray()) {
-				child.SetParent(null);
-			}
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (var t = this; t != null; t = t.parentTransform) {
-				if (t == parent) {
-					return true;
-				}
-			}
-			return false;
-		}
 
 		public void Translate(Vector3 translation) { localPosition += translation; }
 
@@ -383,24 +344,8 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin;
-		public Vector2 offsetMax;
 
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			if (axis == Axis.Horizontal) {
-				sizeDelta = new Vector2(size, sizeDelta.y);
-			} else {
-				sizeDelta = new Vector2(sizeDelta.x, size);
-			}
-		}
-
-		public enum Axis { Horizontal, Vertical }
+		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 	}
 
 	public class Renderer : Component
@@ -443,7 +388,7 @@ namespace UnityEngine
 		// the enabled colliders of active objects that touch the axis-aligned box
 		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
 		{
-			return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.Overlaps(center, halfExtents)).ToArray();
+			return Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<Collider>().Where(c => c.enabled && c.Overlaps(center, halfExtents)).ToArray();
 		}
 	}
 

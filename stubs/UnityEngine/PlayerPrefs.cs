@@ -26,14 +26,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Set(key, JsonSerializer.SerializeToElement(value)); }
 
-		public static bool HasKey(string key)
-		{
-			Load();
-			return prefs.ContainsKey(key);
-		}
-
-		public static void Save() { }
-
 		static void Set(string key, JsonElement value)
 		{
 			Load();

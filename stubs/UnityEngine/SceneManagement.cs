@@ -2,7 +2,6 @@
 // the scene's root object (tagged "GameScene") carrying the scene's component (see StandIn.Engine.LoadScene).
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager
 	{

@@ -104,13 +104,11 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class Animator : Behaviour
@@ -130,10 +128,8 @@ namespace UnityEngine
 			gameObject.SendMessage("On" + name + "Complete", SendMessageOptions.DontRequireReceiver);
 		}
 
-		public void ResetTrigger(string name) { }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public void Play(string stateName) { }
 		public float speed = 1f;
@@ -146,7 +142,6 @@ namespace UnityEngine.Audio
 	{
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
-		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
 	}
 }
 
@@ -157,22 +152,18 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
-		public Vector2 delta;
-		public int pointerId;
 		public GameObject pointerPress;
 		public bool dragging;
 		public Vector2 pressPosition;
 		public Camera pressEventCamera;
 	}
 
-	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+		public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IInitializePotentialDragHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public class UIBehaviour : MonoBehaviour { }
 }
@@ -195,10 +186,6 @@ namespace UnityEngine.UI
 		public int fontSize = 14;
 		public Font font;
 		public bool resizeTextForBestFit;
-		public int resizeTextMaxSize = 40;
-		public TextAnchor alignment;
-		public float preferredWidth { get { return (text ?? "").Length * fontSize; } }
-		public float preferredHeight { get { return fontSize * (1 + (text ?? "").Split('\n').Length - 1); } }
 	}
 
 	public class Image : MaskableGraphic
@@ -219,8 +206,7 @@ namespace UnityEngine.UI
 	public class Selectable : EventSystems.UIBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+		public Image image;
 	}
 
 	public class Button : Selectable
@@ -234,7 +220,6 @@ namespace UnityEngine.UI
 	public class Toggle : Selectable
 	{
 		bool value;
-		public ToggleGroup group;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
 		public bool isOn
@@ -252,22 +237,12 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 	}
 
-	public class ToggleGroup : EventSystems.UIBehaviour
-	{
-		public bool allowSwitchOff;
-	}
-
 	public class InputField : Selectable
 	{
 		public string text = "";
 		public int characterLimit;
-		public Text textComponent;
 		public Graphic placeholder;
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
-
-		[Serializable]
-		public class SubmitEvent : UnityEvent<string> { }
 
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
@@ -280,24 +255,14 @@ namespace UnityEngine.UI
 		public bool horizontal;
 		public bool vertical = true;
 		public float verticalNormalizedPosition;
-		public float horizontalNormalizedPosition;
-		public Vector2 normalizedPosition;
 		public Vector2 velocity;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-
-		public void StopMovement() { velocity = Vector2.zero; }
 
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 	}
 
-	public class LayoutGroup : EventSystems.UIBehaviour { }
-	public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
+	public class HorizontalLayoutGroup : EventSystems.UIBehaviour { }
 	public class ContentSizeFitter : EventSystems.UIBehaviour { }
 	public class RectMask2D : EventSystems.UIBehaviour { }
-}
-
-namespace UnityEngine
-{
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
