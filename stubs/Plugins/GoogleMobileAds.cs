@@ -26,13 +26,10 @@ namespace GoogleMobileAds.Api
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
-		public string Message { get; set; }
 	}
 
 	public class Reward : EventArgs
 	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
 	}
 
 	public class BannerView
@@ -77,7 +74,7 @@ namespace GoogleMobileAds.Api
 		{
 			events.Add("LoadAd(" + adUnitId + ")");
 			if (OnAdFailedToLoad != null) {
-				OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+				OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
 			}
 		}
 

@@ -13,17 +13,12 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 
 	// no animation data: each name asked for gets the next index, the same one each time
 	readonly List<string> animationNames = new List<string>();
-	bool isPlaying;
 
 	public Script_SpriteStudio_ManagerDraw InstanceManagerDraw { get; set; }
 
 	public bool FlagHideForce;
 
 	public int IndexAnimation { get; set; }
-	public int TimesPlay { get; private set; }
-	public float RateSpeed { get; private set; } = 1f;
-	public PlayStyle KindStylePlay { get; private set; } = PlayStyle.NORMAL;
-	public bool FlagPause { get; private set; }
 	public int FrameNoNow { get; set; }
 	public int FrameNoEnd { get; private set; }
 
@@ -40,43 +35,29 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 		return index;
 	}
 
-	// No < 0 keeps the current animation; TimesPlay <= 0 loops; a negative or zero argument keeps the current setting as the SDK does
+	// No < 0 keeps the current animation; the animation has no frames: it plays to its end at once
 	public bool AnimationPlay(int No = -1, int TimesPlay = -1, int FrameInitial = -1, float RateSpeed = 0f, PlayStyle KindStylePlay = PlayStyle.NO_CHANGE, string LabelStart = "", int FrameOffsetStart = int.MinValue, string LabelEnd = "", int FrameOffsetEnd = int.MaxValue)
 	{
 		if (No >= 0) {
 			IndexAnimation = No;
 		}
-		if (TimesPlay >= 0) {
-			this.TimesPlay = TimesPlay;
-		}
-		if (RateSpeed != 0f) {
-			this.RateSpeed = RateSpeed;
-		}
-		if (KindStylePlay != PlayStyle.NO_CHANGE) {
-			this.KindStylePlay = KindStylePlay;
-		}
 		FrameNoEnd = 0;
 		FrameNoNow = FrameInitial >= 0 ? FrameInitial : 0;
-		FlagPause = false;
-		// the animation has no frames: it plays to its end at once
-		isPlaying = false;
 		return true;
 	}
 
 	public void AnimationStop()
 	{
-		isPlaying = false;
 	}
 
 	public bool AnimationPause(bool bFlagPause)
 	{
-		FlagPause = bFlagPause;
 		return true;
 	}
 
 	public bool AnimationCheckPlay()
 	{
-		return isPlaying && !FlagPause;
+		return false;
 	}
 
 	public bool HideSetForce(int IDParts, bool bFlagHideForce, bool bFlagHideForceChild = false)
