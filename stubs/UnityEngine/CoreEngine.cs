@@ -20,6 +20,8 @@ namespace UnityEngine
 		internal Coroutine waitCoroutine;
 		internal AsyncOperation waitOperation;
 		internal bool endOfFrame;
+		// the frame it last ran in: it goes on in a later one
+		internal int frame;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction
@@ -116,7 +118,7 @@ namespace UnityEngine.StandIn
 				}
 			}
 			foreach (var coroutine in coroutines.ToArray()) {
-				if (!coroutine.done && !coroutine.endOfFrame && Ready(coroutine)) {
+				if (!coroutine.done && !coroutine.endOfFrame && coroutine.frame < Time.frameCount && Ready(coroutine)) {
 					Step(coroutine);
 				}
 			}
@@ -187,6 +189,7 @@ namespace UnityEngine.StandIn
 			c.waitTime = -1f;
 			c.waitCoroutine = null;
 			c.waitOperation = null;
+			c.frame = Time.frameCount;
 			while (true) {
 				if (c.done || !c.owner || !c.owner.gameObject.activeInHierarchy) {
 					c.done = true;
@@ -205,6 +208,10 @@ namespace UnityEngine.StandIn
 					c.stack.Pop();
 					if (c.stack.Count == 0) {
 						c.done = true;
+						// a coroutine that waits on this one goes on at once, as in Unity
+						foreach (var waiter in coroutines.Where(w => w.waitCoroutine == c && !w.done).ToArray()) {
+							Step(waiter);
+						}
 						return;
 					}
 					continue;
@@ -433,6 +440,9 @@ namespace UnityEngine.StandIn
 				objects.Remove(go);
 			} else if (obj is Component component) {
 				if (component is MonoBehaviour mono) {
+					if (mono.awoken && mono.isActiveAndEnabled) {
+						Call(mono, "OnDisable");
+					}
 					if (mono.awoken) {
 						Call(mono, "OnDestroy");
 					}
@@ -450,7 +460,7 @@ namespace UnityEngine.StandIn
 		// carrying the scene's component "<name>Scene" with blank placeholders in its serialized fields
 		public static GameObject LoadScene(string sceneName)
 		{
-			foreach (var go in objects.Where(go => go.transform.parent == null && !go.keep).ToArray()) {
+			foreach (var go in objects.Where(go => go.transform.parent == null && !go.keep && !go.prefab).ToArray()) {
 				DestroyNow(go);
 			}
 			var root = new GameObject(sceneName);
@@ -692,7 +702,7 @@ namespace UnityEngine.StandIn
 			if (value is Object obj) {
 				return map.TryGetValue(obj, out var mapped) ? mapped : obj;
 			}
-			if (value is Array array && !array.GetType().GetElementType().IsPrimitive) {
+			if (value is Array array) {
 				var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
 				for (int i = 0; i < array.Length; i++) {
 					copy.SetValue(CopyValue(array.GetValue(i), map), i);

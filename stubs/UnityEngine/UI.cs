@@ -158,7 +158,7 @@ namespace UnityEngine.EventSystems
 		public Camera pressEventCamera;
 	}
 
-		public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IInitializePotentialDragHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
 	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
