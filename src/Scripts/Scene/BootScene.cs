@@ -38,7 +38,6 @@ public class BootScene : IGameScene
 		yield return gameManager.text.Init(gameManager.assetBundle, gameManager.saveData.language);
 		gameManager.modal.Init(gameManager.text);
 		gameManager.api.Init(gameManager.saveData.deviceId, gameManager.saveData.userId);
-		gameManager.api.accessToken = null;
 		gameManager.audio.Init(gameManager.saveData.BGM, gameManager.saveData.SE);
 		gameManager.analytics.Init();
 		gameManager.ad.Init();
