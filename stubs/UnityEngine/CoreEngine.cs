@@ -20,6 +20,8 @@ namespace UnityEngine
 		internal Coroutine waitCoroutine;
 		internal AsyncOperation waitOperation;
 		internal bool endOfFrame;
+		// started by InvokeRepeating: CancelInvoke stops it
+		internal bool invoke;
 		// the frame it last ran in: it goes on in a later one
 		internal int frame;
 	}
@@ -271,20 +273,24 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		internal static IEnumerator InvokeLater(MonoBehaviour owner, string methodName, float time, float repeatRate)
+		internal static void InvokeRepeating(MonoBehaviour owner, string methodName, float time, float repeatRate)
+		{
+			var coroutine = StartCoroutine(owner, Repeat(owner, methodName, time, repeatRate));
+			coroutine.invoke = true;
+		}
+
+		static IEnumerator Repeat(MonoBehaviour owner, string methodName, float time, float repeatRate)
 		{
 			yield return new WaitForSeconds(time);
-			do {
+			while (true) {
 				Call(owner, methodName);
-				if (repeatRate >= 0) {
-					yield return new WaitForSeconds(repeatRate);
-				}
-			} while (repeatRate >= 0);
+				yield return new WaitForSeconds(repeatRate);
+			}
 		}
 
 		internal static void StopInvokes(MonoBehaviour owner)
 		{
-			foreach (var c in coroutines.Where(c => c.owner == (object)owner && c.routine.GetType().Name.Contains("InvokeLater"))) {
+			foreach (var c in coroutines.Where(c => c.owner == (object)owner && c.invoke)) {
 				c.done = true;
 			}
 		}

@@ -255,9 +255,7 @@ namespace UnityEngine
 
 		public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
 
-		public void Invoke(string methodName, float time) { Engine.StartCoroutine(this, Engine.InvokeLater(this, methodName, time, -1f)); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.StartCoroutine(this, Engine.InvokeLater(this, methodName, time, repeatRate)); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.InvokeRepeating(this, methodName, time, repeatRate); }
 
 		public void CancelInvoke() { Engine.StopInvokes(this); }
 
