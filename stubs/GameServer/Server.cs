@@ -21,6 +21,8 @@ namespace GameServer
 		public Dictionary<int, User> Users { get; } = new Dictionary<int, User>();
 		// The api actions received, in order (e.g. "api/user/auth").
 		public List<string> Actions { get; } = new List<string>();
+		// The server's clock (a test may set it to move time on).
+		public Func<DateTimeOffset> Now = () => DateTimeOffset.UtcNow;
 
 		private readonly string dataFolder;
 		private readonly object gate = new object();
@@ -34,6 +36,7 @@ namespace GameServer
 		public Server(string dataFolder)
 		{
 			this.dataFolder = Path.GetFullPath(dataFolder);
+			LoadData();
 			RegisterActions();
 		}
 
@@ -45,6 +48,22 @@ namespace GameServer
 			actions["api/user/create"] = UserCreate;
 			actions["api/user/auth"] = UserAuth;
 			actions["api/user/get"] = UserGet;
+			actions["api/user/edit"] = UserEdit;
+			actions["api/quest/list"] = QuestList;
+			actions["api/quest/detail"] = QuestDetail;
+			actions["api/user/quest/play"] = UserQuestPlay;
+			actions["api/user/quest/play/continue"] = UserQuestPlayContinue;
+			actions["api/user/quest/play/result"] = UserQuestPlayResult;
+			actions["api/user/quest/play/giveup"] = UserQuestPlayGiveup;
+			actions["api/map/reward/list"] = MapRewardList;
+			actions["api/map/reward/receive"] = MapRewardReceive;
+			actions["api/event/detail"] = EventDetail;
+			actions["api/shop/goods/list"] = ShopGoodsList;
+			actions["api/shop/goods/buy"] = ShopGoodsBuy;
+			actions["api/user/goods/list"] = UserGoodsList;
+			actions["api/user/goods/use"] = UserGoodsUse;
+			actions["api/ad/status"] = AdStatus;
+			actions["api/ad/reward"] = AdReward;
 		}
 
 		public void Start(int port = 0)
@@ -177,7 +196,7 @@ namespace GameServer
 				return JsonSerializer.Serialize(new {
 					status = status,
 					message = message,
-					sec = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+					sec = (int)Now().ToUnixTimeSeconds(),
 					response = response ?? new { }
 				}, jsonOptions);
 			}

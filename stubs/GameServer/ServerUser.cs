@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not the real server): the api/user/... actions.
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -29,7 +30,7 @@ namespace GameServer
 			User user = FindUser(request);
 			Dictionary<string, object> answer = UserFields(user);
 			answer["user_id"] = user.id.ToString();
-			answer["head_of_stage"] = new { };
+			answer["head_of_stage"] = HeadOfStage(user, StoryMapId);
 			return answer;
 		}
 
@@ -38,10 +39,43 @@ namespace GameServer
 			User user = FindUser(request);
 			Dictionary<string, object> answer = UserFields(user);
 			answer["user_id"] = user.id;
-			answer["head_of_stage"] = new { };
+			// head_of_challenge_stage asks for the challenge map's head instead of the story map's
+			bool challenge = ApiRequest.Bool(request.Options, "head_of_challenge_stage") && !ApiRequest.Bool(request.Options, "head_of_stage");
+			answer["head_of_stage"] = HeadOfStage(user, challenge ? ChallengeMapId : StoryMapId);
 			answer["thumbnail_url"] = "";
 			answer["number_of_unread"] = 0;
 			answer["is_free_gacha"] = 0;
+			return answer;
+		}
+
+		// user/edit(name, profile, language, push_token[, sns_account]): the fields given saved in the user; an empty name keeps the name, a longer one than MaxNameLength is refused.
+		private object UserEdit(ApiRequest request)
+		{
+			User user = FindUser(request);
+			string name = ApiRequest.Text(request.Request, "name");
+			if (name != null) {
+				name = name.Trim();
+				if (name.Length > MaxNameLength) {
+					throw new ApiError(400, "名前は最大" + MaxNameLength + "文字です");
+				}
+				if (name.Length > 0) {
+					user.name = name;
+				}
+			}
+			user.profile = ApiRequest.Text(request.Request, "profile", user.profile);
+			user.pushToken = ApiRequest.Text(request.Request, "push_token", user.pushToken);
+			string language = ApiRequest.Text(request.Request, "language", "");
+			if (language != "") {
+				user.language = language;
+			}
+			JsonElement sns = ApiRequest.Member(request.Request, "sns_account");
+			if (sns.ValueKind == JsonValueKind.Object && !string.IsNullOrEmpty(ApiRequest.Text(sns, "sns_id"))) {
+				user.snsType = ApiRequest.Int(sns, "sns_type");
+			}
+			Dictionary<string, object> answer = UserFields(user);
+			answer.Remove("life");
+			answer.Remove("incentive");
+			answer.Remove("review_flag");
 			return answer;
 		}
 
@@ -74,13 +108,8 @@ namespace GameServer
 				{ "language", user.language },
 				{ "review_flag", 0 },
 				{ "admin_user", new { id = user.id, social_id = 0, contact_id = user.contactId } },
-				{ "sns_account", new { sns_type = 0 } },
-				{ "life", new {
-					max_life = user.maxLife,
-					life = user.life,
-					recovery_rest_time = user.life < user.maxLife ? LifeRecoveryTime : 0,
-					recovery_time = LifeRecoveryTime
-				} },
+				{ "sns_account", new { sns_type = user.snsType } },
+				{ "life", LifeAnswer(user) },
 				{ "incentive", new { goods_id = 0, goods_type_id = 0, give_count = 0 } }
 			};
 		}

@@ -15,6 +15,7 @@ namespace GameServer
 		public int CadgeIncentiveItemKind = 1;
 		public int CadgeIncentiveItemId = 1;
 		public int CadgeIncentiveItemNumber = 1;
+		public int MaxNameLength = 10;
 
 		private object VersionGet(ApiRequest request)
 		{

@@ -1,4 +1,7 @@
 // Stand-in for the game's server (not the real server): one user's state, kept in memory.
+using System;
+using System.Collections.Generic;
+
 namespace GameServer
 {
 	public class User
@@ -9,13 +12,68 @@ namespace GameServer
 		public string osVersion;
 		public string name = "";
 		public string profile = "";
+		public string pushToken = "";
+		public int snsType;
 		public int stone;
 		public int drop;
 		public int life = 5;
 		public int maxLife = 5;
+		// When the heart now recovering started to recover; null while the hearts are full.
+		public DateTimeOffset? lifeClock;
 		public string contactId;
 		public string language;
 		public int currentAreaId = 1;
 		public int currentStageId = 1;
+
+		// Each played stage's record, by stage id.
+		public Dictionary<int, QuestClear> clears = new Dictionary<int, QuestClear>();
+		// The stage being played (user/quest/play until result or giveup), 0 when none, and its continues.
+		public int playingQuestId;
+		public int continueCount;
+
+		// Goods held: goods_type_id -> goods_id -> count (4 deco, 5 stage boost, 6 puzzle boost, ...).
+		public Dictionary<int, Dictionary<int, int>> goods = new Dictionary<int, Dictionary<int, int>>();
+		// The map presents received, by reward id.
+		public HashSet<int> receivedMapRewards = new HashSet<int>();
+		// Goods waiting in the present box (ad rewards not taken directly).
+		public List<Goods> presents = new List<Goods>();
+
+		// Daily counts: the day they count for, ad views by ad id, shop buys by shop goods id.
+		public DateTime countDay;
+		public Dictionary<int, int> adViewsToday = new Dictionary<int, int>();
+		public Dictionary<int, int> shopBuysToday = new Dictionary<int, int>();
+
+		public int GoodsCount(int typeId, int goodsId)
+		{
+			Dictionary<int, int> kind;
+			int count;
+			return goods.TryGetValue(typeId, out kind) && kind.TryGetValue(goodsId, out count) ? count : 0;
+		}
+
+		public void SetGoods(int typeId, int goodsId, int count)
+		{
+			Dictionary<int, int> kind;
+			if (!goods.TryGetValue(typeId, out kind)) {
+				kind = new Dictionary<int, int>();
+				goods[typeId] = kind;
+			}
+			kind[goodsId] = count;
+		}
+	}
+
+	// One stage's record for a user.
+	public class QuestClear
+	{
+		public int clear_flag;
+		public int star_count;
+		public int hi_score;
+	}
+
+	// Some goods: a kind, an id in that kind, a count.
+	public class Goods
+	{
+		public int goods_type_id;
+		public int goods_id;
+		public int give_count;
 	}
 }

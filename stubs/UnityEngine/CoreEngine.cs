@@ -42,6 +42,14 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
+	// the stand-in's frames are its clock: real time is game time
+	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		readonly float until;
+		public WaitForSecondsRealtime(float time) { until = Time.time + time; }
+		public override bool keepWaiting { get { return Time.time < until - StandIn.Engine.DeltaTime / 2; } }
+	}
+
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> predicate;
@@ -70,6 +78,7 @@ namespace UnityEngine.StandIn
 	{
 		public const float DeltaTime = 1f / 30f;
 		const int ArrayLength = 16;
+		const int AssetArrayLength = 64;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -534,12 +543,18 @@ namespace UnityEngine.StandIn
 				} else if (type.IsArray) {
 					// the Inspector's arrays are as long as the code indexes them
 					var element = type.GetElementType();
-					var array = Array.CreateInstance(element, ArrayLength);
-					for (int i = 0; i < ArrayLength; i++) {
+					// blank assets (sprites of a tile set...) are cheap and indexed further: longer arrays of them
+					var length = typeof(Object).IsAssignableFrom(element) && element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element) ? AssetArrayLength : ArrayLength;
+					var array = Array.CreateInstance(element, length);
+					for (int i = 0; i < length; i++) {
 						if (element == typeof(string)) {
 							array.SetValue("", i);
 						} else if (typeof(Object).IsAssignableFrom(element) && owner != null && depth < 8) {
 							array.SetValue(Placeholder(owner, field.Name + i, element, depth), i);
+						} else if (element.IsClass && element.IsDefined(typeof(SerializableAttribute), false) && depth < 8 && element.GetConstructor(Type.EmptyTypes) != null) {
+							var value = Activator.CreateInstance(element);
+							Fill(value, depth + 1, owner);
+							array.SetValue(value, i);
 						}
 					}
 					field.SetValue(target, array);

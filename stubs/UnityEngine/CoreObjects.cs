@@ -261,6 +261,8 @@ namespace UnityEngine
 
 	}
 
+	public enum Space { World, Self }
+
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform>();
@@ -306,7 +308,14 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform GetChild(int index) { return children[index]; }
+		public Transform GetChild(int index)
+		{
+			// a placeholder holds the children that the code asks of it, as the prefab or scene would
+			while (index >= children.Count && gameObject.placeholder) {
+				new GameObject("child" + children.Count) { placeholder = true }.transform.SetParent(this, false);
+			}
+			return children[index];
+		}
 
 		public Transform Find(string name)
 		{
@@ -331,6 +340,10 @@ namespace UnityEngine
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public void Translate(Vector3 translation) { localPosition += translation; }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+
+		// a rotation is kept as its euler angles (see Quaternion): turning adds to them, in either space
+		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { localRotation = Quaternion.Euler(localRotation.x + xAngle, localRotation.y + yAngle, localRotation.z + zAngle); }
 
 		// as position: a point in this transform's space, offset by its world position (no rotation, no scale)
 		public Vector3 TransformPoint(Vector3 position) { return this.position + position; }
@@ -353,6 +366,8 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
+
+	public class SpriteRenderer : Renderer { }
 
 	// no physics: a collider is a box around its object's position (no rotation, no scale)
 	public class Collider : Component

@@ -4,6 +4,12 @@ using System.IO;
 
 namespace UnityEngine.StandIn
 {
+	// where the pointer is on the screen: Input.mousePosition
+	public static class Pointer
+	{
+		public static Vector3 position;
+	}
+
 	public static class Settings
 	{
 		// GAME_SERVER_URL: the stand-in server that takes every http(s) address the game names

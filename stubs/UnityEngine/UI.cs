@@ -68,6 +68,10 @@ namespace UnityEngine
 	{
 		public static Camera main { get { return FindObjectOfType<Camera>(); } }
 		public float orthographicSize = 5f;
+		public RenderTexture targetTexture;
+
+		// nothing is drawn
+		public void Render() { }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -91,6 +95,8 @@ namespace UnityEngine
 
 	public static class RectTransformUtility
 	{
+		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint); }
+
 		// without a camera (an overlay canvas) a screen point is a world point; the rectangle's plane is not tilted
 		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
 		{
@@ -164,8 +170,13 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
 
-	public class UIBehaviour : MonoBehaviour { }
+	public class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+	}
 }
 
 namespace UnityEngine.UI
@@ -207,6 +218,22 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 		public Image image;
+		public ColorBlock colors;
+	}
+
+	public struct ColorBlock
+	{
+		public Color normalColor;
+	}
+
+	public class Dropdown : Selectable
+	{
+		public List<OptionData> options = new List<OptionData>();
+
+		public class OptionData
+		{
+			public string text;
+		}
 	}
 
 	public class Button : Selectable

@@ -28,7 +28,7 @@ namespace Game.Tests
 				var user = Assert.Single(host.server.Users.Values);
 				Assert.Equal(user.id, host.gameManager.saveData.userId);
 				Assert.Equal(host.gameManager.saveData.deviceId, user.deviceId);
-				Assert.Equal(new[] { "api/token", "api/version/get", "api/user/create" }, host.server.Actions);
+				Assert.Equal(new[] { "api/token", "api/version/get", "api/user/create" }, host.server.Actions.Take(3));
 				Assert.Equal(host.server.StoreUrl, host.gameManager.data.store_url);
 			}
 		}

@@ -33,7 +33,7 @@ public class ModalScrollView : MonoBehaviour
 	private Stack<INode> inactiveNodeList;
 	private List<NodeThumbnail> thumbnailList;
 
-	public ModalScrollViewEvent Init (GameObject nodePrefab, GameManager gameManager, Transform contentTF, ScrollRect scrollRect, IModal modal, Transform canvasTF, IModalTab tab, IModalScrollController controller)
+	public ModalScrollViewEvent Init (GameObject nodePrefab, GameManager gameManager, Transform contentTF, ScrollRect scrollRect, IModal modal, Transform canvasTF, IModalTab tab = null, IModalScrollController controller = null)
 	{
 		this.nodePrefab = nodePrefab;
 		node = nodePrefab.GetComponent<INode>();

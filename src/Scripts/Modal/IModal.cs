@@ -39,7 +39,7 @@ public abstract class IModal : MonoBehaviour {
 		this.isShowing = false;
 	}
 
-	public IEnumerator Hide(bool andDestroy = true) {
+	public IEnumerator Hide(bool isDestroy = true) {
 		this.canvasGroup.interactable = false;
 		this.dimmer.enabled = false;
 		this.isHiding = true;
@@ -48,7 +48,7 @@ public abstract class IModal : MonoBehaviour {
 		yield return new WaitWhile(() => this.isHiding);
 		this.gameObject.SetActive(false);
 
-		if (andDestroy) {
+		if (isDestroy) {
 			Destroy(this.gameObject);
 		}
 	}

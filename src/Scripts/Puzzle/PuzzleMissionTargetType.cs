@@ -1,3 +1,19 @@
+// What a mission counts (colors are the stage file's target ids 0..5)
+public enum PuzzleMissionTargetType
+{
+	White = 0,
+	Pink = 1,
+	Yellow = 2,
+	Green = 3,
+	Blue = 4,
+	Black = 5,
+	Feather,
+	Glass,
+	Mana,
+	Stone,
+	None
+}
+
 public static class PuzzleMissionTargetTypeExtension
 {
 	public static PuzzleColorType ToColorType(this PuzzleMissionTargetType type) {

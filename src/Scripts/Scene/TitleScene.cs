@@ -38,7 +38,7 @@ public class TitleScene : IGameScene
 
 			gameManager.saveData.userId = createRequest.result.response.user_id;
 			gameManager.api.userId = gameManager.saveData.userId;
-			gameManager.scene.ChangeScene(GameSceneName.AreaMap);
+			gameManager.scene.ChangeScene(GameSceneName.AreaMap, AreaMapScene.Parameter.CreateTutorial(true));
 		}
 		else
 		{

@@ -31,6 +31,7 @@ public class GameSaveData
 	public int TutorialPuzzle { get { return PlayerPrefs.GetInt("TutorialPuzzle"); } set { PlayerPrefs.SetInt("TutorialPuzzle", value); } }
 	public int TutorialMypageFirst { get { return PlayerPrefs.GetInt("TutorialMypageFirst"); } set { PlayerPrefs.SetInt("TutorialMypageFirst", value); } }
 	public int TutorialMypageSecond { get { return PlayerPrefs.GetInt("TutorialMypageSecond"); } set { PlayerPrefs.SetInt("TutorialMypageSecond", value); } }
+	public GameTutorial.BooleanState TutorialDradavan { get { return (GameTutorial.BooleanState)PlayerPrefs.GetInt("TutorialDradavan"); } set { PlayerPrefs.SetInt("TutorialDradavan", (int)value); } }
 
 	public int GardenCharacterId { get { return PlayerPrefs.GetInt("GardenCharacterId"); } set { PlayerPrefs.SetInt("GardenCharacterId", value); } }
 	public int GardenCharacterSeriesId { get { return PlayerPrefs.GetInt("GardenCharacterSeriesId"); } set { PlayerPrefs.SetInt("GardenCharacterSeriesId", value); } }

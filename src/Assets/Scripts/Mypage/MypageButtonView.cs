@@ -60,6 +60,11 @@ public class MypageButtonView : MonoBehaviour, IButtonView
         yield return noticeBannerView.Init(gameManager);
     }
 
+    IEnumerator IButtonView.Init(GameManager gameManager, int unread_messages, EventDetailResponseJSON json, AreaMapScene areaMapScene)
+    {
+        return Init(parent, gameManager, header, footer, json);
+    }
+
     public void ShowInfoIcon(bool isShowing)
     {
         displayInfoIcon = isShowing;

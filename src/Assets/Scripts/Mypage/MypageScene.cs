@@ -91,7 +91,7 @@ public class MypageScene : IGameScene
 
         gameManager.data.Apply(request.result);
 
-        yield return garden.Import(request.result);
+        yield return garden.Import(request.result, true);
 
         this.loginBonusIds = request.result.response.login_bonus_id_list.Select((id) => id.login_bonus_id).ToArray();
     }

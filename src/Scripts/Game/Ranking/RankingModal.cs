@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Config;
+using static Config;
 
 public class RankingModal : IModal {
 
@@ -167,7 +167,7 @@ public class RankingModal : IModal {
     }
 
     public void OnCloseBtn() {
-        StartCoroutine(this.Hide(suspendAction: true));
+        StartCoroutine(this.Hide(isDestroy: true));
     }
 
     public void OnChangePuzzleTab() {

@@ -68,6 +68,6 @@ public class EventRankingModal : IModal {
     }
 
     public void OnCloseBtn() {
-        StartCoroutine(this.Hide(suspendAction: true));
+        StartCoroutine(this.Hide(isDestroy: true));
     }
 }

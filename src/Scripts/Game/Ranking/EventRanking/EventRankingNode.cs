@@ -98,7 +98,7 @@ public class EventRankingNode : INode {
             yield break;
         }
 
-        var _request = this.gameManager.api.Post(new MessageSendRequestJSON(messageId: 0, destinationUserId: this.rankData.user_id, callType: 1, shortMessageId: 1));
+        var _request = this.gameManager.api.Post(new MessageSendRequestJSON(0, this.rankData.user_id, 1, 1));
         yield return _request.Send();
 
         this.rankData.remaining_time += 30;

@@ -63,6 +63,6 @@ public class EventRewardListModal : IModal {
     }
 
     public void OnCloseBtn() {
-        StartCoroutine(this.Hide(suspendAction: true));
+        StartCoroutine(this.Hide(isDestroy: true));
     }
 }

@@ -74,7 +74,7 @@ public class ReviewModal : IModal {
     }
 
     public void OnClickCancelBtn() {
-        StartCoroutine(this.Hide(suspendAction: true));
+        StartCoroutine(this.Hide(isDestroy: true));
     }
 
 }

@@ -59,7 +59,7 @@ public class PuzzleController
         }
         else
         {
-            taskManager.Add(new SwapTask(source, target));
+            taskManager.Add(new SwapTask(source, target, false));
         }
     }
 

@@ -1,0 +1,6 @@
+// The stage file's limitation
+public enum PuzzleLimitType
+{
+    Move,
+    Time
+}

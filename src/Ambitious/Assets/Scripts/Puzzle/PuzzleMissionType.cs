@@ -1,0 +1,10 @@
+// The stage file's target
+public enum PuzzleMissionType
+{
+    Score,
+    Glass,
+    Stone,
+    Color,
+    Feather = 4,
+    Mana = 5
+}

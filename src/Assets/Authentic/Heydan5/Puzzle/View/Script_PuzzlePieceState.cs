@@ -1,0 +1,10 @@
+/// <summary>
+/// State of a piece view
+/// </summary>
+public enum PuzzlePieceState
+{
+	Idle,
+	Swap,
+	Move,
+	Teleport
+}

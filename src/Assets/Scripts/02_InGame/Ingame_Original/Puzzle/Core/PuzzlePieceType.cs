@@ -1,0 +1,10 @@
+/// <summary>
+/// Kind of a piece
+/// </summary>
+public enum PuzzlePieceType
+{
+    Normal,
+    Crystal,
+    Obstacle,
+    Feather
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Effect played when a piece is removed
+/// </summary>
+public enum PuzzleRemoveEffectType
+{
+    None,
+    Normal,
+    Crystal,
+    Rainbow
+}

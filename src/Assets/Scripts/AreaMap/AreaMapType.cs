@@ -1,0 +1,7 @@
+/// <summary>
+/// エリアマップの種類
+/// </summary>
+public enum AreaMapType {
+    Story,
+    Challenge,
+}

@@ -1,0 +1,5 @@
+// メッセージで送るもの（MessageSendRequestJSONのitemId）
+public enum MessageSendCategory
+{
+	Heart = 1,
+}

@@ -1,0 +1,245 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Rainbow crystal: charges, then sends fires (3, or 6 mixed with a rainbow) that each jump from piece
+/// to piece up to 10 times over the grid, hitting each one with the rainbow; mixed with another crystal
+/// each piece hit becomes that crystal and goes off.
+/// </summary>
+public class RainbowCrystalTask : IPuzzleTask
+{
+    private const int FireFrame = 30;
+    private const int JumpCount = 10;
+
+    private PuzzleCell origin = null;
+    private PuzzleCell associated = null;
+    private PuzzleCrystalType mix = PuzzleCrystalType.None;
+    private int power = 0;
+    private int bonus = 0;
+    private bool canSpreadMana = false;
+
+    private PuzzlePiece originPiece = null;
+    private PuzzlePiece associatedPiece = null;
+
+    // the targets of each fire, in order
+    private List<List<IPuzzleRemovable>> routeList = null;
+    private List<int> routeIndexList = null;
+    private List<PuzzleCell> fromList = null;
+    private List<RainbowFireEffect> fireEffectList = null;
+    private List<RainbowLineEffect> lineEffectList = null;
+    private ExplodingRainbowEffect explodingEffect = null;
+    private int endFrame = 0;
+
+    public RainbowCrystalTask(PuzzleCell origin, PuzzleCell associated, PuzzleCrystalType mix, int power, int bonus)
+    {
+        this.origin = origin;
+        this.associated = associated;
+        this.mix = mix;
+        this.power = power;
+        this.bonus = bonus;
+        canSpreadMana = origin.hasMana;
+
+        // the exploding crystal (or the swapped pair) is removed by this task
+        originPiece = origin.piece;
+
+        if (associated != null)
+        {
+            canSpreadMana |= associated.hasMana;
+            associatedPiece = associated.piece;
+        }
+
+        routeList = new List<List<IPuzzleRemovable>>();
+        routeIndexList = new List<int>();
+        fromList = new List<PuzzleCell>();
+        fireEffectList = new List<RainbowFireEffect>();
+        lineEffectList = new List<RainbowLineEffect>();
+    }
+
+    public override void Play()
+    {
+        base.Play();
+
+        int fireCount = mix == PuzzleCrystalType.Rainbow ? 6 : 3;
+
+        List<PuzzleCell> cellList = new List<PuzzleCell>();
+
+        for (int r = 0; r < 9; r++)
+        {
+            for (int c = 0; c < 8; c++)
+            {
+                PuzzleCell cell = grid[c, r];
+
+                if (cell == origin || cell == associated)
+                {
+                    continue;
+                }
+
+                if (cell.markable || (cell.hasPiece && cell.piece.markable))
+                {
+                    cellList.Add(cell);
+                }
+            }
+        }
+
+        cellList.Shuffle();
+
+        for (int i = 0; i < fireCount; i++)
+        {
+            routeList.Add(new List<IPuzzleRemovable>());
+        }
+
+        // dealt to the fires in turn
+        for (int i = 0; i < cellList.Count && i < fireCount * JumpCount; i++)
+        {
+            AddToMarkList(cellList[i], routeList[i % fireCount]);
+        }
+
+        explodingEffect = effectManager.explodingRainbowEffectPool.Acquire();
+        explodingEffect.Play(origin);
+        soundManager.bomb_rainbow_charge.Play();
+    }
+
+    private void AddToMarkList(PuzzleCell cell, List<IPuzzleRemovable> markList)
+    {
+        if (cell.markable)
+        {
+            cell.SetMark();
+            markList.Add(cell);
+        }
+        else if (cell.hasPiece && cell.piece.markable)
+        {
+            cell.piece.SetMark();
+            markList.Add(cell.piece);
+        }
+    }
+
+    private void Hit(IPuzzleRemovable removable)
+    {
+        PuzzlePiece piece = removable as PuzzlePiece;
+
+        // mixed with a crystal (not a rainbow): the piece becomes that crystal and goes off
+        if (mix != PuzzleCrystalType.None && mix != PuzzleCrystalType.Rainbow && piece != null && piece.mutatable && piece.isAlive)
+        {
+            piece.MutateCrystal(mix, PuzzleCrystalPower.From(mix));
+            piece.SetMark();
+        }
+
+        removable.TakeDamage(power, PuzzleRemoveEffectType.Rainbow, canSpreadMana);
+    }
+
+    private PuzzleCell CellOf(IPuzzleRemovable removable)
+    {
+        return grid[removable.column, removable.row];
+    }
+
+    public override void Loop()
+    {
+        base.Loop();
+
+        if (currentFrame == 1)
+        {
+            originPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
+
+            if (associated != null)
+            {
+                associatedPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
+                eventManager.remove.onSendScore.Invoke(bonus, Vector3.Lerp(origin.transform.position, associated.transform.position, 0.5f));
+            }
+        }
+
+        explodingEffect.Loop();
+
+        if (currentFrame == FireFrame)
+        {
+            for (int i = 0; i < routeList.Count; i++)
+            {
+                if (routeList[i].Count == 0)
+                {
+                    continue;
+                }
+
+                RainbowFireEffect effect = effectManager.rainbowFireEffectPool.Acquire();
+                effect.Play(origin);
+                effect.Move(CellOf(routeList[i][0]));
+                fireEffectList.Add(effect);
+                routeIndexList.Add(0);
+                fromList.Add(origin);
+            }
+
+            routeList.RemoveAll(route => route.Count == 0);
+            soundManager.bomb_rainbow.Play();
+        }
+
+        if (currentFrame <= FireFrame)
+        {
+            return;
+        }
+
+        bool burning = false;
+
+        for (int i = 0; i < fireEffectList.Count; i++)
+        {
+            RainbowFireEffect effect = fireEffectList[i];
+            List<IPuzzleRemovable> route = routeList[i];
+
+            if (routeIndexList[i] >= route.Count)
+            {
+                continue;
+            }
+
+            burning = true;
+            effect.Loop();
+
+            if (effect.isPlaying)
+            {
+                continue;
+            }
+
+            // reached its target: hit it, leave a line behind and jump to the next one
+            PuzzleCell to = CellOf(route[routeIndexList[i]]);
+            Hit(route[routeIndexList[i]]);
+
+            RainbowLineEffect lineEffect = effectManager.rainbowLineEffectPool.Acquire();
+            lineEffect.Play(fromList[i], to);
+            lineEffectList.Add(lineEffect);
+
+            fromList[i] = to;
+            routeIndexList[i]++;
+
+            if (routeIndexList[i] < route.Count && effect.count > 0)
+            {
+                effect.Move(CellOf(route[routeIndexList[i]]));
+            }
+            else
+            {
+                effect.Stop();
+            }
+        }
+
+        if (burning)
+        {
+            return;
+        }
+
+        if (endFrame == 0)
+        {
+            endFrame = currentFrame + 15;
+        }
+
+        if (currentFrame >= endFrame)
+        {
+            for (int i = fireEffectList.Count - 1; i >= 0; i--)
+            {
+                effectManager.rainbowFireEffectPool.Release(fireEffectList[i]);
+                fireEffectList.RemoveAt(i);
+            }
+            for (int i = lineEffectList.Count - 1; i >= 0; i--)
+            {
+                effectManager.rainbowLineEffectPool.Release(lineEffectList[i]);
+                lineEffectList.RemoveAt(i);
+            }
+            effectManager.explodingRainbowEffectPool.Release(explodingEffect);
+            isPlaying = false;
+        }
+    }
+}
