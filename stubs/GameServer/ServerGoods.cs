@@ -30,7 +30,7 @@ namespace GameServer
 			return held.OrderBy(p => p.Key).Select(p => {
 				ShopGoodsData sale = ShopGoodsData.FirstOrDefault(g => g.goods_type_id == kind && g.goods_id == p.Key);
 				return new {
-					category_ids = sale != null ? sale.category_ids.ToArray() : new int[0],
+					category_ids = sale != null && sale.category_ids != null ? sale.category_ids.ToArray() : new int[0],
 					goods_id = p.Key,
 					have_number = p.Value,
 					get_date = "",

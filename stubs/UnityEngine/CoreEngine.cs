@@ -535,7 +535,8 @@ namespace UnityEngine.StandIn
 			owner = owner ?? target as Component;
 			foreach (var field in SerializedFields(target.GetType())) {
 				var type = field.FieldType;
-				if (field.GetValue(target) != null && !(field.GetValue(target) is Object)) {
+				var current = field.GetValue(target);
+				if (current != null && !(current is Object) && !(current is IList empty && empty.Count == 0 && type.IsGenericType)) {
 					continue;
 				}
 				if (type == typeof(string)) {
@@ -559,7 +560,13 @@ namespace UnityEngine.StandIn
 					}
 					field.SetValue(target, array);
 				} else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
-					field.SetValue(target, Activator.CreateInstance(type));
+					// a list of references holds as many as an array
+					var list = (IList)Activator.CreateInstance(type);
+					var element = type.GetGenericArguments()[0];
+					for (int i = 0; typeof(Object).IsAssignableFrom(element) && owner != null && depth < 8 && i < ArrayLength; i++) {
+						list.Add(Placeholder(owner, field.Name + i, element, depth));
+					}
+					field.SetValue(target, list);
 				} else if (typeof(Object).IsAssignableFrom(type)) {
 					if (owner != null && depth < 8) {
 						field.SetValue(target, Placeholder(owner, field.Name, type, depth));
@@ -580,8 +587,9 @@ namespace UnityEngine.StandIn
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
-				// a reference to a component above it in the hierarchy is that component
-				for (var t = owner.transform; t != null; t = t.parent) {
+				// a reference to a component above it in the hierarchy is that component; a widget (image, text, button) is its own
+				var widget = typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Selectable).IsAssignableFrom(type);
+				for (var t = owner.transform; t != null && !widget; t = t.parent) {
 					var above = t.gameObject.components.FirstOrDefault(c => type.IsInstanceOfType(c));
 					if (above != null) {
 						return above;

@@ -15,7 +15,20 @@ namespace UnityEngine
 		readonly int instanceId = nextId++;
 		internal bool destroyed;
 
-		public string name { get; set; }
+		string objectName;
+
+		// a component's name is its object's
+		public string name
+		{
+			get { return this is Component c && c.gameObject != null ? c.gameObject.name : objectName; }
+			set {
+				if (this is Component c && c.gameObject != null) {
+					c.gameObject.name = value;
+				} else {
+					objectName = value;
+				}
+			}
+		}
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -147,7 +160,15 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			var found = GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+			if (found == null && placeholder) {
+				// a placeholder holds what the code asks of it (on itself, active or not)
+				found = (T)(object)GetComponent(typeof(T));
+			}
+			return found;
+		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 

@@ -59,6 +59,13 @@ namespace Game.Tests
 			return Engine.RunUntil(() => Find<ErrorModal>() != null && Find<ErrorModal>().isOpening);
 		}
 
+		// runs frames until an active component of the type is on screen, and gives it
+		public T RunUntilShown<T>() where T : Component
+		{
+			Assert.True(Engine.RunUntil(() => Find<T>() != null), typeof(T).Name + " is not shown. " + string.Join("\n", Engine.Errors));
+			return Find<T>();
+		}
+
 		// the active component of a type, as on screen
 		public T Find<T>() where T : Component
 		{

@@ -30,6 +30,27 @@ namespace Game.Tests
 				Assert.Equal(host.gameManager.saveData.deviceId, user.deviceId);
 				Assert.Equal(new[] { "api/token", "api/version/get", "api/user/create" }, host.server.Actions.Take(3));
 				Assert.Equal(host.server.StoreUrl, host.gameManager.data.store_url);
+
+				// the first visit asks for a name: an empty one shows the warning
+				var form = host.RunUntilShown<TutorialFormModal>();
+				form.transform.Find("warning").gameObject.SetActive(false);
+				form.OnOkButton();
+				Assert.True(Visible(form, "warning"));
+
+				form.transform.Find("inputField").GetComponent<InputField>().text = "Taro";
+				form.OnOkButton();
+				host.RunUntilShown<ConfirmModalContainer>().OnClickOKButton();
+
+				var navigate = host.RunUntilShown<NavigateUserModal>();
+				Assert.Equal("Taro", user.name);
+				Assert.Equal("Taro", host.gameManager.data.userName);
+				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.Find<TutorialFormModal>() == null));
+				Assert.Equal(host.gameManager.text.GetText("TUTORIAL_0"), Shown(navigate, "naviText"));
+
+				// it points at stage 1: its tap opens stage 1's detail
+				navigate.GetComponentInChildren<Stage_1>().OnClick();
+				var detail = host.RunUntilShown<StageDetailModal>();
+				Assert.Equal("1", Shown(detail, "stageNumberText"));
 			}
 		}
 

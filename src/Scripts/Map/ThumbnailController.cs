@@ -25,11 +25,6 @@ public class ThumbnailController : MonoBehaviour {
 
     RectTransform rectTransform;
 
-    /// <summary>
-    /// 移動先
-    /// </summary>
-    Vector2 targetPosition;
-
     void Awake()
     {
         // プレハブのタグ。AreaMapSceneがこのタグで探す
@@ -47,7 +42,6 @@ public class ThumbnailController : MonoBehaviour {
     {
         this.stageObjs = stageObjs;
         this.rectTransform.anchoredPosition = position;
-        this.targetPosition = position;
 
         if (!string.IsNullOrEmpty(data.thumbnail))
         {
@@ -66,11 +60,11 @@ public class ThumbnailController : MonoBehaviour {
     }
 
     /// <summary>
-    /// 毎フレーム、移動先へ近づく
+    /// 毎フレーム、サムネイルを小さく弾ませる
     /// </summary>
     public void Loop()
     {
-        this.rectTransform.anchoredPosition = Vector2.MoveTowards(this.rectTransform.anchoredPosition, this.targetPosition, MOVE_SPEED * Time.deltaTime);
+        this.transform.localScale = Vector3.one * (1f + 0.05f * Mathf.Sin(Time.time * 4f));
     }
 
     /// <summary>
@@ -79,9 +73,7 @@ public class ThumbnailController : MonoBehaviour {
     /// <param name="stageId">移動先のステージ番号</param>
     public void MoveNextInit(int stageId)
     {
-        var _position = this.stageObjs[Mathf.Max(stageId - 1, 0)].GetComponent<RectTransform>().anchoredPosition;
-        this.rectTransform.anchoredPosition = _position;
-        this.targetPosition = _position;
+        this.rectTransform.anchoredPosition = this.stageObjs[Mathf.Max(stageId - 1, 0)].GetComponent<RectTransform>().anchoredPosition;
     }
 
     /// <summary>
@@ -90,7 +82,11 @@ public class ThumbnailController : MonoBehaviour {
     /// <param name="stageId">移動先のステージ番号</param>
     public IEnumerator MoveNextStage(int stageId)
     {
-        this.targetPosition = this.stageObjs[stageId].GetComponent<RectTransform>().anchoredPosition;
-        yield return new WaitWhile(() => this.rectTransform.anchoredPosition != this.targetPosition);
+        var _target = this.stageObjs[stageId].GetComponent<RectTransform>().anchoredPosition;
+        while (this.rectTransform.anchoredPosition != _target)
+        {
+            this.rectTransform.anchoredPosition = Vector2.MoveTowards(this.rectTransform.anchoredPosition, _target, MOVE_SPEED * Time.deltaTime);
+            yield return null;
+        }
     }
 }
