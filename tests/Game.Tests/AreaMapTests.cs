@@ -97,10 +97,9 @@ namespace Game.Tests
 				Enter(host);
 				Assert.True(Engine.RunUntil(() => StageIcon(3) != null));
 				StageIcon(3).OnClick();
-				var detail = host.RunUntilShown<StageDetailModal>();
-				Assert.True(Engine.RunUntil(() => detail.isOpening));
+				var detail = host.RunUntilOpen<StageDetailModal>();
 				detail.OnStart();
-				host.RunUntilShown<HeartRecoverModal>();
+				host.RunUntilOpen<HeartRecoverModal>();
 				Assert.Equal("AreaMap", host.scene);
 
 				// with hearts, stage 2's file is shown with its colour target, and start enters its puzzle
@@ -109,8 +108,7 @@ namespace Game.Tests
 				Enter(host);
 				Assert.True(Engine.RunUntil(() => StageIcon(3) != null));
 				StageIcon(3).OnClick();
-				detail = host.RunUntilShown<StageDetailModal>();
-				Assert.True(Engine.RunUntil(() => detail.isOpening));
+				detail = host.RunUntilOpen<StageDetailModal>();
 				Assert.Equal("2", Shown(detail, "stageNumberText"));
 				Assert.Equal(host.gameManager.text.GetText("QUEST_DESCRIPTION_3"), Shown(detail, "target"));
 
@@ -122,38 +120,62 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BoostIsBoughtWithStones()
+		public void BoostsArePickedAndBoughtWithStones()
 		{
 			using (var host = new GameHost()) {
 				var user = NewUser(host, 2);
 				user.stone = 7;
-				Enter(host);
+				user.SetGoods(5, 2, 1);
+				var map = Enter(host);
 				Assert.True(Engine.RunUntil(() => StageIcon(3) != null));
-				StageIcon(3).OnClick();
 
-				// the prefab's boost nodes: broom (1), circle (2), powder (3), none picked
-				var detail = Engine.Objects.SelectMany(go => go.GetComponents<StageDetailModal>()).Last();
-				var nodes = detail.GetComponentsInChildren<BoosterItemNode>(true);
-				for (int i = 0; i < nodes.Length; i++) {
-					SetInspectorValue(nodes[i], "itemId", i < 3 ? i + 1 : 0);
-					nodes[i].transform.Find("btn_on").GetComponent<Image>().enabled = false;
+				// the detail prefab's boost nodes: broom (1), circle (2), powder (3), none picked
+				var prefab = (GameObject)typeof(AreaMapScene).GetField("stageDetailModalPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(map);
+				var prefabNodes = prefab.GetComponent<StageDetailModal>().GetComponentsInChildren<BoosterItemNode>(true);
+				for (int i = 0; i < prefabNodes.Length; i++) {
+					SetInspectorValue(prefabNodes[i], "itemId", i < 3 ? i + 1 : 0);
+					prefabNodes[i].transform.Find("btn_on").GetComponent<Image>().enabled = false;
 				}
-				Assert.True(Engine.RunUntil(() => detail.isOpening));
-				Assert.Contains("api/user/goods/list", host.server.Actions);
+
+				StageIcon(3).OnClick();
+				var detail = host.RunUntilOpen<StageDetailModal>();
+				var nodes = detail.GetComponentsInChildren<BoosterItemNode>();
+				Assert.Equal(new[] { "x0", "x1", "x0" }, nodes.Take(3).Select(node => Shown(node, "numberText")));
+
+				// the circle held is picked
+				nodes[1].OnClick();
+				Assert.Equal("x0", Shown(nodes[1], "numberText"));
 
 				// no broom: its tap offers the packs for sale; the pack of one is bought with stones
 				nodes[0].OnClick();
-				var buy = host.RunUntilShown<BuyBoostItemModal>();
-				Assert.True(Engine.RunUntil(() => buy.isOpening));
+				var buy = host.RunUntilOpen<BuyBoostItemModal>();
 				var packs = buy.GetComponentsInChildren<BuyBoostItemNode>();
 				Assert.Equal(new[] { "x1", "x3" }, packs.Select(pack => Shown(pack, "countText")));
 				packs[0].OnBuy();
-				host.RunUntilShown<ConfirmModalContainer>().OnClickOKButton();
-				host.RunUntilShown<AlertModal>().OnClickOKButton();
+				host.RunUntilOpen<ConfirmModal>();
+				host.Newest<ConfirmModalContainer>().OnClickOKButton();
+				host.RunUntilOpen<AlertModal>().OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => host.Find<AlertModal>() == null));
 				Assert.Equal(2, user.stone);
 				Assert.Equal(2, host.gameManager.data.stone);
 				Assert.Equal(1, user.GoodsCount(5, 1));
 
+				// too few stones for the pack of three: the stone shop is opened
+				packs[1].OnBuy();
+				host.RunUntilOpen<ConfirmModal>();
+				host.Newest<ConfirmModalContainer>().OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => host.server.Actions.Contains("api/store/product")));
+				Assert.Equal(1, user.GoodsCount(5, 1));
+
+				buy.OnCloseBtn();
+				Assert.True(Engine.RunUntil(() => Shown(nodes[0], "numberText") == "x1"));
+
+				// the puzzle starts with the picked circle, which the server takes
+				detail.OnStart();
+				Assert.True(host.RunUntilScene("Puzzle"));
+				Assert.True(Engine.RunUntil(() => user.playingQuestId == 3));
+				Assert.Equal(0, user.GoodsCount(5, 2));
+				Assert.Equal(1, user.GoodsCount(5, 1));
 			}
 		}
 
@@ -195,14 +217,13 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => StageIcon(3) != null));
 
 				host.Find<AreaMap>().OnCharacterClick();
-				var modal = host.RunUntilShown<MapPresentModal>();
-				Assert.True(Engine.RunUntil(() => modal.isOpening));
+				var modal = host.RunUntilOpen<MapPresentModal>();
 				Assert.Equal("12", Shown(modal, "totalStarCountText"));
 
 				// 12 stars: the first present (a heart, at 10) is received, the next (at 25) is not yet
 				var nodes = modal.GetComponentsInChildren<MapPresentNode>();
 				nodes[0].OnGetBtn();
-				host.RunUntilShown<AlertModal>();
+				host.RunUntilOpen<AlertModal>();
 				Assert.Equal(4, user.life);
 				Assert.Equal(4, host.gameManager.data.heart);
 				Assert.Contains(1, user.receivedMapRewards);
@@ -234,8 +255,7 @@ namespace Game.Tests
 
 				// one modal per reward
 				foreach (var reward in result.result.response.reward) {
-					var gift = host.RunUntilShown<GetStageGiftModal>();
-					Assert.True(Engine.RunUntil(() => gift.isOpening));
+					var gift = host.RunUntilOpen<GetStageGiftModal>();
 					Assert.Equal("x" + reward.give_count, Shown(gift, "itemCountText"));
 					gift.OnClickOKButton();
 					Assert.True(Engine.RunUntil(() => host.Find<GetStageGiftModal>() == null));

@@ -66,6 +66,19 @@ namespace Game.Tests
 			return Find<T>();
 		}
 
+		// runs frames until a modal of the type opens (the newest one), and gives it
+		public T RunUntilOpen<T>() where T : IModal
+		{
+			Assert.True(Engine.RunUntil(() => Newest<T>() != null && Newest<T>().isOpening), typeof(T).Name + " is not open. " + string.Join("\n", Engine.Errors));
+			return Newest<T>();
+		}
+
+		// the newest active component of a type: the modal opened last
+		public T Newest<T>() where T : Component
+		{
+			return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).LastOrDefault();
+		}
+
 		// the active component of a type, as on screen
 		public T Find<T>() where T : Component
 		{
