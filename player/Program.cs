@@ -42,11 +42,21 @@ static class Program
 			} else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var count)) {
 				Step(count);
 			} else if (words[0] == "tap" && words.Length >= 2) {
-				if (Tap(words[1], words.Skip(2).ToArray())) {
+				var on = words.Last().StartsWith("@") ? words.Last().Substring(1) : null;
+				if (Tap(words[1], words.Skip(2).Take(words.Length - (on != null ? 3 : 2)).ToArray(), on)) {
 					Step(FramesPerStep);
 				}
+			} else if (words[0] == "type" && words.Length >= 2) {
+				// the keyboard: the text goes into the input field on screen
+				var field = Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<InputField>()).LastOrDefault();
+				if (field != null) {
+					field.text = line.Trim().Substring(5);
+					Step(1);
+				}
+			} else if (words[0] == "drag" && words.Length == 3 && float.TryParse(words[2], out var distance)) {
+				Drag(words[1], distance);
 			} else {
-				Console.WriteLine("commands: tap Type.Method [args] | frames N | quit");
+				Console.WriteLine("commands: tap Type.Method [args] [@object] | type text | drag Type dy | frames N | quit");
 			}
 		}
 		server?.Stop();
@@ -88,8 +98,29 @@ static class Program
 		return transform.parent == null ? transform.gameObject.name : Path(transform.parent) + "/" + transform.gameObject.name;
 	}
 
+	// a finger moved up (dy > 0) or down across the object that carries Type
+	static void Drag(string typeName, float distance)
+	{
+		var target = Engine.Objects.Where(go => go.activeInHierarchy)
+			.SelectMany(go => go.GetComponents<MonoBehaviour>())
+			.LastOrDefault(c => c.GetType().Name == typeName);
+		if (!(target is UnityEngine.EventSystems.IBeginDragHandler begin) || !(target is UnityEngine.EventSystems.IEndDragHandler end)) {
+			Console.WriteLine("no active " + typeName + " to drag");
+			return;
+		}
+		UnityEngine.StandIn.Pointer.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		begin.OnBeginDrag(null);
+		for (int i = 0; i < 5; i++) {
+			UnityEngine.StandIn.Pointer.position = UnityEngine.StandIn.Pointer.position + new Vector3(0, distance / 5, 0);
+			Engine.RunFrame();
+		}
+		end.OnEndDrag(null);
+		Step(FramesPerStep);
+	}
+
 	// what a tap on the button wired to Type.Method does: calls it on the active object that carries Type
-	static bool Tap(string target, string[] args)
+	// (the one named @object, when several do)
+	static bool Tap(string target, string[] args, string objectName)
 	{
 		var dot = target.LastIndexOf('.');
 		if (dot < 0) {
@@ -100,7 +131,7 @@ static class Program
 		var methodName = target.Substring(dot + 1);
 		var component = Engine.Objects.Where(go => go.activeInHierarchy)
 			.SelectMany(go => go.GetComponents<MonoBehaviour>())
-			.LastOrDefault(c => c.GetType().Name == typeName);
+			.LastOrDefault(c => c.GetType().Name == typeName && (objectName == null || c.gameObject.name == objectName));
 		if (component == null) {
 			Console.WriteLine("no active " + typeName);
 			return false;
