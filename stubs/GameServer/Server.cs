@@ -64,6 +64,11 @@ namespace GameServer
 			actions["api/user/goods/use"] = UserGoodsUse;
 			actions["api/ad/status"] = AdStatus;
 			actions["api/ad/reward"] = AdReward;
+			actions["api/gacha/list"] = GachaList;
+			actions["api/gacha/lottery"] = GachaLottery;
+			actions["api/snsincentive/detail"] = SnsIncentiveDetail;
+			actions["api/snsincentive/execute"] = SnsIncentiveExecute;
+			actions["api/notice/list"] = NoticeList;
 		}
 
 		public void Start(int port = 0)

@@ -42,6 +42,9 @@ namespace GameServer
 		public DateTime countDay;
 		public Dictionary<int, int> adViewsToday = new Dictionary<int, int>();
 		public Dictionary<int, int> shopBuysToday = new Dictionary<int, int>();
+		// Free gacha draws, by "day/gacha id"; SNS share incentives had.
+		public Dictionary<string, int> gachaFreeDraws = new Dictionary<string, int>();
+		public int snsIncentives;
 
 		public int GoodsCount(int typeId, int goodsId)
 		{

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: UI state and events (UnityEngine.UI, .Events, .EventSystems), the Animator
-// (no clips: a trigger completes at once and sends the clip's end event), audio and cameras (silent, blank).
+// (no clips: a trigger's clip lasts a third of a second and sends the clip's end event), audio and cameras (silent, blank).
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -121,9 +123,28 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-		// no clips: the trigger's clip ends at once; "Show"/"Hide" clips fade a CanvasGroup in or out,
+		// the length of every clip, in game time
+		public const float ClipLength = 1f / 3f;
+
+		// no clips: the trigger's clip lasts ClipLength; "Show"/"Hide" clips fade a CanvasGroup in or out,
 		// and the clip's end event ("On<Trigger>Complete") reaches the object as the clip would send it
 		public void SetTrigger(string name)
+		{
+			var owner = gameObject.GetComponents<MonoBehaviour>().FirstOrDefault();
+			if (owner == null) {
+				EndClip(name);
+			} else {
+				StandIn.Engine.StartCoroutine(owner, Clip(name));
+			}
+		}
+
+		IEnumerator Clip(string name)
+		{
+			yield return new WaitForSeconds(ClipLength);
+			EndClip(name);
+		}
+
+		void EndClip(string name)
 		{
 			var group = gameObject.GetComponent<CanvasGroup>();
 			if (group != null && name == "Show") {

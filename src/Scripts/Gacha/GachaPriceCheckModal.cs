@@ -32,7 +32,7 @@ public class GachaPriceCheckModal : IModal
 		
 		var usePriceData = type == 3 ? gameManager.data.stone : gameManager.data.drop;
 		var desc = new StringBuilder()
-			.Append(gameManager.text.GetText(GameTextKey.GetNameKey(type, id)))
+			.Append(gameManager.text.GetText(GameTextKey.GetNameKey(type, 1)))
 			.Append("を")
 			.Append((count.ToString() + "個").ChangeColor("#ff0156"))
 			.Append("使用して\n")

@@ -43,12 +43,4 @@ public class GachaResultListPhase : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 	}
-
-	/// <summary>
-	/// ガチャトップへ戻る
-	/// </summary>
-	public void OnClickBackButton()
-	{
-		gameManager.scene.ChangeScene(GameSceneName.Gacha);
-	}
 }
