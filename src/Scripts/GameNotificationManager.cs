@@ -9,7 +9,12 @@ using UnityEngine;
 public class GameNotificationManager : MonoBehaviour
 {
 	public string token { get; private set; }
-	public bool isOn { get; set; }
+	// 通知のオン・オフ。端末に保存する
+	public bool isOn
+	{
+		get { return PlayerPrefs.GetInt("Notification", 1) != 0; }
+		set { PlayerPrefs.SetInt("Notification", value ? 1 : 0); }
+	}
 	public readonly List<string> scheduled = new List<string>();
 
 	public void Init(bool isOn)

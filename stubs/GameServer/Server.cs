@@ -64,6 +64,18 @@ namespace GameServer
 			actions["api/user/goods/use"] = UserGoodsUse;
 			actions["api/ad/status"] = AdStatus;
 			actions["api/ad/reward"] = AdReward;
+			actions["api/notice/list"] = NoticeList;
+			actions["api/login/bonus/receive"] = LoginBonusReceive;
+			actions["api/compensation/detail"] = CompensationDetail;
+			actions["api/compensation/receive"] = CompensationReceive;
+			actions["api/user/takeover/password"] = UserTakeoverPassword;
+			actions["api/user/takeover"] = UserTakeover;
+			actions["api/user/review/status"] = UserReviewStatus;
+			actions["api/user/review/execute"] = UserReviewExecute;
+			actions["api/thumbnail/save"] = ThumbnailSave;
+			actions["api/thumbnail/list"] = ThumbnailList;
+			actions["api/garden/get"] = GardenGet;
+			actions["api/sanriofriends/walklist"] = DradavanFriendsWalkList;
 		}
 
 		public void Start(int port = 0)
@@ -137,7 +149,9 @@ namespace GameServer
 		private void Handle(HttpListenerContext context)
 		{
 			string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
-			if (context.Request.HttpMethod == "GET") {
+			if (context.Request.HttpMethod == "PUT") {
+				Put(context, path);
+			} else if (context.Request.HttpMethod == "GET") {
 				ServeFile(context.Response, path);
 			} else if (context.Request.HttpMethod == "POST" && path.StartsWith("api/")) {
 				string body;
@@ -157,12 +171,36 @@ namespace GameServer
 
 		private void ServeFile(HttpListenerResponse response, string path)
 		{
+			byte[] upload;
+			lock (gate) {
+				Uploads.TryGetValue(path, out upload);
+			}
+			if (upload != null) {
+				Send(response, upload);
+				return;
+			}
 			string file = Path.GetFullPath(Path.Combine(dataFolder, path));
 			if (!file.StartsWith(dataFolder + Path.DirectorySeparatorChar) || !File.Exists(file)) {
 				response.StatusCode = 404;
 				return;
 			}
-			byte[] bytes = File.ReadAllBytes(file);
+			Send(response, File.ReadAllBytes(file));
+		}
+
+		// An uploaded file (the stand-in S3's PUT) is kept in memory and served at its path.
+		private void Put(HttpListenerContext context, string path)
+		{
+			using (var memory = new MemoryStream()) {
+				context.Request.InputStream.CopyTo(memory);
+				lock (gate) {
+					Uploads[path] = memory.ToArray();
+				}
+			}
+			context.Response.StatusCode = 200;
+		}
+
+		private static void Send(HttpListenerResponse response, byte[] bytes)
+		{
 			response.StatusCode = 200;
 			response.ContentType = "application/octet-stream";
 			response.ContentLength64 = bytes.Length;

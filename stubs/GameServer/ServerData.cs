@@ -23,6 +23,9 @@ namespace GameServer
 		public List<ShopGoodsData> ShopGoodsData { get; private set; }
 		public List<AdData> AdData { get; private set; }
 		public List<EventData> EventData { get; private set; }
+		// data/login_bonuses.json, data/compensations.json
+		public List<LoginBonusData> LoginBonusData { get; private set; }
+		public List<CompensationData> CompensationData { get; private set; }
 
 		private static readonly JsonSerializerOptions dataOptions = new JsonSerializerOptions {
 			IncludeFields = true,
@@ -38,6 +41,8 @@ namespace GameServer
 			ShopGoodsData = (Read<ShopGoodsFile>("shop_goods.json") ?? new ShopGoodsFile()).shop_goods;
 			AdData = (Read<AdFile>("ads.json") ?? new AdFile()).ads;
 			EventData = (Read<EventFile>("events.json") ?? new EventFile()).event_list;
+			LoginBonusData = (Read<LoginBonusFile>("login_bonuses.json") ?? new LoginBonusFile()).login_bonuses;
+			CompensationData = (Read<CompensationFile>("compensations.json") ?? new CompensationFile()).compensations;
 			puzzleCache.Clear();
 		}
 

@@ -106,11 +106,11 @@ namespace GameServer
 				{ "number_of_follow", 0 },
 				{ "number_of_follower", 0 },
 				{ "language", user.language },
-				{ "review_flag", 0 },
+				{ "review_flag", user.reviewed ? 1 : 0 },
 				{ "admin_user", new { id = user.id, social_id = 0, contact_id = user.contactId } },
 				{ "sns_account", new { sns_type = user.snsType } },
 				{ "life", LifeAnswer(user) },
-				{ "incentive", new { goods_id = 0, goods_type_id = 0, give_count = 0 } }
+				{ "incentive", ReviewIncentiveAnswer() }
 			};
 		}
 	}

@@ -38,6 +38,15 @@ namespace GameServer
 		// Goods waiting in the present box (ad rewards not taken directly).
 		public List<Goods> presents = new List<Goods>();
 
+		// Login bonuses by id; apology gifts received; the take-over code and its email ("" when none); the store review;
+		// when the garden photo was published (null: never).
+		public Dictionary<int, LoginBonusState> loginBonuses = new Dictionary<int, LoginBonusState>();
+		public HashSet<int> receivedCompensations = new HashSet<int>();
+		public string takeoverPassword = "";
+		public string takeoverEmail = "";
+		public bool reviewed;
+		public DateTimeOffset? thumbnailSavedAt;
+
 		// Daily counts: the day they count for, ad views by ad id, shop buys by shop goods id.
 		public DateTime countDay;
 		public Dictionary<int, int> adViewsToday = new Dictionary<int, int>();

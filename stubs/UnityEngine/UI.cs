@@ -281,7 +281,8 @@ namespace UnityEngine.UI
 		public RectTransform viewport;
 		public bool horizontal;
 		public bool vertical = true;
-		public float verticalNormalizedPosition;
+		// a new scroll view shows its top
+		public float verticalNormalizedPosition = 1f;
 		public Vector2 velocity;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 

@@ -4,9 +4,15 @@ using UnityEngine;
 /*
  * タイトルシーン
  * バージョンを確認し、新しい端末ならユーザーを作成してチュートリアルへ、登録済みならログインしてマイページへ
+ * データ引継ぎボタン: 引継ぎが閉じるまで待ってから進む
  */
 public class TitleScene : IGameScene
 {
+	[SerializeField]
+	private GameObject takeOverModalPrefab;
+
+	private TakeOverModal takeOverModal;
+
 	public override IEnumerator Enter(IGameSceneParameter param)
 	{
 		GameAPIRequest<VersionGetResponseJSON> versionRequest = gameManager.api.Post(new VersionGetRequestJSON());
@@ -21,6 +27,8 @@ public class TitleScene : IGameScene
 			gameManager.scene.ChangeScene(GameSceneName.Title);
 			yield break;
 		}
+
+		yield return new WaitWhile(() => takeOverModal != null && takeOverModal.isOpening);
 
 		if (gameManager.saveData.userId == 0)
 		{
@@ -51,5 +59,11 @@ public class TitleScene : IGameScene
 			gameManager.analytics.TrackLoginEvent();
 			gameManager.scene.ChangeScene(GameSceneName.Mypage);
 		}
+	}
+
+	public void OnClickTakeOverButton()
+	{
+		takeOverModal = Instantiate(takeOverModalPrefab).GetComponent<TakeOverModal>();
+		StartCoroutine(takeOverModal.Open(transform, gameManager));
 	}
 }
