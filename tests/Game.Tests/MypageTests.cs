@@ -67,15 +67,36 @@ namespace Game.Tests
 			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 		}
 
+		static bool Opened<T>() where T : IModal
+		{
+			return Engine.Objects.SelectMany(go => go.GetComponents<T>()).Any(m => m.isOpening);
+		}
+
 		static T RunUntilGone<T>(GameHost host, T modal) where T : Component
 		{
 			Assert.True(Engine.RunUntil(() => !modal || !modal.gameObject.activeInHierarchy), Log(host));
 			return modal;
 		}
 
+		// the confirm asked last: OK
+		static void ConfirmOK(GameHost host)
+		{
+			Assert.True(Engine.RunUntil(() => host.Newest<ConfirmModalContainer>() != null && !host.Newest<ConfirmModalContainer>().isOK), Log(host));
+			host.Newest<ConfirmModalContainer>().OnClickOKButton();
+		}
+
+		// the list modals' node prefabs carry their node, as the prefabs hold it
+		static void ListNodes(Component owner)
+		{
+			Field<GameObject>(Field<NoticeListController>(Field<GameObject>(owner, "newsModalPrefab").GetComponent<NewsModal>(), "controller"), "nodePrefab").GetComponent<NoticeNode>();
+			Field<GameObject>(Field<GameObject>(owner, "campaignListModalPrefab").GetComponent<CampaignListModal>(), "nodePrefab").GetComponent<CampaignListElement>();
+		}
+
 		static OptionModal OpenOptions(GameHost host)
 		{
-			host.Find<CommonHeader>().OnClickOptionButton();
+			var header = host.Find<CommonHeader>();
+			ListNodes(Field<GameObject>(header, "optionModalPrefab").GetComponent<OptionModal>());
+			header.OnClickOptionButton();
 			return host.RunUntilOpen<OptionModal>();
 		}
 
@@ -145,8 +166,167 @@ namespace Game.Tests
 				host.Restart();
 				Assert.True(host.RunUntilScene("Mypage"));
 				host.RunUntilOpen<MypagePickupModal>();
-				Assert.Null(host.Find<LoginBonusModal>());
+				Assert.False(Opened<LoginBonusModal>());
 				Assert.Equal(2, user.presents.Count);
+			}
+		}
+
+		[Fact]
+		public void NewsListsPagesAndAnApologyGivesItsGiftOnce()
+		{
+			using (var host = new GameHost()) {
+				var user = KnownUser(host);
+				OpenOptions(host).OnClickNewsButton();
+				var news = host.RunUntilOpen<NewsModal>();
+				var list = news.GetComponentInChildren<ModalScrollView>();
+				Assert.Equal(10, list.dataList.Count);
+				Assert.Equal("メンテナンスのお詫び", Shown(list.nodeList[0], "titleText"));
+
+				// scrolled past the middle: the next page
+				var scrollRect = Field<ScrollRect>(list, "scrollRect");
+				scrollRect.verticalNormalizedPosition = 0.4f;
+				list.OnValueChanged(Vector2.zero);
+				Assert.True(Engine.RunUntil(() => list.dataList.Count == 12), Log(host));
+
+				// the apology's detail: its gift received once
+				var apology = (NoticeNode)list.nodeList[0];
+				apology.OnNewsDetailModal();
+				var detail = host.RunUntilOpen<NewsDetailModal>();
+				Assert.Equal("ご迷惑をおかけしました。お詫びにまほう石を5個お贈りします。", Shown(detail, "description"));
+				Assert.True(Visible(detail, "getBtn"));
+				detail.OnGetBtn();
+				var alert = host.RunUntilOpen<AlertModal>();
+				Assert.Equal("アイテムを取得しました。", Shown(alert, "bodyText"));
+				Assert.Equal(5, user.stone);
+				Assert.Equal(5, host.gameManager.data.stone);
+				Assert.False(Visible(detail, "getBtn"));
+				alert.OnClickOKButton();
+				detail.OnClose();
+				RunUntilGone(host, detail);
+
+				apology.OnNewsDetailModal();
+				detail = host.RunUntilOpen<NewsDetailModal>();
+				Assert.False(Visible(detail, "getBtn"));
+				Assert.True(Visible(detail, "getBtnEmpty"));
+			}
+		}
+
+		[Fact]
+		public void PickupAndCampaignsPutOffForTodayStayClosed()
+		{
+			using (var host = new GameHost()) {
+				KnownUser(host, prepare: user => {
+					PlayerPrefs.SetInt("TutorialMypageFirst", 1);
+					PlayerPrefs.SetInt("TutorialMypageSecond", 1);
+				}, quiet: false);
+				ListNodes(host.Find<MypageScene>());
+				foreach (var bonus in Enumerable.Range(0, 2)) {
+					host.RunUntilOpen<LoginBonusModal>().OnClickOKButton();
+					Engine.RunFrames(5);
+				}
+
+				// the gacha pickup: put off for today
+				var pickup = host.RunUntilOpen<MypagePickupModal>();
+				var toggle = Field<Toggle>(pickup, "dontShowTodayToggle");
+				Assert.False(toggle.isOn);
+				toggle.isOn = true;
+				pickup.OnClickCloseButton();
+
+				// the campaigns: a page opens its address, one its detail; put off for today
+				var campaigns = host.RunUntilOpen<CampaignListModal>();
+				var elements = campaigns.GetComponentInChildren<ModalScrollView>().nodeList.Cast<CampaignListElement>().ToList();
+				Assert.Equal(3, campaigns.GetComponentInChildren<ModalScrollView>().dataList.Count);
+				elements.Single(e => e.GetThumbnailUrl() != null && e.GetThumbnailUrl().EndsWith("site.png")).OnClick();
+				Assert.Contains("https://www.puzzle-game.example/", Application.openedURLs);
+				elements.Single(e => e.GetThumbnailUrl() != null && e.GetThumbnailUrl().EndsWith("sale.png")).OnClick();
+				Assert.True(Engine.RunUntil(() => Visible(campaigns, "detail")));
+				campaigns.OnClickDetailCloseButton();
+				Field<Toggle>(campaigns, "dontShowTodayToggle").isOn = true;
+				campaigns.OnClickCloseButton();
+
+				var news = host.RunUntilOpen<NewsModal>();
+				news.OnClose();
+				Assert.Equal(Today, host.gameManager.saveData.PickupDontShowToday);
+				Assert.Equal(Today, host.gameManager.saveData.CampaignDontShowToday);
+
+				// the next visit today: neither
+				int before = host.server.Actions.Count;
+				host.Restart();
+				Assert.True(host.RunUntilScene("Mypage"));
+				ListNodes(host.Find<MypageScene>());
+				host.RunUntilOpen<NewsModal>();
+				Assert.False(Opened<MypagePickupModal>());
+				Assert.False(Opened<CampaignListModal>());
+			}
+		}
+
+		[Fact]
+		public void OptionsSaveAndApplyTheSoundAndNotificationsAndGoBackToTitle()
+		{
+			using (var host = new GameHost()) {
+				var user = KnownUser(host);
+				var options = OpenOptions(host);
+				Assert.True(Field<Toggle>(options, "bgmToggle").isOn);
+				options.ToggleBGM(false);
+				options.ToggleSE(false);
+				options.ToggleNotification(false);
+				Assert.False(host.gameManager.audio.BGM);
+				Assert.False(host.gameManager.audio.SE);
+				user.pushToken = "before";
+
+				// closed: the push token goes off on the server
+				options.OnClickCloseButton();
+				Assert.True(Engine.RunUntil(() => user.pushToken == ""), Log(host) + user.pushToken);
+
+				host.Restart();
+				Assert.True(host.RunUntilScene("Mypage"));
+				Assert.False(host.gameManager.saveData.BGM);
+				Assert.False(host.gameManager.saveData.SE);
+				Assert.False(host.gameManager.saveData.Notification);
+				Assert.False(host.gameManager.audio.BGM);
+				EnteredMypage(host, 0);
+
+				options = OpenOptions(host);
+				Assert.False(Field<Toggle>(options, "bgmToggle").isOn);
+				// back to title: Title checks the version and signs in again
+				int before = host.server.Actions.Count;
+				options.OnClickBackToTitleButton();
+				ConfirmOK(host);
+				Assert.True(Engine.RunUntil(() => host.server.Actions.Skip(before).Take(2).SequenceEqual(new[] { "api/version/get", "api/user/auth" })), Log(host));
+			}
+		}
+
+		[Fact]
+		public void ProfileEditsTheNameAndTextAndRefusesAnEmptyName()
+		{
+			using (var host = new GameHost()) {
+				var user = KnownUser(host);
+				OpenOptions(host).OnClickProfileButton();
+				var profile = host.RunUntilOpen<UserProfileModal>();
+				Assert.Equal(user.name, Shown(profile, "nameText"));
+
+				profile.OnClickNameEditButton();
+				var form = host.RunUntilShown<FormModalContainer>();
+				var input = Field<InputField>(form, "inputField");
+				input.text = "";
+				form.OnOkButton();
+				Assert.True(Visible(form, "warning"));
+
+				input.text = "Hanako";
+				form.OnOkButton();
+				ConfirmOK(host);
+				Assert.True(Engine.RunUntil(() => Shown(profile, "nameText") == "Hanako"), Log(host) + Shown(profile, "nameText") + user.name);
+				Assert.Equal("Hanako", user.name);
+				Assert.Equal("Hanako", host.gameManager.data.userName);
+
+				profile.OnClickMessageEditButton();
+				Assert.True(Engine.RunUntil(() => host.Newest<FormModalContainer>() != form));
+				form = host.Newest<FormModalContainer>();
+				Field<InputField>(form, "inputField").text = "よろしくね";
+				form.OnOkButton();
+				ConfirmOK(host);
+				Assert.True(Engine.RunUntil(() => Shown(profile, "messageText") == "よろしくね"), Log(host));
+				Assert.Equal("よろしくね", user.profile);
 			}
 		}
 	}
