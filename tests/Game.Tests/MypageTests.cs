@@ -329,5 +329,116 @@ namespace Game.Tests
 				Assert.Equal("よろしくね", user.profile);
 			}
 		}
+
+		[Fact]
+		public void HelpShowsTheFaqAndTermsAndTheContactFormOpensTheMail()
+		{
+			using (var host = new GameHost()) {
+				KnownUser(host);
+				var options = OpenOptions(host);
+				// the contact form's inquiry types, as its prefab holds them
+				var contactPrefab = Field<GameObject>(Field<GameObject>(Field<GameObject>(options, "helpModalPrefab").GetComponent<HelpModal>(), "confirmPolicyModalPrefab")
+					.GetComponent<ConfirmPolicyModal>(), "editContactModalPrefab").GetComponent<EditContactModal>();
+				Field<Dropdown>(contactPrefab, "inquiryDropDown").options.AddRange(new[] { new Dropdown.OptionData { text = "不具合" }, new Dropdown.OptionData { text = "その他" } });
+				options.OnClickHelpButton();
+				var help = host.RunUntilOpen<HelpModal>();
+
+				// the FAQ: its questions by block, an answer
+				help.OnFAQ();
+				var faq = host.RunUntilOpen<FAQModal>();
+				var questions = faq.GetComponentsInChildren<FAQNode>();
+				Assert.Equal(3, questions.Length);
+				Assert.Equal(host.gameManager.text.GetText("FAQ_ELEMENT_1_2"), Shown(questions[1], "question"));
+				questions[1].OnClick();
+				var answer = host.RunUntilOpen<FAQDetailModal>();
+				Assert.Equal(host.gameManager.text.GetText("FAQ_DESCRIPTION_1_2"), Shown(answer, "answer"));
+				answer.OnClose();
+				faq.OnClose();
+
+				// the terms
+				help.OnClickTextView("TERMS_2");
+				var terms = host.RunUntilOpen<HelpTextModal>();
+				Assert.Equal(host.gameManager.text.GetText("TERMS_TITLE"), Shown(terms, "contentTitleText"));
+				Assert.Equal(new[] { "TERMS_CONTENT_0", "TERMS_CONTENT_1" }.Select(host.gameManager.text.GetText), terms.GetComponentsInChildren<Text>().Where(t => t.name.StartsWith("helpTextPrefab")).Select(t => t.text));
+				terms.OnClose();
+
+				// the contact: the policy agreed, the form filled, the mail opened with the contact code
+				help.OnConfirmPolicy();
+				host.RunUntilOpen<ConfirmPolicyModal>().OnEditContactInfo();
+				var contact = host.RunUntilOpen<EditContactModal>();
+				contact.OnConfirmContact();
+				Assert.True(Visible(contact, "detailCaution"));
+				contact.OnMailAddressChanged("taro@example.com");
+				contact.OnInquiryTypeChanged(1);
+				contact.OnDetailChanged("ハートが増えません");
+				contact.OnConfirmContact();
+				var confirm = host.RunUntilOpen<ConfirmContactModal>();
+				Assert.Equal("その他", Shown(confirm, "inquiryType"));
+				confirm.OnSend();
+				string mail = Application.openedURLs.Last();
+				Assert.StartsWith("mailto:" + host.server.ContactMailAddress + "?subject=" + Uri.EscapeDataString("お問い合わせ(その他)"), mail);
+				Assert.Contains(Uri.EscapeDataString("ハートが増えません"), mail);
+				Assert.Contains(Uri.EscapeDataString("お問い合わせコード : " + host.server.Users.Values.Single().contactId), mail);
+			}
+		}
+
+		// the title's take-over button, tapped before the start goes on
+		static TakeOverModal TakeOver(GameHost host)
+		{
+			Assert.True(host.RunUntilScene("Title"));
+			host.Find<TitleScene>().OnClickTakeOverButton();
+			return host.RunUntilOpen<TakeOverModal>();
+		}
+
+		[Fact]
+		public void TakeOverCodeMovesTheUserToAnotherDevice()
+		{
+			using (var host = new GameHost()) {
+				var user = KnownUser(host);
+
+				// the first device publishes a code for its mail address
+				host.Restart();
+				var takeOver = TakeOver(host);
+				takeOver.OnClickPublishButton();
+				var publish = host.RunUntilOpen<TakeOverPublishModal>();
+				Assert.Equal("@puzzle-game.example", Shown(publish, "domainText"));
+				Field<InputField>(publish, "takeOverAdress").text = "taro@example.com";
+				publish.OnClickPublishButton();
+				host.RunUntilOpen<AlertModal>().OnClickOKButton();
+				string code = Shown(publish, "takeOverCode");
+				Assert.Equal(user.takeoverPassword, code);
+				Assert.NotEqual("", code);
+				publish.OnClickOkButton();
+				takeOver.OnClickBackButton();
+				Assert.True(host.RunUntilScene("Mypage"));
+
+				// another device: a wrong code shows the server's message
+				Settings.PersistentDataPath = Settings.PersistentDataPath + "-other";
+				PlayerPrefs.DeleteAll();
+				host.Restart();
+				takeOver = TakeOver(host);
+				takeOver.OnClickInputButton();
+				var input = host.RunUntilOpen<TakeOverInputModal>();
+				Field<InputField>(input, "takeOverAdress").text = "taro@example.com";
+				Field<InputField>(input, "takeOverCode").text = "wrong";
+				input.OnClickOkButton();
+				Assert.True(host.RunUntilErrorShown());
+				Assert.Equal("引継ぎコードまたはメールアドレスが違います", Shown(host.Find<ErrorModal>(), "errorText"));
+				host.Find<ErrorModal>().OnClickCloseButton();
+
+				// the right code: the first user's id, and the alert
+				Field<InputField>(input, "takeOverCode").text = code;
+				input.OnClickOkButton();
+				var alert = host.RunUntilOpen<TakeOverAlertModal>();
+				Assert.Equal(user.id, host.gameManager.saveData.userId);
+				Assert.Equal(host.gameManager.saveData.deviceId, user.deviceId);
+				Assert.Equal("", user.takeoverPassword);
+				alert.OnClickOKButton();
+				takeOver.OnClickBackButton();
+				Assert.True(host.RunUntilScene("Mypage"));
+				Assert.Single(host.server.Users);
+				System.IO.Directory.Delete(Settings.PersistentDataPath, true);
+			}
+		}
 	}
 }

@@ -15,6 +15,9 @@ public class TitleScene : IGameScene
 
 	public override IEnumerator Enter(IGameSceneParameter param)
 	{
+		// タイトル画面を1フレーム見せる (引継ぎボタンを押せる)
+		yield return null;
+
 		GameAPIRequest<VersionGetResponseJSON> versionRequest = gameManager.api.Post(new VersionGetRequestJSON());
 		yield return versionRequest.Send();
 		gameManager.data.Apply(versionRequest.result);
