@@ -440,5 +440,58 @@ namespace Game.Tests
 				System.IO.Directory.Delete(Settings.PersistentDataPath, true);
 			}
 		}
+
+		[Fact]
+		public void GardenPhotoIsUploadedOnceAnHourAndLeadsToTheStroll()
+		{
+			using (var host = new GameHost()) {
+				var user = KnownUser(host);
+				host.Find<MypageButtonView>().OnClickShareButton();
+				host.RunUntilShown<ScreenshotView>().OnClickPhotoButton();
+				host.RunUntilOpen<ScreenshotConfirmModal>().OnClickOKButton();
+				var alert = host.RunUntilOpen<AlertModal>();
+				Assert.Equal("写真を\nアップロードしました！", Shown(alert, "bodyText"));
+				Assert.NotEmpty(host.server.Uploads["production/Screenshots/" + user.id + ".png"]);
+				Assert.NotNull(user.thumbnailSavedAt);
+				alert.OnClickOKButton();
+				Assert.True(host.RunUntilScene("Stroll"), Log(host));
+
+				// a second photo within the hour is refused
+				int before = host.server.Actions.Count;
+				host.gameManager.scene.ChangeScene(GameSceneName.Mypage);
+				Assert.True(host.RunUntilScene("Mypage"));
+				EnteredMypage(host, before);
+				host.Find<MypageButtonView>().OnClickShareButton();
+				host.RunUntilShown<ScreenshotView>().OnClickPhotoButton();
+				host.RunUntilOpen<ScreenshotConfirmModal>().OnClickOKButton();
+				host.RunUntilOpen<ScreenshotErrorModal>();
+				Assert.Equal(1, host.server.Actions.Count(a => a == "api/thumbnail/save"));
+			}
+		}
+
+		[Fact]
+		public void FirstVisitTutorialsShowOnceEach()
+		{
+			using (var host = new GameHost()) {
+				KnownUser(host, quiet: false, prepare: user => {
+					foreach (var key in new[] { "PickupDontShowToday", "CampaignDontShowToday", "NewsDontShowToday" }) {
+						PlayerPrefs.SetString(key, Today);
+					}
+				});
+				foreach (var step in new[] { 0, 1 }) {
+					var tutorial = host.RunUntilShown<TutorialManager>();
+					Assert.Equal(host.gameManager.text.GetText("TUTORIAL_STEP_" + step), Shown(tutorial, "naviText"));
+					Engine.RunFrames(30);
+					Assert.False(Opened<LoginBonusModal>());
+					tutorial.OnClickNext();
+					Assert.True(Engine.RunUntil(() => !tutorial));
+					Assert.Equal(1, step == 0 ? host.gameManager.saveData.TutorialMypageFirst : host.gameManager.saveData.TutorialMypageSecond);
+					host.Restart();
+					Assert.True(host.RunUntilScene("Mypage"));
+				}
+				Assert.True(Engine.RunUntil(() => Opened<LoginBonusModal>()));
+				Assert.Null(host.Find<TutorialManager>());
+			}
+		}
 	}
 }
