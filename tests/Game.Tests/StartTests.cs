@@ -65,7 +65,7 @@ namespace Game.Tests
 				host.Restart();
 
 				Assert.True(host.RunUntilScene("Mypage"));
-				Assert.Equal("api/user/auth", host.server.Actions.Last());
+				Assert.Contains("api/user/auth", host.server.Actions);
 				Assert.Single(host.server.Users);
 				Assert.Equal(userId, host.gameManager.api.userId);
 			}

@@ -4,11 +4,20 @@ using UnityEngine;
 /*
  * タイトルシーン
  * バージョンを確認し、新しい端末ならユーザーを作成してチュートリアルへ、登録済みならログインしてマイページへ
+ * データ引継ぎボタン: 引継ぎが閉じるまで待ってから進む
  */
 public class TitleScene : IGameScene
 {
+	[SerializeField]
+	private GameObject takeOverModalPrefab;
+
+	private TakeOverModal takeOverModal;
+
 	public override IEnumerator Enter(IGameSceneParameter param)
 	{
+		// タイトル画面を1フレーム見せる (引継ぎボタンを押せる)
+		yield return null;
+
 		GameAPIRequest<VersionGetResponseJSON> versionRequest = gameManager.api.Post(new VersionGetRequestJSON());
 		yield return versionRequest.Send();
 		gameManager.data.Apply(versionRequest.result);
@@ -21,6 +30,8 @@ public class TitleScene : IGameScene
 			gameManager.scene.ChangeScene(GameSceneName.Title);
 			yield break;
 		}
+
+		yield return new WaitWhile(() => takeOverModal != null && takeOverModal.isOpening);
 
 		if (gameManager.saveData.userId == 0)
 		{
@@ -51,5 +62,11 @@ public class TitleScene : IGameScene
 			gameManager.analytics.TrackLoginEvent();
 			gameManager.scene.ChangeScene(GameSceneName.Mypage);
 		}
+	}
+
+	public void OnClickTakeOverButton()
+	{
+		takeOverModal = Instantiate(takeOverModalPrefab).GetComponent<TakeOverModal>();
+		StartCoroutine(takeOverModal.Open(transform, gameManager));
 	}
 }
