@@ -626,6 +626,32 @@ namespace UnityEngine.StandIn
 				.FirstOrDefault(t => !t.IsAbstract && type.IsAssignableFrom(t) && string.Equals(t.Name, fieldName, StringComparison.OrdinalIgnoreCase));
 		}
 
+		// an abstract component asked of a placeholder (a list's node prefab) is the subclass whose name shares the
+		// longest beginning with the components it lies under (FriendNode under FriendListController)
+		internal static Type Concrete(GameObject go, Type type)
+		{
+			var candidates = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+				.Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).ToArray();
+			for (var t = go.transform.parent; t != null; t = t.parent) {
+				foreach (var owner in t.gameObject.components.Select(c => c.GetType().Name)) {
+					var best = candidates.OrderByDescending(c => Shared(c.Name, owner)).FirstOrDefault();
+					if (best != null && Shared(best.Name, owner) >= 3) {
+						return best;
+					}
+				}
+			}
+			return null;
+		}
+
+		static int Shared(string a, string b)
+		{
+			int n = 0;
+			while (n < a.Length && n < b.Length && a[n] == b[n]) {
+				n++;
+			}
+			return n;
+		}
+
 		// a blank asset: Sprite, Texture, AudioClip, Font...
 		public static Object Blank(Type type, string name)
 		{

@@ -149,9 +149,10 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			var found = components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-			if (found == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) {
+			if (found == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsInterface) {
 				// a placeholder stands for a prefab or scene object that holds what the code asks of it
-				found = Engine.AddComponent(this, type, true);
+				var concrete = type.IsAbstract ? Engine.Concrete(this, type) : type;
+				found = concrete != null ? Engine.AddComponent(this, concrete, true) : null;
 			}
 			return found;
 		}
