@@ -64,6 +64,24 @@ namespace GameServer
 			actions["api/user/goods/use"] = UserGoodsUse;
 			actions["api/ad/status"] = AdStatus;
 			actions["api/ad/reward"] = AdReward;
+			actions["api/list/present"] = ListPresent;
+			actions["api/list/message"] = ListMessage;
+			actions["api/list/like"] = ListLike;
+			actions["api/list/request"] = ListRequest;
+			actions["api/message/receive"] = MessageReceive;
+			actions["api/message/receive/multiple"] = MessageReceiveMultiple;
+			actions["api/message/send"] = MessageSend;
+			actions["api/message/reply"] = MessageReply;
+			actions["api/message/delete"] = MessageDelete;
+			actions["api/playfriends/list"] = PlayfriendsList;
+			actions["api/user/follow"] = UserFollow;
+			actions["api/user/unfollow"] = UserUnfollow;
+			actions["api/life/recovery"] = LifeRecovery;
+			actions["api/store/product"] = StoreProduct;
+			actions["api/verify/googleplay"] = VerifyGooglePlay;
+			actions["api/verify/appstore"] = VerifyAppstore;
+			actions["api/ranking/list"] = RankingList;
+			actions["api/event/ranking"] = EventRanking;
 		}
 
 		public void Start(int port = 0)

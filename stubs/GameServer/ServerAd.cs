@@ -46,7 +46,7 @@ namespace GameServer
 				Give(user, ad.reward);
 			} else {
 				foreach (GoodsData g in ad.reward) {
-					user.presents.Add(new Goods { goods_type_id = g.goods_type_id, goods_id = g.goods_id, give_count = g.give_count });
+					user.presents.Add(new Message { goods_type_id = g.goods_type_id, goods_id = g.goods_id, give_count = g.give_count });
 				}
 			}
 			return new {

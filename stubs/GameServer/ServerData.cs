@@ -17,12 +17,13 @@ namespace GameServer
 		public const int GoodsStageBoost = 5;
 		public const int GoodsPuzzleBoost = 6;
 
-		// data/quests.json, data/map_rewards.json, data/shop_goods.json, data/ads.json, data/events.json
+		// data/quests.json, data/map_rewards.json, data/shop_goods.json, data/ads.json, data/events.json, data/store_products.json
 		public QuestFile QuestData { get; private set; }
 		public List<MapRewardData> MapRewardData { get; private set; }
 		public List<ShopGoodsData> ShopGoodsData { get; private set; }
 		public List<AdData> AdData { get; private set; }
 		public List<EventData> EventData { get; private set; }
+		public List<StoreProductData> StoreProductData { get; private set; }
 
 		private static readonly JsonSerializerOptions dataOptions = new JsonSerializerOptions {
 			IncludeFields = true,
@@ -38,6 +39,7 @@ namespace GameServer
 			ShopGoodsData = (Read<ShopGoodsFile>("shop_goods.json") ?? new ShopGoodsFile()).shop_goods;
 			AdData = (Read<AdFile>("ads.json") ?? new AdFile()).ads;
 			EventData = (Read<EventFile>("events.json") ?? new EventFile()).event_list;
+			StoreProductData = (Read<StoreProductFile>("store_products.json") ?? new StoreProductFile()).products;
 			puzzleCache.Clear();
 		}
 
@@ -219,6 +221,30 @@ namespace GameServer
 		public string publish_end_at = "";
 		public string start_at = "";
 		public string end_at = "";
+		// The event ranking's rewards: ranks from..to get the goods.
+		public List<EventRewardData> reward_list = new List<EventRewardData>();
+	}
+
+	public class EventRewardData
+	{
+		public int from;
+		public int to;
+		public List<GoodsData> goods_list = new List<GoodsData>();
+	}
+
+	// data/store_products.json: the stone store's products (the store's product ids) and the stones each gives.
+	public class StoreProductFile
+	{
+		public List<StoreProductData> products = new List<StoreProductData>();
+	}
+
+	public class StoreProductData
+	{
+		public string product_id = "";
+		public int quantity_pay;
+		public int quantity_free;
+		public int goods_type_id = 3;
+		public int goods_id = 1;
 	}
 
 	// The star scores of a stage file.

@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not the real server): the api/user/... actions.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json;
 
 namespace GameServer
@@ -43,7 +44,7 @@ namespace GameServer
 			bool challenge = ApiRequest.Bool(request.Options, "head_of_challenge_stage") && !ApiRequest.Bool(request.Options, "head_of_stage");
 			answer["head_of_stage"] = HeadOfStage(user, challenge ? ChallengeMapId : StoryMapId);
 			answer["thumbnail_url"] = "";
-			answer["number_of_unread"] = 0;
+			answer["number_of_unread"] = UnreadCount(user);
 			answer["is_free_gacha"] = 0;
 			return answer;
 		}
@@ -103,8 +104,8 @@ namespace GameServer
 				{ "drop", user.drop },
 				{ "current_area_id", user.currentAreaId },
 				{ "current_stage_id", user.currentStageId },
-				{ "number_of_follow", 0 },
-				{ "number_of_follower", 0 },
+				{ "number_of_follow", Follows(user).Count() },
+				{ "number_of_follower", Followers(user).Count() },
 				{ "language", user.language },
 				{ "review_flag", 0 },
 				{ "admin_user", new { id = user.id, social_id = 0, contact_id = user.contactId } },

@@ -35,8 +35,15 @@ namespace GameServer
 		public Dictionary<int, Dictionary<int, int>> goods = new Dictionary<int, Dictionary<int, int>>();
 		// The map presents received, by reward id.
 		public HashSet<int> receivedMapRewards = new HashSet<int>();
-		// Goods waiting in the present box (ad rewards not taken directly).
-		public List<Goods> presents = new List<Goods>();
+		// The present box: goods waiting (ad rewards not taken directly, hearts sent by other users).
+		public List<Message> presents = new List<Message>();
+		// The message box (gifts, heart requests, follow notices) and the like box, newest last.
+		public List<Message> messages = new List<Message>();
+		public List<Message> likes = new List<Message>();
+		// The users this user follows; when a heart or a heart request was last sent to each user.
+		public HashSet<int> follows = new HashSet<int>();
+		public Dictionary<int, DateTimeOffset> heartSentAt = new Dictionary<int, DateTimeOffset>();
+		public Dictionary<int, DateTimeOffset> requestSentAt = new Dictionary<int, DateTimeOffset>();
 
 		// Daily counts: the day they count for, ad views by ad id, shop buys by shop goods id.
 		public DateTime countDay;
@@ -75,5 +82,16 @@ namespace GameServer
 		public int goods_type_id;
 		public int goods_id;
 		public int give_count;
+	}
+
+	// One mail of a box: from a user (0: the game), of a type (0 gift, 1 heart request, 3 follow), with goods for a gift.
+	public class Message : Goods
+	{
+		private static int lastId;
+
+		public string id = System.Threading.Interlocked.Increment(ref lastId).ToString();
+		public int type;
+		public int fromUserId;
+		public bool read;
 	}
 }

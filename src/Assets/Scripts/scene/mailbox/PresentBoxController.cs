@@ -54,6 +54,7 @@ public class PresentBoxController : IMailBoxController
 
             tab.message_unread = _request.result.response.unread.messages;
             tab.present_unread = _request.result.response.unread.presents;
+            tab.like_unread = _request.result.response.unread.likes;
             tab.offset += _request.result.response.list.Length;
 
             if (_request.result.response.list.Length < tab.limit)

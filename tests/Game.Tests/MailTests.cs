@@ -1,0 +1,258 @@
+using System.Linq;
+using BindingFlags = System.Reflection.BindingFlags;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Message = GameServer.Message;
+using MailBoxType = MailBoxModalContainer.Tabs.MailBoxType;
+
+namespace Game.Tests
+{
+	// The mail box, friends and hearts, the stone shop, the reward movie, rankings and the event, reached from the area map.
+	public class MailTests
+	{
+		// a new user named Me on the area map, with its buttons
+		static GameServer.User Map(GameHost host)
+		{
+			host.Boot();
+			Assert.True(host.RunUntilScene("AreaMap"));
+			Assert.True(Engine.RunUntil(() => host.Find<CommonHeader>() != null));
+			var user = host.server.Users.Values.Single();
+			user.name = "Me";
+			return user;
+		}
+
+		// the area map entered again, as from My Page: the game reads the user's state anew
+		static void Enter(GameHost host)
+		{
+			var before = Buttons(host);
+			host.gameManager.scene.ChangeScene(GameSceneName.AreaMap);
+			Assert.True(Engine.RunUntil(() => Buttons(host) != null && Buttons(host) != before
+				&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy), string.Join("\n", Engine.Errors));
+		}
+
+		// another user in the server's table; friends follow each other
+		static GameServer.User Other(GameHost host, string name, bool follows = true, bool followed = true)
+		{
+			var me = host.server.Users.Values.First();
+			var other = new GameServer.User { id = host.server.Users.Keys.Max() + 1, name = name, deviceId = "device-" + name };
+			host.server.Users[other.id] = other;
+			if (follows) {
+				other.follows.Add(me.id);
+			}
+			if (followed) {
+				me.follows.Add(other.id);
+			}
+			return other;
+		}
+
+		static Message Gift(GameServer.User from, int typeId, int goodsId, int count)
+		{
+			return new Message { fromUserId = from != null ? from.id : 0, goods_type_id = typeId, goods_id = goodsId, give_count = count };
+		}
+
+		static object Field(object target, string name)
+		{
+			for (var t = target.GetType(); t != null; t = t.BaseType) {
+				var field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (field != null) {
+					return field.GetValue(target);
+				}
+			}
+			return null;
+		}
+
+		// the component that a prefab field's prefab holds
+		static T Prefab<T>(object owner, string field) where T : Component
+		{
+			return ((GameObject)Field(owner, field)).GetComponent<T>();
+		}
+
+		static AreaMapButtonView Buttons(GameHost host)
+		{
+			return host.Find<AreaMapButtonView>();
+		}
+
+		static string Shown(Component component, string child)
+		{
+			return component.transform.Find(child).GetComponent<Text>().text;
+		}
+
+		static bool Visible(Component component, string child)
+		{
+			return component.transform.Find(child).gameObject.activeSelf;
+		}
+
+		// the active node of a list that shows the text
+		static T Node<T>(string text) where T : Component
+		{
+			return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>())
+				.FirstOrDefault(node => node.GetComponentsInChildren<Text>().Any(t => t.text.Contains(text)));
+		}
+
+		static string AlertText(GameHost host)
+		{
+			var alert = host.RunUntilOpen<AlertModal>();
+			var text = Shown(alert, "bodyText");
+			alert.OnClickOKButton();
+			Assert.True(Engine.RunUntil(() => host.Find<AlertModal>() == null));
+			return text;
+		}
+
+		static string Confirm(GameHost host, bool ok = true)
+		{
+			var confirm = host.RunUntilShown<ConfirmModalContainer>();
+			Assert.True(Engine.RunUntil(() => host.Newest<ConfirmModal>() != null && host.Newest<ConfirmModal>().isOpening));
+			confirm = host.Newest<ConfirmModalContainer>();
+			var text = Shown(confirm, "bodyText");
+			if (ok) {
+				confirm.OnClickOKButton();
+			} else {
+				confirm.OnClickCancelButton();
+			}
+			return text;
+		}
+
+		// the mail box prefab as the Inspector holds it: each tab's controller and type, the present tab on, the nodes
+		static MailBoxModalContainer OpenMailBox(GameHost host)
+		{
+			var prefab = Prefab<MailBoxModalContainer>(Buttons(host), "mailboxModalPrefab");
+			var controllers = (MailBoxModalContainer.Controllers)Field(prefab, "controllers");
+			var tabs = new IMailBoxController[] { controllers.presentBox, controllers.messageBox, controllers.likeBox };
+			var names = new[] { "giftTab", "messageTab", "likeTab" };
+			for (int i = 0; i < 3; i++) {
+				var tab = (MailBoxModalContainer.Tabs)Field(prefab, names[i]);
+				tab.controller = tabs[i];
+				tab.mailBoxType = (MailBoxType)i;
+				tab.toggle.isOn = i == 0;
+			}
+			Prefab<PresentBoxNode>(controllers.presentBox, "nodePrefab");
+			Prefab<MessageBoxNode>(controllers.messageBox, "nodePrefab");
+			Prefab<LikeBoxNode>(controllers.likeBox, "nodePrefab");
+
+			Buttons(host).OnClickMailboxButton();
+			return host.RunUntilOpen<MailBoxModal>().container;
+		}
+
+		// a tap on a tab: the toggle group turns it on and the others off
+		static MailBoxModalContainer.Tabs ShowTab(MailBoxModalContainer container, string name)
+		{
+			foreach (var each in new[] { "giftTab", "messageTab", "likeTab" }) {
+				((MailBoxModalContainer.Tabs)Field(container, each)).toggle.isOn = each == name;
+			}
+			container.OnChangeTabs();
+			return (MailBoxModalContainer.Tabs)Field(container, name);
+		}
+
+		[Fact]
+		public void PresentBoxReceivesOneOrAllAndKeepsHeartsWhenFull()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken");
+				user.life = 4;
+				user.lifeClock = System.DateTimeOffset.Now;
+				user.presents.Add(Gift(ken, 1, 1, 1));
+				user.presents.Add(Gift(null, 1, 1, 1));
+				user.presents.Add(Gift(null, 6, 1, 2));
+				Enter(host);
+
+				var container = OpenMailBox(host);
+				var heart = host.gameManager.text.GetText("GOODS_NAME_1_1");
+				var node = Node<PresentBoxNode>("Ken");
+				Assert.Equal(heart + "が届いたよ♪", Shown(node, "description"));
+				Assert.Equal("x1", Shown(node, "countText"));
+
+				// one received: the heart the server gives
+				node.OnClickBtn();
+				Assert.Contains(heart + "x1個", AlertText(host));
+				Assert.Equal(5, user.life);
+				Assert.Equal(5, host.gameManager.data.heart);
+				Assert.Equal(2, user.presents.Count);
+
+				// hearts full: the next heart stays
+				Assert.True(Engine.RunUntil(() => Node<PresentBoxNode>("名無しさん") != null));
+				Node<PresentBoxNode>("名無しさん").OnClickBtn();
+				Assert.Equal(heart + "がいっぱいで受け取れないよ。\nパズルを楽しんでね♪", AlertText(host));
+				Assert.Equal(2, user.presents.Count);
+
+				// all received: the wand is given, the heart stays while the hearts are full
+				container.GetComponentInChildren<PresentBoxController>().OnGetMultipleButton();
+				var list = host.RunUntilOpen<ReceivedItemListModal>();
+				Assert.Contains(host.gameManager.text.GetText("GOODS_NAME_6_1") + "x2個", Shown(list, "listText"));
+				Assert.DoesNotContain(heart, Shown(list, "listText"));
+				Assert.Equal(2, user.GoodsCount(6, 1));
+				Assert.Equal(1, Assert.Single(user.presents).goods_type_id);
+			}
+		}
+
+		[Fact]
+		public void MessageBoxReceivesAGiftAnswersARequestAndVisitsAFollower()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken");
+				var aya = Other(host, "Aya");
+				user.life = 3;
+				user.lifeClock = System.DateTimeOffset.Now;
+				user.messages.Add(Gift(ken, 1, 1, 1));
+				user.messages.Add(new Message { type = 1, fromUserId = aya.id });
+				user.messages.Add(new Message { type = 3, fromUserId = ken.id });
+				Enter(host);
+
+				var container = OpenMailBox(host);
+				ShowTab(container, "messageTab");
+				Assert.True(Engine.RunUntil(() => Node<MessageBoxNode>("Ken") != null));
+
+				// the gift from Ken received
+				Node<MessageBoxNode>("が届いたよ♪").OnClickBtn();
+				Assert.Contains("x1個", AlertText(host));
+				Assert.Equal(4, user.life);
+
+				// Aya's request answered: she gets a heart in her message box, the giver the incentive
+				Assert.True(Engine.RunUntil(() => Node<MessageBoxNode>("おねだりが届いたよ♪") != null));
+				Node<MessageBoxNode>("おねだりが届いたよ♪").OnClickBtn();
+				Assert.Equal("ハートを送りますか？", Confirm(host));
+				host.RunUntilOpen<ConfirmSendHeartModal>().OnOK();
+				var sent = Assert.Single(aya.messages);
+				Assert.Equal(user.id, sent.fromUserId);
+				Assert.Equal(GameServer.Server.GoodsHeart, sent.goods_type_id);
+				Assert.Equal(5, user.life);
+
+				// Ken's follow: the notice is deleted and his garden visited
+				Assert.True(Engine.RunUntil(() => Node<MessageBoxNode>("フォローされたよ♪") != null));
+				Node<MessageBoxNode>("フォローされたよ♪").OnClickBtn();
+				Assert.Equal("Kenさんの\n庭を訪問しますか？", Confirm(host));
+				Assert.True(host.RunUntilScene("Visit"));
+				Assert.Empty(user.messages);
+				Assert.Equal(ken.id, ((VisitScene.Parameter)Field(host.Find<VisitScene>(), "parameter")).userId);
+			}
+		}
+
+		[Fact]
+		public void LikeBoxListsTheLikesAndVisits()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken", false, false);
+				user.likes.Add(new Message { fromUserId = ken.id });
+
+				// the unread like shows the like tab's icon
+				var container = OpenMailBox(host);
+				Assert.True(((MailBoxModalContainer.Tabs)Field(container, "likeTab")).infoIcon.activeSelf);
+				Assert.False(((MailBoxModalContainer.Tabs)Field(container, "messageTab")).infoIcon.activeSelf);
+
+				ShowTab(container, "likeTab");
+				Assert.True(Engine.RunUntil(() => Node<LikeBoxNode>("Ken") != null));
+				Assert.Equal("いいねされたよ♪", Shown(Node<LikeBoxNode>("Ken"), "descriptionText"));
+				Assert.True(user.likes.Single().read);
+
+				Node<LikeBoxNode>("Ken").OnClickBtn();
+				Confirm(host);
+				Assert.True(host.RunUntilScene("Visit"));
+				Assert.Equal(ken.id, ((VisitScene.Parameter)Field(host.Find<VisitScene>(), "parameter")).userId);
+			}
+		}
+	}
+}
