@@ -12,12 +12,12 @@ namespace Game.Tests
 	// The mail box, friends and hearts, the stone shop, the reward movie, rankings and the event, reached from the area map.
 	public class MailTests
 	{
-		// a new user named Me on the area map, with its buttons
+		// a new user named Me on the area map (entered again after the start's name entry), with its buttons
 		static GameServer.User Map(GameHost host)
 		{
 			host.Boot();
 			Assert.True(host.RunUntilScene("AreaMap"));
-			Assert.True(Engine.RunUntil(() => host.Find<CommonHeader>() != null));
+			Enter(host);
 			var user = host.server.Users.Values.Single();
 			user.name = "Me";
 			return user;
@@ -252,6 +252,183 @@ namespace Game.Tests
 				Confirm(host);
 				Assert.True(host.RunUntilScene("Visit"));
 				Assert.Equal(ken.id, ((VisitScene.Parameter)Field(host.Find<VisitScene>(), "parameter")).userId);
+			}
+		}
+
+		// the friend list prefab as the Inspector holds it: each tab's list controller and node, the friend tab on
+		static FriendListModal OpenFriendList(GameHost host)
+		{
+			var prefab = Prefab<FriendListModal>(Buttons(host), "FriendListModalPrefab");
+			foreach (var name in new[] { "friendListTab", "followListTab", "followerListTab" }) {
+				var tab = (FriendListModal.Tabs)Field(prefab, name);
+				tab.controller = tab.controller.gameObject.GetComponent<FriendListController>();
+				Prefab<FriendNode>(tab.controller, "nodePrefab");
+				tab.toggle.isOn = name == "friendListTab";
+			}
+			Buttons(host).OnClickFriendsButton();
+			return host.RunUntilOpen<FriendListModal>();
+		}
+
+		[Fact]
+		public void FriendListSendsAHeartOncePerInterval()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken");
+				ken.clears[2] = new GameServer.QuestClear { clear_flag = 1, star_count = 3 };
+				Other(host, "Aya", true, false);
+
+				// the friend tab: Ken, who follows back, and how far he plays
+				var modal = OpenFriendList(host);
+				Assert.True(Engine.RunUntil(() => Node<FriendNode>("Ken") != null));
+				Assert.Null(Node<FriendNode>("Aya"));
+				Assert.Contains("ステージ1", Shown(Node<FriendNode>("Ken"), "descriptionText"));
+
+				// a heart sent: it waits in Ken's present box; the button turns to sent
+				Node<FriendNode>("Ken").OnSendBtn();
+				var confirm = host.RunUntilOpen<ConfirmSendHeartModal>();
+				Assert.Contains(host.server.SendHeartInterval + "時間に1回", Shown(confirm, "note"));
+				confirm.OnOK();
+				Assert.Equal(user.id, Assert.Single(ken.presents).fromUserId);
+				Assert.False(Visible(Node<FriendNode>("Ken"), "sendObj"));
+
+				// Aya, who follows only, is on the follower tab
+				((FriendListModal.Tabs)Field(modal, "friendListTab")).toggle.isOn = false;
+				((FriendListModal.Tabs)Field(modal, "followerListTab")).toggle.isOn = true;
+				modal.OnChangeFollowerTab();
+				Assert.True(Engine.RunUntil(() => Node<FriendNode>("Aya") != null));
+				modal.OnCloseBtn();
+				Assert.True(Engine.RunUntil(() => !modal.gameObject.activeSelf));
+
+				// opened again within the interval: the server's wait keeps the button off and a tap sends nothing
+				OpenFriendList(host);
+				Assert.True(Engine.RunUntil(() => Node<FriendNode>("Ken") != null));
+				Assert.True(Visible(Node<FriendNode>("Ken"), "sendedObj"));
+				Node<FriendNode>("Ken").OnSendBtn();
+				Engine.RunFrames(30);
+				Assert.Single(host.server.Actions, "api/message/send");
+				Assert.Single(ken.presents);
+			}
+		}
+
+		[Fact]
+		public void HeartRecoveryTradesStonesForHeartsAndHasNoVideo()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				user.life = 1;
+				user.lifeClock = System.DateTimeOffset.Now;
+				user.stone = 0;
+				Enter(host);
+
+				host.Find<CommonHeader>().OnClickHeartRecoverButton();
+				var modal = host.RunUntilOpen<HeartRecoverModal>();
+				Assert.Equal("残り視聴回数" + "5回".ChangeColor("#f9ff56"), Shown(modal, "restPlayCountText"));
+
+				// too few stones: the shop is offered
+				modal.OnPurchaseBtn();
+				Assert.Equal("魔法石が足りないよ。\nショップに行く？", Confirm(host, false));
+
+				// with stones: five hearts for them, shown in the header
+				user.stone = 3;
+				host.gameManager.data.stone = 3;
+				modal.OnPurchaseBtn();
+				Assert.Equal("ハートを交換しますか？", Confirm(host));
+				Assert.Equal("ハートを交換しました。", Confirm(host));
+				Assert.Equal(6, user.life);
+				Assert.Equal(3 - host.server.LifeRecoveryPrice, user.stone);
+				var hearts = (Text)Field(host.Find<CommonHeader>(), "heartCounter");
+				Assert.True(Engine.RunUntil(() => hearts.text.Contains("6")));
+
+				// the video: no ad is ready, the code's message, no reward
+				modal.OnClickOKBtn();
+				Assert.Equal("動画の準備に時間がかかってます\nしばらくたってからもう一度お試しください", AlertText(host));
+				Assert.DoesNotContain("api/ad/reward", host.server.Actions);
+			}
+		}
+
+		[Fact]
+		public void HeartRequestAsksAFriendOncePerInterval()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken");
+				Other(host, "Aya", false, true);
+
+				host.Find<CommonHeader>().OnClickHeartRecoverButton();
+				var recover = host.RunUntilOpen<HeartRecoverModal>();
+				Prefab<HeartRequestNode>(Prefab<HeartRequestModal>(recover, "heartRequestModalPrefab").GetComponentInChildren<HeartRequestController>(), "nodePrefab");
+				recover.OnHeartRequestBtn();
+				host.RunUntilOpen<HeartRequestModal>();
+
+				// friends only: Ken, not Aya whom the user only follows
+				Assert.True(Engine.RunUntil(() => Node<HeartRequestNode>("Ken") != null));
+				Assert.Null(Node<HeartRequestNode>("Aya"));
+				Node<HeartRequestNode>("Ken").OnRequsetBtn();
+				Assert.Equal("おねだりを送ったよ♪", AlertText(host));
+				var request = Assert.Single(ken.messages);
+				Assert.Equal(GameServer.Server.MessageRequest, request.type);
+				Assert.Equal(user.id, request.fromUserId);
+
+				// again within the interval: the server's refusal, as the code shows it
+				Node<HeartRequestNode>("Ken").OnRequsetBtn();
+				Assert.Equal("同じ人におねだりできるのは" + host.server.SendHeartInterval + "時間に1回です", AlertText(host));
+				Assert.Single(ken.messages);
+			}
+		}
+
+		[Fact]
+		public void StoneShopFailsUnpaidAndVerifiesAPaidPurchase()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				host.Find<CommonHeader>().OnClickStoneButton();
+				var shop = host.RunUntilOpen<StoneShopModal>();
+
+				// the catalog's products that the server sells, with their stones
+				var elements = shop.GetComponentsInChildren<StoneShopElement>();
+				Assert.Equal(new[] { "5", "30" }, elements.Select(e => Shown(e, "amountLabel")));
+				Assert.Equal("+" + "5".ChangeColor("#ff0156") + " BONUS", Shown(elements[1], "bonusAmountLabel"));
+				Assert.Equal("￥600", Shown(elements[1], "priceLabel"));
+
+				// a tap on the buy button: the store is not paid
+				var button = elements[1].GetComponentInChildren<UnityEngine.Purchasing.IAPButton>();
+				elements[1].OnClick();
+				button.PurchaseProduct();
+				Assert.Equal("購入できませんでした。", AlertText(host));
+				Assert.Equal(0, user.stone);
+
+				// paid by the test: verified by the server, which gives the stones once
+				Store.PayNext("stone_600");
+				elements[1].OnClick();
+				button.PurchaseProduct();
+				Assert.Equal("購入しました！", AlertText(host));
+				Assert.Contains("api/verify/appstore", host.server.Actions);
+				Assert.Equal(30, user.stone);
+				Assert.Empty(host.gameManager.saveData.unprocessedReceiptList.transactions);
+			}
+		}
+
+		[Fact]
+		public void RewardMovieHasNoVideoOrNoViewsLeft()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				Buttons(host).OnClickMovieButton();
+				var movie = host.RunUntilOpen<MovieModal>();
+				Assert.Equal("3回", Shown(movie, "restPlayCountText"));
+				movie.OnClickOKBtn();
+				Assert.Equal("動画の準備に時間がかかってます\nしばらくたってからもう一度お試しください", AlertText(host));
+
+				// the day's views used up
+				movie.OnClickCancelBtn();
+				user.adViewsToday[2] = 3;
+				user.countDay = host.server.Now().LocalDateTime.Date;
+				Buttons(host).OnClickMovieButton();
+				movie = host.RunUntilOpen<MovieModal>();
+				Assert.Equal("0回", Shown(movie, "restPlayCountText"));
+				movie.OnClickOKBtn();
+				Assert.Equal("視聴回数が残っていません\n明日までお待ちください", AlertText(host));
 			}
 		}
 	}
