@@ -91,6 +91,13 @@ namespace Game.Tests
 				.FirstOrDefault(node => node.GetComponentsInChildren<Text>().Any(t => t.text.Contains(text)));
 		}
 
+		// the Visit scene entered for the user's garden
+		static void AssertVisiting(GameHost host, GameServer.User user)
+		{
+			Assert.True(host.RunUntilScene("Visit"));
+			Assert.Equal(user.id, ((VisitScene.Parameter)Field(host.Find<VisitScene>(), "parameter")).userId);
+		}
+
 		static string AlertText(GameHost host)
 		{
 			var alert = host.RunUntilOpen<AlertModal>();
@@ -250,8 +257,7 @@ namespace Game.Tests
 
 				Node<LikeBoxNode>("Ken").OnClickBtn();
 				Confirm(host);
-				Assert.True(host.RunUntilScene("Visit"));
-				Assert.Equal(ken.id, ((VisitScene.Parameter)Field(host.Find<VisitScene>(), "parameter")).userId);
+				AssertVisiting(host, ken);
 			}
 		}
 
@@ -429,6 +435,112 @@ namespace Game.Tests
 				Assert.Equal("0回", Shown(movie, "restPlayCountText"));
 				movie.OnClickOKBtn();
 				Assert.Equal("視聴回数が残っていません\n明日までお待ちください", AlertText(host));
+			}
+		}
+
+		static void Clear(GameServer.User user, int stageId, int stars, int score = 1000)
+		{
+			user.clears[stageId] = new GameServer.QuestClear { clear_flag = 1, star_count = stars, hi_score = score };
+		}
+
+		// the ranking prefab as the Inspector holds it: the tabs' types and nodes, the puzzle tab on
+		static RankingModal OpenRanking(GameHost host)
+		{
+			var prefab = Prefab<RankingModal>(Buttons(host), "RankingModalPrefab");
+			prefab.puzzleTab.toggle.isOn = true;
+			prefab.puzzleTab.tabType = RankingModal.TabType.Puzzle;
+			prefab.followerTab.tabType = RankingModal.TabType.Follower;
+			Prefab<RankingMemberNode>(prefab.puzzleTab.controller, "nodePrefab");
+			Buttons(host).OnClickRankingButton();
+			return host.RunUntilOpen<RankingModal>();
+		}
+
+		[Fact]
+		public void RankingShowsMyRankSendsAHeartAndVisits()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken", false, false);
+				Clear(user, 2, 3);
+				Clear(user, 3, 3);
+				Clear(ken, 2, 3);
+				Clear(ken, 3, 3);
+				Clear(ken, 4, 3);
+
+				var ranking = OpenRanking(host);
+				var mine = (MyRankingController)Field(ranking, "myRankingController");
+				Assert.Equal("2", Shown(mine, "rankText"));
+				Assert.Equal("6", Shown(mine, "totalText"));
+				Assert.True(Engine.RunUntil(() => Node<RankingMemberNode>("Ken") != null));
+				Assert.Equal("9", Shown(Node<RankingMemberNode>("Ken"), "totalText"));
+				Assert.False(Visible(Node<RankingMemberNode>("Me"), "sendObj"));
+
+				// a heart to Ken: in his present box
+				Node<RankingMemberNode>("Ken").OnSend();
+				host.RunUntilOpen<ConfirmSendHeartModal>().OnOK();
+				Assert.Equal(user.id, Assert.Single(ken.presents).fromUserId);
+				Assert.True(Visible(Node<RankingMemberNode>("Ken"), "sendedObj"));
+
+				// Ken's garden visited
+				Node<RankingMemberNode>("Ken").OnHome();
+				AssertVisiting(host, ken);
+			}
+		}
+
+		[Fact]
+		public void RunningEventShowsItsDetailRankingRewardsAndNotesAndStartsItsStage()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken", false, false);
+				Clear(user, 2, 3);
+				Clear(ken, 2, 3);
+				Clear(ken, 4, 3, 5000);
+				host.server.EventData.Add(new GameServer.EventData {
+					id = 1, quest_id = 4, publish_start_at = "2020-01-01 00:00:00", publish_end_at = "2100-01-07 23:59:59",
+					start_at = "2020-01-01 00:00:00", end_at = "2099-12-31 23:59:59",
+					reward_list = { new GameServer.EventRewardData { from = 1, to = 1, goods_list = { new GameServer.GoodsData { goods_type_id = 3, goods_id = 1, give_count = 10 } } } }
+				});
+
+				// the map opens the running event; its stage is one past the user's: no start yet
+				Enter(host);
+				var detail = host.RunUntilOpen<EventDetailModal>();
+				Assert.False(Visible(detail, "startButtonObject"));
+				detail.OnClickCloseButton();
+
+				// the event's ranking from the ranking: Ken's score, the user out of it, the rewards, the notes
+				var ranking = OpenRanking(host);
+				Assert.True(Visible(ranking, "eventRankingBtn"));
+				var eventRanking = Prefab<EventRankingModal>(ranking, "eventRankingModalPrefab");
+				var controller = (EventRankingContentController)Field(eventRanking, "controller");
+				Prefab<EventRankingNode>(controller, "nodePrefab");
+				var rewards = Prefab<EventRewardListModal>(controller, "rewardListModalPrefab").GetComponentInChildren<EventRewardListController>();
+				Prefab<EventRewardListNode>(Prefab<EventRewardListContent>(rewards, "listContentObj"), "nodeObj");
+				Prefab<NotesNode>(Prefab<NotesModal>(controller, "notesModal"), "notesNodePrefab");
+				ranking.OnEventRankingBtn();
+				var modal = host.RunUntilOpen<EventRankingModal>();
+				Assert.Equal("圏外", Shown(modal, "controller/myRank"));
+				Assert.True(Engine.RunUntil(() => Node<EventRankingNode>("Ken") != null));
+				Assert.Equal("5000", Shown(Node<EventRankingNode>("Ken"), "totalText"));
+
+				modal.GetComponentInChildren<EventRankingContentController>().OnRewardListBtn();
+				var list = host.RunUntilOpen<EventRewardListModal>();
+				Assert.Equal("1" + host.gameManager.text.GetText("RANK"), Shown(Node<EventRewardListContent>(host.gameManager.text.GetText("RANK")), "rankText"));
+				var reward = Node<EventRewardListNode>("x");
+				Assert.Equal(host.gameManager.text.GetText("GOODS_NAME_3_1"), Shown(reward, "itemName"));
+				Assert.Equal("x10", Shown(reward, "quantityText"));
+				list.OnNotesBtn();
+				host.RunUntilOpen<NotesModal>();
+				Assert.NotNull(Node<NotesNode>(host.gameManager.text.GetText("NOTES_ELEMENT_1")));
+				Assert.NotNull(Node<NotesNode>(host.gameManager.text.GetText("NOTES_ELEMENT_2")));
+
+				// with stage 2 cleared the event's stage is reached: start opens its detail
+				Clear(user, 3, 3);
+				Enter(host);
+				detail = host.RunUntilOpen<EventDetailModal>();
+				Assert.True(Visible(detail, "startButtonObject"));
+				detail.OnClickStartButton();
+				Assert.Equal("3", Shown(host.RunUntilOpen<StageDetailModal>(), "stageNumberText"));
 			}
 		}
 	}
