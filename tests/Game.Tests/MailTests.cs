@@ -109,9 +109,8 @@ namespace Game.Tests
 
 		static string Confirm(GameHost host, bool ok = true)
 		{
-			var confirm = host.RunUntilShown<ConfirmModalContainer>();
-			Assert.True(Engine.RunUntil(() => host.Newest<ConfirmModal>() != null && host.Newest<ConfirmModal>().isOpening));
-			confirm = host.Newest<ConfirmModalContainer>();
+			host.RunUntilOpen<ConfirmModal>();
+			var confirm = host.Newest<ConfirmModalContainer>();
 			var text = Shown(confirm, "bodyText");
 			if (ok) {
 				confirm.OnClickOKButton();
@@ -231,9 +230,8 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => Node<MessageBoxNode>("フォローされたよ♪") != null));
 				Node<MessageBoxNode>("フォローされたよ♪").OnClickBtn();
 				Assert.Equal("Kenさんの\n庭を訪問しますか？", Confirm(host));
-				Assert.True(host.RunUntilScene("Visit"));
+				AssertVisiting(host, ken);
 				Assert.Empty(user.messages);
-				Assert.Equal(ken.id, ((VisitScene.Parameter)Field(host.Find<VisitScene>(), "parameter")).userId);
 			}
 		}
 
@@ -281,7 +279,7 @@ namespace Game.Tests
 			using (var host = new GameHost()) {
 				var user = Map(host);
 				var ken = Other(host, "Ken");
-				ken.clears[2] = new GameServer.QuestClear { clear_flag = 1, star_count = 3 };
+				Clear(ken, 2, 3);
 				Other(host, "Aya", true, false);
 
 				// the friend tab: Ken, who follows back, and how far he plays
