@@ -112,32 +112,32 @@ public class PuzzleMissionElement : MonoBehaviour
 	}
 
 	private void OnRemoveRedPiece(PuzzlePiece piece) {
-		if (piece.type != PuzzlePieceType.Crystal || piece.color != PuzzleColorType.White) { return; }
+		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.White) { return; }
 		InitParticle(piece);
 	}
 
 	private void OnRemovePinkPiece(PuzzlePiece piece) {
-		if (piece.type != PuzzlePieceType.Crystal || piece.color != PuzzleColorType.Pink) { return; }
+		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.Pink) { return; }
 		InitParticle(piece);
 	}
 
 	private void OnRemoveYellowPiece(PuzzlePiece piece) {
-		if (piece.type != PuzzlePieceType.Crystal || piece.color != PuzzleColorType.Yellow) { return; }
+		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.Yellow) { return; }
 		InitParticle(piece);
 	}
 
 	private void OnRemoveGreenPiece(PuzzlePiece piece) {
-		if (piece.type != PuzzlePieceType.Crystal || piece.color != PuzzleColorType.Green) { return; }
+		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.Green) { return; }
 		InitParticle(piece);
 	}
 
 	private void OnRemoveBluePiece(PuzzlePiece piece) {
-		if (piece.type != PuzzlePieceType.Crystal || piece.color != PuzzleColorType.Blue) { return; }
+		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.Blue) { return; }
 		InitParticle(piece);
 	}
 
 	private void OnRemoveBlackPiece(PuzzlePiece piece) {
-		if (piece.type != PuzzlePieceType.Crystal || piece.color != PuzzleColorType.Black) { return; }
+		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.Black) { return; }
 		InitParticle(piece);
 	}
 
