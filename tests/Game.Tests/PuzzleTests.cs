@@ -62,6 +62,33 @@ namespace Game.Tests
 			return grid[x, 8 - y];
 		}
 
+		// the swap played to its end; gives the cells (x, y) whose piece went at some frame
+		static bool[,] SwapAndWatch(GameHost host, PuzzleGrid grid, int x1, int y1, int x2, int y2)
+		{
+			var pieces = new PuzzlePiece[8, 9];
+			var gone = new bool[8, 9];
+			for (int x = 0; x < 8; x++) {
+				for (int y = 0; y < 9; y++) {
+					pieces[x, y] = Cell(grid, x, y).piece;
+				}
+			}
+			Swap(host, grid, x1, y1, x2, y2);
+			Assert.True(Engine.RunUntil(() => {
+				for (int x = 0; x < 8; x++) {
+					for (int y = 0; y < 9; y++) {
+						gone[x, y] |= Cell(grid, x, y).piece != pieces[x, y];
+					}
+				}
+				return Ready(host);
+			}));
+			return gone;
+		}
+
+		static PuzzleCrystalType[] Crystals(PuzzleGrid grid)
+		{
+			return Enumerable.Range(0, 72).Select(i => grid[i % 8, i / 8]).Where(c => c.hasPiece && c.piece.crystalType != PuzzleCrystalType.None).Select(c => c.piece.crystalType).ToArray();
+		}
+
 		static int Counter(Component view, string child)
 		{
 			return view.transform.Find(child).GetComponent<ImageCounter>().value;
@@ -133,6 +160,74 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => Counter(missions[0], "counter") == 3));
 				Assert.True(Counter(missions[1], "counter") <= 6);
 				Assert.True(Engine.RunUntil(() => Counter(header, "scoreView/counter") >= 60));
+			}
+		}
+
+		[Fact]
+		public void LinesSquaresLsAndTsMakeTheirCrystalsWhichGoOffAloneOrInPairs()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host, 6);
+
+				// stage 4's black shapes, each played on a new board: the crystal is left where the match was
+				var shapes = new[] {
+					new { swap = new[] { 6, 1, 6, 0 }, crystal = PuzzleCrystalType.Vline },   // a row of 4
+					new { swap = new[] { 2, 3, 2, 2 }, crystal = PuzzleCrystalType.Magical }, // a row of 5
+					new { swap = new[] { 2, 8, 1, 8 }, crystal = PuzzleCrystalType.Star },    // 2x2
+					new { swap = new[] { 7, 3, 7, 4 }, crystal = PuzzleCrystalType.Around },  // L
+					new { swap = new[] { 3, 7, 3, 6 }, crystal = PuzzleCrystalType.Cross },   // T
+				};
+				foreach (var shape in shapes) {
+					user.life = 5;
+					var grid = Play(host, 5);
+					Assert.Empty(Crystals(grid));
+					SwapAndWatch(host, grid, shape.swap[0], shape.swap[1], shape.swap[2], shape.swap[3]);
+					Assert.Contains(shape.crystal, Crystals(grid));
+				}
+
+				// stage 5: a line crystal matched with two black sweeps its column
+				user.life = 5;
+				var board = Play(host, 6);
+				var gone = SwapAndWatch(host, board, 2, 1, 2, 0);
+				Assert.True(Enumerable.Range(0, 9).All(y => gone[1, y]));
+
+				// two star crystals swapped go with the six pieces their stars hit
+				user.life = 5;
+				board = Play(host, 6);
+				gone = SwapAndWatch(host, board, 0, 8, 1, 8);
+				Assert.True(gone[0, 8] && gone[1, 8]);
+				Assert.True(gone.Cast<bool>().Count(g => g) >= 8);
+
+				// two magical crystals swapped hit the whole board
+				user.life = 5;
+				board = Play(host, 6);
+				gone = SwapAndWatch(host, board, 6, 8, 7, 8);
+				Assert.True(gone.Cast<bool>().All(g => g));
+			}
+		}
+
+		[Fact]
+		public void EachMissionCountsDownInTheHeader()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host, 11);
+
+				// stages 6 to 9: glass, stone, feather and mana by a black match at the bottom left
+				var missions = new[] {
+					new { stage = 7, before = 5, after = 2, least = 2 },   // the glass under the three goes
+					new { stage = 8, before = 3, after = 1, least = 1 },   // the stones beside them break
+					new { stage = 9, before = 2, after = 1, least = 1 },   // the feather above falls to the bottom row
+					new { stage = 10, before = 70, after = 68, least = 0 } // the mana under one spreads to the other two (and on, if what falls matches there)
+				};
+				foreach (var mission in missions) {
+					user.life = 5;
+					var grid = Play(host, mission.stage);
+					var counter = host.Find<PuzzleHeader>().GetComponentInChildren<PuzzleMissionElement>();
+					Assert.Equal(mission.before, Counter(counter, "counter"));
+					Swap(host, grid, 2, 1, 2, 0);
+					Assert.True(Engine.RunUntil(() => Ready(host) && Counter(counter, "counter") <= mission.after));
+					Assert.InRange(Counter(counter, "counter"), mission.least, mission.after);
+				}
 			}
 		}
 	}
