@@ -472,7 +472,8 @@ namespace UnityEngine.StandIn
 		}
 
 		// scene loading (Single): every root that is not kept goes, and the scene's root comes, tagged "GameScene",
-		// carrying the scene's component "<name>Scene" with blank placeholders in its serialized fields
+		// carrying the scene's component "<name>Scene" with blank placeholders in its serialized fields;
+		// like a placeholder it holds the other components the code asks of it (PuzzleScene's AudioSource)
 		public static GameObject LoadScene(string sceneName)
 		{
 			foreach (var go in objects.Where(go => go.transform.parent == null && !go.keep && !go.prefab).ToArray()) {
@@ -481,6 +482,7 @@ namespace UnityEngine.StandIn
 			var root = new GameObject(sceneName);
 			root.tag = "GameScene";
 			root.self = false;
+			root.placeholder = true;
 			Type type;
 			if (!Scenes.TryGetValue(sceneName, out type)) {
 				type = FindType(sceneName + "Scene");

@@ -230,5 +230,33 @@ namespace Game.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void TheAIPlaysItsStageFileUntilTheMovesRunOut()
+		{
+			using (var host = new GameHost()) {
+				NewUser(host, 2);
+				host.gameManager.saveData.TutorialPuzzle = 1;
+				var log = new StringWriter();
+				Debug.Output = log;
+				try {
+					// its fixed address is the server's dev/quest/puzzle_0.json: five moves, a score out of reach
+					host.gameManager.scene.ChangeScene(GameSceneName.PuzzleAI, null);
+					Assert.True(host.RunUntilScene("Puzzle"));
+					host.RunUntilOpen<PuzzleMissionModal>().OnClick();
+					var limit = host.Find<PuzzleHeader>().transform.Find("limitView/counter").GetComponent<ImageCounter>();
+					Assert.Equal(5, limit.value);
+
+					// the hints are played by themselves; with no move left it starts over with the file loaded again
+					var first = host.Find<PuzzleScene>();
+					Assert.True(Engine.RunUntil(() => host.Find<PuzzleScene>() != first, 20000), string.Join("\n", Engine.Errors));
+					Assert.Equal(0, limit.value);
+					Assert.Contains("PuzzleAI: moves=5 ", log.ToString());
+					Assert.DoesNotContain("api/user/quest/play", host.server.Actions);
+				} finally {
+					Debug.Output = null;
+				}
+			}
+		}
 	}
 }
