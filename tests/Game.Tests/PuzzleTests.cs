@@ -258,5 +258,75 @@ namespace Game.Tests
 				}
 			}
 		}
+
+		// the solver's view of a swap, as its hint search tries one: the pieces exchanged, the target solved, put back
+		static PuzzleSolution SolveSwapped(PuzzleGrid grid, int x1, int y1, int x2, int y2)
+		{
+			PuzzleCell source = Cell(grid, x1, y1), target = Cell(grid, x2, y2);
+			PuzzlePiece piece = source.piece;
+			source.piece = target.piece;
+			target.piece = piece;
+			var solution = new PuzzleSolver(grid).Solve(target);
+			target.piece = source.piece;
+			source.piece = piece;
+			return solution;
+		}
+
+		[Fact]
+		public void TheSolverMatchesLinesSquaresAndCornersOfOneColour()
+		{
+			using (var host = new GameHost()) {
+				NewUser(host, 6);
+				var grid = Play(host, 5);
+
+				var four = SolveSwapped(grid, 6, 1, 6, 0);
+				Assert.Equal(new[] { 4, 1, 1 }, new[] { four.horizontalCount, four.verticalCount, four.squareCount });
+				Assert.Equal(PuzzleColorType.Black, four.color);
+				Assert.Equal(5, SolveSwapped(grid, 2, 3, 2, 2).horizontalCount);
+				var square = SolveSwapped(grid, 2, 8, 1, 8);
+				Assert.Equal(4, square.squareCount);
+				Assert.Equal(4, square.ToArray().Length);
+
+				// L and T: three each way; the L's ends lie four apart
+				var l = SolveSwapped(grid, 7, 3, 7, 4);
+				var t = SolveSwapped(grid, 3, 7, 3, 6);
+				Assert.Equal(new[] { 3, 3, 5 }, new[] { l.horizontalCount, l.verticalCount, l.ToArray().Length });
+				Assert.True(l.isLShaped);
+				Assert.Equal(new[] { 3, 3, 5 }, new[] { t.horizontalCount, t.verticalCount, t.ToArray().Length });
+				Assert.False(t.isLShaped);
+
+				// two of a colour, or colours mixed, are no match; the board as it is holds none
+				Assert.False(SolveSwapped(grid, 5, 0, 6, 0).isMatching);
+				Assert.False(SolveSwapped(grid, 1, 7, 1, 6).isMatching);
+				Assert.Empty(new PuzzleSolver(grid).SolveAll());
+				var hint = new PuzzleSolver(grid).Hint();
+				Assert.True(hint.solution.isMatching);
+			}
+		}
+
+		[Fact]
+		public void TheTimeLimitRunsFromTheFirstMoveAndItsEndOffersAContinue()
+		{
+			using (var host = new GameHost()) {
+				NewUser(host, 5);
+				var grid = Play(host, 4);
+				var limit = host.Find<PuzzleHeader>().transform.Find("limitView/counter").GetComponent<ImageCounter>();
+				Engine.RunFrames(90);
+				Assert.Equal(60, limit.value);
+
+				// a hinted move starts the clock: 30 frames a second
+				var hint = new PuzzleSolver(grid).Hint();
+				Swap(host, grid, hint.source.column, 8 - hint.source.row, hint.target.column, 8 - hint.target.row);
+				Assert.True(Engine.RunUntil(() => limit.value == 59));
+				Engine.RunFrames(300);
+				Assert.InRange(limit.value, 48, 49);
+
+				// at 0 the play is not over yet: a continue is offered
+				var modal = host.RunUntilOpen<PuzzleContinueModal>();
+				Assert.Equal(0, limit.value);
+				Assert.Contains("api/user/quest/play", host.server.Actions);
+				Assert.DoesNotContain("api/user/quest/play/result", host.server.Actions);
+			}
+		}
 	}
 }
