@@ -60,25 +60,10 @@ public class BoostBonusTask : IPuzzleTask
 
         if (index < crystalList.Count)
         {
-            List<PuzzleCell> cellList = new List<PuzzleCell>();
+            PuzzlePiece piece = RandomMutatablePiece();
 
-            for (int r = 0; r < 9; r++)
+            if (piece != null)
             {
-                for (int c = 0; c < 8; c++)
-                {
-                    PuzzleCell cell = grid[c, r];
-
-                    if (cell.hasPiece && !cell.hasIvy && cell.piece.mutatable && cell.piece.droppable)
-                    {
-                        cellList.Add(cell);
-                    }
-                }
-            }
-
-            if (cellList.Count > 0)
-            {
-                PuzzlePiece piece = cellList[Random.Range(0, cellList.Count)].piece;
-
                 if (crystalList[index] == PuzzleCrystalType.None)
                 {
                     piece.MutateRandomCrystal();

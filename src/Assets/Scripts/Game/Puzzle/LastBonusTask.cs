@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Bonus after the mission is complete: the first time the clear effect plays; then what is left of the
@@ -59,25 +58,12 @@ public class LastBonusTask : IPuzzleTask
         // one crystal for each move (or each 3 seconds) left
         if (!limit.isOver && limit.ConvertToCrystal())
         {
-            List<PuzzleCell> cellList = new List<PuzzleCell>();
+            PuzzlePiece piece = RandomMutatablePiece();
 
-            for (int r = 0; r < 9; r++)
-            {
-                for (int c = 0; c < 8; c++)
-                {
-                    PuzzleCell cell = grid[c, r];
-
-                    if (cell.hasPiece && !cell.hasIvy && cell.piece.mutatable && cell.piece.droppable)
-                    {
-                        cellList.Add(cell);
-                    }
-                }
-            }
-
-            if (cellList.Count > 0)
+            if (piece != null)
             {
                 PuzzleCrystalType crystalType = Random.Range(0, 2) == 0 ? PuzzleCrystalType.Vline : PuzzleCrystalType.Hline;
-                cellList[Random.Range(0, cellList.Count)].piece.MutateCrystal(crystalType, PuzzleCrystalPower.From(crystalType));
+                piece.MutateCrystal(crystalType, PuzzleCrystalPower.From(crystalType));
             }
 
             soundManager.score.Play();

@@ -5,49 +5,23 @@ using System.Collections.Generic;
 /// Magical crystal: hits every piece of one color (of every color when mixed with a rainbow),
 /// nearest first; mixed with another crystal it turns each of those pieces into that crystal and sets it off.
 /// </summary>
-public class MagicalCrystalTask : IPuzzleTask
+public class MagicalCrystalTask : ExplodingCrystalTask
 {
     private const int LaunchFrame = 20;
     private const int LaunchInterval = 2;
     private const int ScreenFrame = 50;
 
-    private PuzzleCell origin = null;
-    private PuzzleCell associated = null;
     private PuzzleColorType color = PuzzleColorType.None;
-    private PuzzleCrystalType mix = PuzzleCrystalType.None;
-    private int power = 0;
-    private int bonus = 0;
-    private bool canSpreadMana = false;
 
-    private PuzzlePiece originPiece = null;
-    private PuzzlePiece associatedPiece = null;
-
-    private List<IPuzzleRemovable> markList = null;
     private List<MagicalLineEffect> lineEffectList = null;
     private List<MagicalStarEffect> starEffectList = null;
     private ExplodingCrystalEffect explodingEffect = null;
     private PuzzleScreenEffect screenEffect = null;
 
     public MagicalCrystalTask(PuzzleCell origin, PuzzleCell associated, PuzzleColorType color, PuzzleCrystalType mix, int power, int bonus)
+        : base(origin, associated, mix, power, bonus)
     {
-        this.origin = origin;
-        this.associated = associated;
         this.color = color;
-        this.mix = mix;
-        this.power = power;
-        this.bonus = bonus;
-        canSpreadMana = origin.hasMana;
-
-        // the exploding crystal (or the swapped pair) is removed by this task
-        originPiece = origin.piece;
-
-        if (associated != null)
-        {
-            canSpreadMana |= associated.hasMana;
-            associatedPiece = associated.piece;
-        }
-
-        markList = new List<IPuzzleRemovable>();
         lineEffectList = new List<MagicalLineEffect>();
         starEffectList = new List<MagicalStarEffect>();
     }
@@ -69,7 +43,7 @@ public class MagicalCrystalTask : IPuzzleTask
 
                 if (cell.piece.color != PuzzleColorType.None && (mix == PuzzleCrystalType.Rainbow || cell.piece.color == color))
                 {
-                    AddToMarkList(cell);
+                    AddToMarkList(cell, markList);
                 }
             }
         }
@@ -92,47 +66,13 @@ public class MagicalCrystalTask : IPuzzleTask
         return Mathf.Abs(origin.column - removable.column) + Mathf.Abs(origin.row - removable.row);
     }
 
-    private void AddToMarkList(PuzzleCell cell)
-    {
-        if (cell.markable)
-        {
-            cell.SetMark();
-            markList.Add(cell);
-        }
-        else if (cell.hasPiece && cell.piece.markable)
-        {
-            cell.piece.SetMark();
-            markList.Add(cell.piece);
-        }
-    }
-
-    private void Hit(IPuzzleRemovable removable)
-    {
-        PuzzlePiece piece = removable as PuzzlePiece;
-
-        // mixed with a crystal (not a rainbow): the piece becomes that crystal and goes off
-        if (mix != PuzzleCrystalType.None && mix != PuzzleCrystalType.Rainbow && piece != null && piece.mutatable && piece.isAlive)
-        {
-            piece.MutateCrystal(mix, PuzzleCrystalPower.From(mix));
-            piece.SetMark();
-        }
-
-        removable.TakeDamage(power, PuzzleRemoveEffectType.Crystal, canSpreadMana);
-    }
-
     public override void Loop()
     {
         base.Loop();
 
         if (currentFrame == 1)
         {
-            originPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-
-            if (associated != null)
-            {
-                associatedPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-                eventManager.remove.onSendScore.Invoke(bonus, Vector3.Lerp(origin.transform.position, associated.transform.position, 0.5f));
-            }
+            RemoveExploding();
         }
 
         // a line and a star to each target in turn
@@ -149,28 +89,8 @@ public class MagicalCrystalTask : IPuzzleTask
             starEffectList.Add(starEffect);
         }
 
-        bool flying = starEffectList.Count < markList.Count;
-
-        for (int i = 0; i < starEffectList.Count; i++)
-        {
-            MagicalStarEffect effect = starEffectList[i];
-
-            if (!effect.isPlaying)
-            {
-                continue;
-            }
-
-            effect.Loop();
-
-            if (effect.isPlaying)
-            {
-                flying = true;
-            }
-            else
-            {
-                Hit(markList[i]);
-            }
-        }
+        bool flying = LoopStars(starEffectList, effect => effect.isPlaying, effect => effect.Loop());
+        flying |= starEffectList.Count < markList.Count;
 
         if (currentFrame == ScreenFrame && screenEffect != null)
         {

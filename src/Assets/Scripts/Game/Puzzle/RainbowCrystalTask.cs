@@ -6,20 +6,10 @@ using System.Collections.Generic;
 /// to piece up to 10 times over the grid, hitting each one with the rainbow; mixed with another crystal
 /// each piece hit becomes that crystal and goes off.
 /// </summary>
-public class RainbowCrystalTask : IPuzzleTask
+public class RainbowCrystalTask : ExplodingCrystalTask
 {
     private const int FireFrame = 30;
     private const int JumpCount = 10;
-
-    private PuzzleCell origin = null;
-    private PuzzleCell associated = null;
-    private PuzzleCrystalType mix = PuzzleCrystalType.None;
-    private int power = 0;
-    private int bonus = 0;
-    private bool canSpreadMana = false;
-
-    private PuzzlePiece originPiece = null;
-    private PuzzlePiece associatedPiece = null;
 
     // the targets of each fire, in order
     private List<List<IPuzzleRemovable>> routeList = null;
@@ -31,23 +21,8 @@ public class RainbowCrystalTask : IPuzzleTask
     private int endFrame = 0;
 
     public RainbowCrystalTask(PuzzleCell origin, PuzzleCell associated, PuzzleCrystalType mix, int power, int bonus)
+        : base(origin, associated, mix, power, bonus)
     {
-        this.origin = origin;
-        this.associated = associated;
-        this.mix = mix;
-        this.power = power;
-        this.bonus = bonus;
-        canSpreadMana = origin.hasMana;
-
-        // the exploding crystal (or the swapped pair) is removed by this task
-        originPiece = origin.piece;
-
-        if (associated != null)
-        {
-            canSpreadMana |= associated.hasMana;
-            associatedPiece = associated.piece;
-        }
-
         routeList = new List<List<IPuzzleRemovable>>();
         routeIndexList = new List<int>();
         fromList = new List<PuzzleCell>();
@@ -99,34 +74,6 @@ public class RainbowCrystalTask : IPuzzleTask
         soundManager.bomb_rainbow_charge.Play();
     }
 
-    private void AddToMarkList(PuzzleCell cell, List<IPuzzleRemovable> markList)
-    {
-        if (cell.markable)
-        {
-            cell.SetMark();
-            markList.Add(cell);
-        }
-        else if (cell.hasPiece && cell.piece.markable)
-        {
-            cell.piece.SetMark();
-            markList.Add(cell.piece);
-        }
-    }
-
-    private void Hit(IPuzzleRemovable removable)
-    {
-        PuzzlePiece piece = removable as PuzzlePiece;
-
-        // mixed with a crystal (not a rainbow): the piece becomes that crystal and goes off
-        if (mix != PuzzleCrystalType.None && mix != PuzzleCrystalType.Rainbow && piece != null && piece.mutatable && piece.isAlive)
-        {
-            piece.MutateCrystal(mix, PuzzleCrystalPower.From(mix));
-            piece.SetMark();
-        }
-
-        removable.TakeDamage(power, PuzzleRemoveEffectType.Rainbow, canSpreadMana);
-    }
-
     private PuzzleCell CellOf(IPuzzleRemovable removable)
     {
         return grid[removable.column, removable.row];
@@ -138,13 +85,7 @@ public class RainbowCrystalTask : IPuzzleTask
 
         if (currentFrame == 1)
         {
-            originPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-
-            if (associated != null)
-            {
-                associatedPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-                eventManager.remove.onSendScore.Invoke(bonus, Vector3.Lerp(origin.transform.position, associated.transform.position, 0.5f));
-            }
+            RemoveExploding();
         }
 
         explodingEffect.Loop();
@@ -197,7 +138,7 @@ public class RainbowCrystalTask : IPuzzleTask
 
             // reached its target: hit it, leave a line behind and jump to the next one
             PuzzleCell to = CellOf(route[routeIndexList[i]]);
-            Hit(route[routeIndexList[i]]);
+            Hit(route[routeIndexList[i]], PuzzleRemoveEffectType.Rainbow);
 
             RainbowLineEffect lineEffect = effectManager.rainbowLineEffectPool.Acquire();
             lineEffect.Play(fromList[i], to);

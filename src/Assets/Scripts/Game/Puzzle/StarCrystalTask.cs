@@ -6,43 +6,17 @@ using System.Collections.Generic;
 /// (ivy, glass, obstacles), then to any piece; each star hits its target, or with a mix turns it
 /// into that crystal and sets it off.
 /// </summary>
-public class StarCrystalTask : IPuzzleTask
+public class StarCrystalTask : ExplodingCrystalTask
 {
-    private PuzzleCell origin = null;
-    private PuzzleCell associated = null;
     private int count = 0;
-    private PuzzleCrystalType mix = PuzzleCrystalType.None;
-    private int power = 0;
-    private int bonus = 0;
-    private bool canSpreadMana = false;
 
-    private PuzzlePiece originPiece = null;
-    private PuzzlePiece associatedPiece = null;
-
-    private List<IPuzzleRemovable> markList = null;
     private List<StarEffect> effectList = null;
     private ExplodingCrystalEffect explodingEffect = null;
 
     public StarCrystalTask(PuzzleCell origin, PuzzleCell associated, int count, PuzzleCrystalType mix, int power, int bonus)
+        : base(origin, associated, mix, power, bonus)
     {
-        this.origin = origin;
-        this.associated = associated;
         this.count = count;
-        this.mix = mix;
-        this.power = power;
-        this.bonus = bonus;
-        canSpreadMana = origin.hasMana;
-
-        // the exploding crystal (or the swapped pair) is removed by this task
-        originPiece = origin.piece;
-
-        if (associated != null)
-        {
-            canSpreadMana |= associated.hasMana;
-            associatedPiece = associated.piece;
-        }
-
-        markList = new List<IPuzzleRemovable>();
         effectList = new List<StarEffect>();
     }
 
@@ -86,40 +60,12 @@ public class StarCrystalTask : IPuzzleTask
 
         for (int i = 0; i < hardList.Count && markList.Count < count; i++)
         {
-            AddToMarkList(hardList[i]);
+            AddToMarkList(hardList[i], markList);
         }
 
         explodingEffect = effectManager.explodingCrystalEffectPool.Acquire();
         explodingEffect.Play(origin);
         soundManager.bomb_friend.Play();
-    }
-
-    private void AddToMarkList(PuzzleCell cell)
-    {
-        if (cell.markable)
-        {
-            cell.SetMark();
-            markList.Add(cell);
-        }
-        else if (cell.hasPiece && cell.piece.markable)
-        {
-            cell.piece.SetMark();
-            markList.Add(cell.piece);
-        }
-    }
-
-    private void Hit(IPuzzleRemovable removable)
-    {
-        PuzzlePiece piece = removable as PuzzlePiece;
-
-        // with a mix the star brings that crystal: the piece becomes it and goes off
-        if (mix != PuzzleCrystalType.None && piece != null && piece.mutatable && piece.isAlive)
-        {
-            piece.MutateCrystal(mix, PuzzleCrystalPower.From(mix));
-            piece.SetMark();
-        }
-
-        removable.TakeDamage(power, PuzzleRemoveEffectType.Crystal, canSpreadMana);
     }
 
     public override void Loop()
@@ -129,13 +75,7 @@ public class StarCrystalTask : IPuzzleTask
         switch (currentFrame)
         {
             case 1:
-                originPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-
-                if (associated != null)
-                {
-                    associatedPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-                    eventManager.remove.onSendScore.Invoke(bonus, Vector3.Lerp(origin.transform.position, associated.transform.position, 0.5f));
-                }
+                RemoveExploding();
                 break;
             case 10:
                 // one star after another
@@ -153,28 +93,7 @@ public class StarCrystalTask : IPuzzleTask
             return;
         }
 
-        bool flying = false;
-
-        for (int i = 0; i < effectList.Count; i++)
-        {
-            StarEffect effect = effectList[i];
-
-            if (!effect.isPlaying)
-            {
-                continue;
-            }
-
-            effect.Loop();
-
-            if (effect.isPlaying)
-            {
-                flying = true;
-            }
-            else
-            {
-                Hit(markList[i]);
-            }
-        }
+        bool flying = LoopStars(effectList, effect => effect.isPlaying, effect => effect.Loop());
 
         if (!flying && currentFrame >= 40)
         {

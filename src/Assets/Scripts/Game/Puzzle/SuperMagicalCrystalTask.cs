@@ -5,40 +5,15 @@ using System.Collections.Generic;
 /// Two magical crystals (or the super magical counter): hits everything on the grid, in rings
 /// spreading out from the origin.
 /// </summary>
-public class SuperMagicalCrystalTask : IPuzzleTask
+public class SuperMagicalCrystalTask : ExplodingCrystalTask
 {
     private const int WaveFrame = 20;
 
-    private PuzzleCell origin = null;
-    private PuzzleCell associated = null;
-    private int power = 0;
-    private int bonus = 0;
-    private bool canSpreadMana = false;
-
-    private PuzzlePiece originPiece = null;
-    private PuzzlePiece associatedPiece = null;
-
-    private List<IPuzzleRemovable> markList = null;
     private SuperMagicalEffect effect = null;
 
     public SuperMagicalCrystalTask(PuzzleCell origin, PuzzleCell associated)
+        : base(origin, associated, PuzzleCrystalType.None, PuzzleCrystalPower.MixSuperMagical, PuzzleCrystalPower.BonusSuperMagical)
     {
-        this.origin = origin;
-        this.associated = associated;
-        this.power = PuzzleCrystalPower.MixSuperMagical;
-        this.bonus = PuzzleCrystalPower.BonusSuperMagical;
-        canSpreadMana = origin.hasMana;
-
-        // the exploding crystal (or the swapped pair) is removed by this task
-        originPiece = origin.piece;
-
-        if (associated != null)
-        {
-            canSpreadMana |= associated.hasMana;
-            associatedPiece = associated.piece;
-        }
-
-        markList = new List<IPuzzleRemovable>();
     }
 
     public override void Play()
@@ -56,7 +31,7 @@ public class SuperMagicalCrystalTask : IPuzzleTask
                     continue;
                 }
 
-                AddToMarkList(cell);
+                AddToMarkList(cell, markList);
             }
         }
 
@@ -65,33 +40,13 @@ public class SuperMagicalCrystalTask : IPuzzleTask
         soundManager.bomb_ultra.Play();
     }
 
-    private void AddToMarkList(PuzzleCell cell)
-    {
-        if (cell.markable)
-        {
-            cell.SetMark();
-            markList.Add(cell);
-        }
-        else if (cell.hasPiece && cell.piece.markable)
-        {
-            cell.piece.SetMark();
-            markList.Add(cell.piece);
-        }
-    }
-
     public override void Loop()
     {
         base.Loop();
 
         if (currentFrame == 1)
         {
-            originPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-
-            if (associated != null)
-            {
-                associatedPiece.Remove(PuzzleRemoveEffectType.Crystal, canSpreadMana);
-                eventManager.remove.onSendScore.Invoke(bonus, Vector3.Lerp(origin.transform.position, associated.transform.position, 0.5f));
-            }
+            RemoveExploding();
         }
 
         // one ring every 3 frames

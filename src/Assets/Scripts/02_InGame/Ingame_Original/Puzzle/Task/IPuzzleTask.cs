@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// A task of the PuzzleTaskManager: played once when added, then looped every frame until it stops playing
 /// </summary>
@@ -42,5 +44,26 @@ public abstract class IPuzzleTask
     public virtual void Loop()
     {
         this.currentFrame++;
+    }
+
+    // a random piece that a bonus may turn into a crystal (null: none)
+    protected PuzzlePiece RandomMutatablePiece()
+    {
+        List<PuzzleCell> cellList = new List<PuzzleCell>();
+
+        for (int r = 0; r < 9; r++)
+        {
+            for (int c = 0; c < 8; c++)
+            {
+                PuzzleCell cell = grid[c, r];
+
+                if (cell.hasPiece && !cell.hasIvy && cell.piece.mutatable && cell.piece.droppable)
+                {
+                    cellList.Add(cell);
+                }
+            }
+        }
+
+        return cellList.Count > 0 ? cellList[UnityEngine.Random.Range(0, cellList.Count)].piece : null;
     }
 }
