@@ -50,7 +50,7 @@ namespace Game.Tests
 		}
 
 		// a finger drags the piece of one cell onto the next cell
-		static void Swap(GameHost host, PuzzleGrid grid, int x1, int y1, int x2, int y2)
+		static void Swap(PuzzleGrid grid, int x1, int y1, int x2, int y2)
 		{
 			var source = Cell(grid, x1, y1);
 			Cell(grid, x2, y2).OnPointerEnter(new UnityEngine.EventSystems.PointerEventData { pointerPress = source.gameObject });
@@ -72,7 +72,7 @@ namespace Game.Tests
 					pieces[x, y] = Cell(grid, x, y).piece;
 				}
 			}
-			Swap(host, grid, x1, y1, x2, y2);
+			Swap(grid, x1, y1, x2, y2);
 			Assert.True(Engine.RunUntil(() => {
 				for (int x = 0; x < 8; x++) {
 					for (int y = 0; y < 9; y++) {
@@ -143,7 +143,7 @@ namespace Game.Tests
 				// no match: the pieces go back and no move is spent
 				var left = Cell(grid, 5, 0).piece;
 				var right = Cell(grid, 6, 0).piece;
-				Swap(host, grid, 5, 0, 6, 0);
+				Swap(grid, 5, 0, 6, 0);
 				Assert.False(Ready(host));
 				Assert.True(Engine.RunUntil(() => Ready(host)));
 				Assert.Same(left, Cell(grid, 5, 0).piece);
@@ -152,7 +152,7 @@ namespace Game.Tests
 
 				// three black: they go, the pieces above fall, new ones fill the top, and the pink three that the fall lines up go too
 				var above = Cell(grid, 0, 1).piece;
-				Swap(host, grid, 2, 1, 2, 0);
+				Swap(grid, 2, 1, 2, 0);
 				Assert.True(Engine.RunUntil(() => Ready(host)));
 				Assert.Same(above, Cell(grid, 0, 0).piece);
 				Assert.True(Enumerable.Range(0, 72).All(i => grid[i % 8, i / 8].hasPiece));
@@ -224,7 +224,7 @@ namespace Game.Tests
 					var grid = Play(host, mission.stage);
 					var counter = host.Find<PuzzleHeader>().GetComponentInChildren<PuzzleMissionElement>();
 					Assert.Equal(mission.before, Counter(counter, "counter"));
-					Swap(host, grid, 2, 1, 2, 0);
+					Swap(grid, 2, 1, 2, 0);
 					Assert.True(Engine.RunUntil(() => Ready(host) && Counter(counter, "counter") <= mission.after));
 					Assert.InRange(Counter(counter, "counter"), mission.least, mission.after);
 				}
@@ -316,7 +316,7 @@ namespace Game.Tests
 
 				// a hinted move starts the clock: 30 frames a second
 				var hint = new PuzzleSolver(grid).Hint();
-				Swap(host, grid, hint.source.column, 8 - hint.source.row, hint.target.column, 8 - hint.target.row);
+				Swap(grid, hint.source.column, 8 - hint.source.row, hint.target.column, 8 - hint.target.row);
 				Assert.True(Engine.RunUntil(() => limit.value == 59));
 				Engine.RunFrames(300);
 				Assert.InRange(limit.value, 48, 49);
