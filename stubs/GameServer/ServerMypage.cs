@@ -52,7 +52,7 @@ namespace GameServer
 			state.count++;
 			state.day = Now().LocalDateTime.Date;
 			GoodsData goods = bonus.days[(state.count - 1) % bonus.days.Count];
-			user.presents.Add(new Goods { goods_type_id = goods.goods_type_id, goods_id = goods.goods_id, give_count = goods.give_count });
+			user.presents.Add(new Message { goods_type_id = goods.goods_type_id, goods_id = goods.goods_id, give_count = goods.give_count });
 			return new[] { new { id = state.count, login_bonus_id = id, login_count = state.count, goods_id = goods.goods_id, goods_type_id = goods.goods_type_id, give_count = goods.give_count } };
 		}
 
