@@ -64,6 +64,20 @@ namespace GameServer
 			actions["api/user/goods/use"] = UserGoodsUse;
 			actions["api/ad/status"] = AdStatus;
 			actions["api/ad/reward"] = AdReward;
+			actions["api/garden/get"] = GardenGet;
+			actions["api/garden/save"] = GardenSave;
+			actions["api/garden/visit"] = GardenVisit;
+			actions["api/thumbnail/list"] = ThumbnailList;
+			actions["api/ranking/list"] = RankingList;
+			actions["api/sanriofriends/series"] = FriendsSeries;
+			actions["api/sanriofriends/list"] = FriendsList;
+			actions["api/sanriofriends/detail"] = FriendsDetail;
+			actions["api/sanriofriends/walklist"] = FriendsWalkList;
+			actions["api/sanriofriends/present"] = FriendsPresent;
+			actions["api/user/follow"] = UserFollow;
+			actions["api/user/unfollow"] = UserUnfollow;
+			actions["api/user/like"] = UserLike;
+			actions["api/list/like"] = ListLike;
 		}
 
 		public void Start(int port = 0)

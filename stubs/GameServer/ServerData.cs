@@ -84,6 +84,9 @@ namespace GameServer
 				user.stone += count;
 				break;
 			default:
+				if (typeId == GoodsDecoration && !user.decorationGetDates.ContainsKey(goodsId)) {
+					user.decorationGetDates[goodsId] = Now();
+				}
 				user.SetGoods(typeId, goodsId, user.GoodsCount(typeId, goodsId) + count);
 				break;
 			}

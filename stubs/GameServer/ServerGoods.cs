@@ -18,7 +18,7 @@ namespace GameServer
 			}
 		}
 
-		// user/goods/list(goods_type): the goods of that kind the user holds or held (have_number may be 0), by goods id.
+		// user/goods/list(goods_type): the goods of that kind the user holds or held (have_number may be 0; placed decorations are not held), by goods id.
 		private object UserGoodsList(ApiRequest request)
 		{
 			User user = FindUser(request);
@@ -29,14 +29,17 @@ namespace GameServer
 			}
 			return held.OrderBy(p => p.Key).Select(p => {
 				ShopGoodsData sale = ShopGoodsData.FirstOrDefault(g => g.goods_type_id == kind && g.goods_id == p.Key);
+				// a decoration's release date, season and rarity from data/garden.json, and when the user got it
+				DecorationData deco = kind == GoodsDecoration ? GardenData.decorations.FirstOrDefault(d => d.id == p.Key) : null;
+				DateTimeOffset got;
 				return new {
 					category_ids = sale != null && sale.category_ids != null ? sale.category_ids.ToArray() : new int[0],
 					goods_id = p.Key,
 					have_number = p.Value,
-					get_date = "",
-					release_date = "",
-					season_month = 0,
-					rare_id = 0
+					get_date = kind == GoodsDecoration && user.decorationGetDates.TryGetValue(p.Key, out got) ? got.LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss") : "",
+					release_date = deco != null ? deco.release_date : "",
+					season_month = deco != null ? deco.season_month : 0,
+					rare_id = deco != null ? deco.rare_id : 0
 				};
 			}).ToArray();
 		}

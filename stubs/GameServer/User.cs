@@ -43,6 +43,17 @@ namespace GameServer
 		public Dictionary<int, int> adViewsToday = new Dictionary<int, int>();
 		public Dictionary<int, int> shopBuysToday = new Dictionary<int, int>();
 
+		// The garden: its unlocked sections with the decorations placed in them (null until first asked: the start sections).
+		public List<GardenSection> garden;
+		// When each decoration was first got, by goods id.
+		public Dictionary<int, DateTimeOffset> decorationGetDates = new Dictionary<int, DateTimeOffset>();
+		// The users this one follows, and the likes this one received.
+		public HashSet<int> follows = new HashSet<int>();
+		public List<Like> likes = new List<Like>();
+		// The friends (characters) held, by character id (null until first asked: the start characters), and when a walking character's present was last taken.
+		public HashSet<int> characters;
+		public DateTimeOffset? presentTaken;
+
 		public int GoodsCount(int typeId, int goodsId)
 		{
 			Dictionary<int, int> kind;
@@ -75,5 +86,29 @@ namespace GameServer
 		public int goods_type_id;
 		public int goods_id;
 		public int give_count;
+	}
+
+	// One section of a garden (12 x 12 cells at offset x, y) and the decorations placed in it, at cells x, y within it.
+	public class GardenSection
+	{
+		public int x;
+		public int y;
+		public List<PlacedDecoration> deco = new List<PlacedDecoration>();
+	}
+
+	public class PlacedDecoration
+	{
+		public int id;
+		public int x;
+		public int y;
+		public int is_reversed;
+	}
+
+	// A like received: from whom, when.
+	public class Like
+	{
+		public int id;
+		public int user_id;
+		public DateTimeOffset time;
 	}
 }

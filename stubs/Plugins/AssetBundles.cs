@@ -1,4 +1,5 @@
-// Stand-in for Unity's AssetBundles kit: no asset server, so each asset loads at once: a ScriptableObject from <data>/AssetBundles/<bundle>/<asset>.json (null if none), art as a blank placeholder.
+// Stand-in for Unity's AssetBundles kit: no asset server, so each asset loads at once: a ScriptableObject from <data>/AssetBundles/<bundle>/<asset>.json (null if none),
+// a prefab as a blank placeholder carrying the component that its <asset>.json names ("component") with the Inspector values the file gives, art as a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,7 +61,26 @@ namespace AssetBundles
 				asset.name = assetName;
 				return asset;
 			}
-			return Engine.Blank(type, assetName);
+			var blank = Engine.Blank(type, assetName);
+			var file = Path.Combine(Settings.DataPath, "AssetBundles", assetBundleName, assetName + ".json");
+			if (blank is GameObject prefab && File.Exists(file)) {
+				Carry(prefab, System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)).RootElement);
+			}
+			return blank;
+		}
+
+		// the prefab's component, its serialized fields (numbers, flags, enums by value) as the file gives them
+		static void Carry(GameObject prefab, System.Text.Json.JsonElement values)
+		{
+			var component = prefab.AddComponent(Engine.FindType(values.GetProperty("component").GetString()));
+			foreach (var value in values.EnumerateObject()) {
+				var field = component.GetType().GetField(value.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (field != null) {
+					var fieldType = field.FieldType.IsEnum ? Enum.GetUnderlyingType(field.FieldType) : field.FieldType;
+					var converted = System.Text.Json.JsonSerializer.Deserialize(value.Value.GetRawText(), fieldType);
+					field.SetValue(component, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, converted) : converted);
+				}
+			}
 		}
 	}
 }

@@ -471,13 +471,15 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		// scene loading (Single): every root that is not kept goes, and the scene's root comes, tagged "GameScene",
+		// scene loading (Single): every root that is not kept goes, and the scene's main camera and root come, the root tagged "GameScene",
 		// carrying the scene's component "<name>Scene" with blank placeholders in its serialized fields
 		public static GameObject LoadScene(string sceneName)
 		{
 			foreach (var go in objects.Where(go => go.transform.parent == null && !go.keep && !go.prefab).ToArray()) {
 				DestroyNow(go);
 			}
+			// every scene holds its main camera
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 			var root = new GameObject(sceneName);
 			root.tag = "GameScene";
 			root.self = false;

@@ -7,10 +7,17 @@ namespace UnityEngine.SceneManagement
 	{
 		public static void LoadScene(string sceneName) { StandIn.Engine.LoadScene(sceneName); }
 
+		// as in Unity, the scene is there at once and who waits for the load goes on in the next frame
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			StandIn.Engine.LoadScene(sceneName);
-			return new AsyncOperation();
+			return new SceneLoad { frame = Time.frameCount };
+		}
+
+		class SceneLoad : AsyncOperation
+		{
+			internal int frame;
+			public override bool isDone { get { return Time.frameCount > frame; } }
 		}
 	}
 }

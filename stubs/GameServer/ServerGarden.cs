@@ -1,0 +1,173 @@
+// Stand-in for the game's server (not the real server): gardens (api/garden/...), their photos' list and the rankings (api/thumbnail/list, api/ranking/list),
+// from the users' state and data/garden.json (the sections a new garden has unlocked, the decorations' release dates, seasons and rarities).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		private const int SectionCells = 12;
+		private const int SectionCount = 4;
+
+		private GardenFile gardenData;
+		public GardenFile GardenData { get { return gardenData ?? (gardenData = Read<GardenFile>("garden.json") ?? new GardenFile()); } }
+
+		private List<GardenSection> GardenOf(User user)
+		{
+			if (user.garden == null) {
+				user.garden = GardenData.start_sections.Select(s => new GardenSection { x = s.x, y = s.y }).ToList();
+			}
+			return user.garden;
+		}
+
+		private User OtherUser(int id)
+		{
+			User user;
+			if (!Users.TryGetValue(id, out user)) {
+				throw new ApiError(404, "user not found");
+			}
+			return user;
+		}
+
+		private static bool SameDay(DateTimeOffset a, DateTimeOffset b)
+		{
+			return a.LocalDateTime.Date == b.LocalDateTime.Date;
+		}
+
+		private bool LikedToday(User from, User to)
+		{
+			return to.likes.Any(l => l.user_id == from.id && SameDay(l.time, Now()));
+		}
+
+		// garden/get(user_id): that user's garden (the requester's or another's), name, likes, and whether the requester follows and liked it today.
+		private object GardenGet(ApiRequest request)
+		{
+			User self = FindUser(request);
+			User user = OtherUser(ApiRequest.Int(request.Request, "user_id"));
+			return new {
+				thumbnail_url = "",
+				name = user.name,
+				remaining_time = 0,
+				clear_stage_no = user.clears.Values.Count(c => c.clear_flag > 0),
+				is_follow = self.follows.Contains(user.id) ? 1 : 0,
+				is_like = LikedToday(self, user) ? 1 : 0,
+				number = user.likes.Count,
+				login_bonus_id_list = new object[0],
+				garden = GardenOf(user).Select(s => new {
+					offset = new { x = s.x, y = s.y },
+					deco = s.deco.Select(d => new { id = d.id, x = d.x, y = d.y, is_reversed = d.is_reversed }).ToArray()
+				}).ToArray()
+			};
+		}
+
+		// garden/save(garden: [{offset, deco}]): the unlocked sections' decorations as placed; the decorations held and not placed are what is left.
+		// Refused when a section is locked, a cell outside its section, or more of a decoration placed than the user holds.
+		private object GardenSave(ApiRequest request)
+		{
+			User user = FindUser(request);
+			List<GardenSection> before = GardenOf(user);
+			JsonElement list = ApiRequest.Member(request.Request, "garden");
+			if (list.ValueKind != JsonValueKind.Array) {
+				throw new ApiError(400, "bad request");
+			}
+			var after = before.Select(s => new GardenSection { x = s.x, y = s.y }).ToList();
+			foreach (JsonElement section in list.EnumerateArray()) {
+				JsonElement offset = ApiRequest.Member(section, "offset");
+				GardenSection target = after.FirstOrDefault(s => s.x == ApiRequest.Int(offset, "x") && s.y == ApiRequest.Int(offset, "y"));
+				if (target == null) {
+					throw new ApiError(400, "section locked");
+				}
+				JsonElement decos = ApiRequest.Member(section, "deco");
+				foreach (JsonElement deco in decos.ValueKind == JsonValueKind.Array ? decos.EnumerateArray() : Enumerable.Empty<JsonElement>()) {
+					var placed = new PlacedDecoration { id = ApiRequest.Int(deco, "id"), x = ApiRequest.Int(deco, "x"), y = ApiRequest.Int(deco, "y"), is_reversed = ApiRequest.Int(deco, "is_reversed") };
+					if (placed.x < 0 || placed.x >= SectionCells || placed.y < 0 || placed.y >= SectionCells) {
+						throw new ApiError(400, "bad cell");
+					}
+					target.deco.Add(placed);
+				}
+			}
+			var placedBefore = before.SelectMany(s => s.deco).GroupBy(d => d.id).ToDictionary(g => g.Key, g => g.Count());
+			var placedAfter = after.SelectMany(s => s.deco).GroupBy(d => d.id).ToDictionary(g => g.Key, g => g.Count());
+			var left = new Dictionary<int, int>();
+			foreach (int id in placedBefore.Keys.Union(placedAfter.Keys)) {
+				int count;
+				int held = user.GoodsCount(GoodsDecoration, id) + (placedBefore.TryGetValue(id, out count) ? count : 0);
+				left[id] = held - (placedAfter.TryGetValue(id, out count) ? count : 0);
+				if (left[id] < 0) {
+					throw new ApiError(402, "デコが足りません");
+				}
+			}
+			foreach (var pair in left) {
+				user.SetGoods(GoodsDecoration, pair.Key, pair.Value);
+			}
+			user.garden = after;
+			return new { };
+		}
+
+		// garden/visit: a garden to visit, another user's picked at random.
+		private object GardenVisit(ApiRequest request)
+		{
+			User self = FindUser(request);
+			List<User> others = Users.Values.Where(u => u.id != self.id).ToList();
+			if (others.Count == 0) {
+				throw new ApiError(404, "user not found");
+			}
+			return new { user_id = others[new Random().Next(others.Count)].id };
+		}
+
+		// thumbnail/list: the gardens' photos to stroll through: every user's, the most liked first.
+		private object ThumbnailList(ApiRequest request)
+		{
+			FindUser(request);
+			return new {
+				user_list = Users.Values.OrderByDescending(u => u.likes.Count).ThenBy(u => u.id)
+					.Select(u => new { user_id = u.id, thumbnail_url = "", name = u.name, number = u.likes.Count }).ToArray()
+			};
+		}
+
+		// ranking/list(type, offset, limit): the users by stars won (type 1), followers (2) or likes received (3), the most first; and the requester's place.
+		private object RankingList(ApiRequest request)
+		{
+			User self = FindUser(request);
+			int type = ApiRequest.Int(request.Request, "type");
+			Func<User, int> number;
+			switch (type) {
+			case 1: number = u => u.clears.Values.Sum(c => c.star_count); break;
+			case 2: number = u => Users.Values.Count(f => f.follows.Contains(u.id)); break;
+			case 3: number = u => u.likes.Count; break;
+			default: throw new ApiError(400, "unknown ranking type " + type);
+			}
+			List<User> ranked = Users.Values.OrderByDescending(number).ThenBy(u => u.id).ToList();
+			int limit = ApiRequest.Int(request.Request, "limit", 20);
+			return new {
+				my_ranking = new { name = self.name, thumbnail_url = "", rank = ranked.IndexOf(self) + 1, number = number(self) },
+				ranking_list = ranked.Select((u, i) => new { rank = i + 1, number = number(u), user_id = u.id.ToString(), thumbnail_url = "", name = u.name, remaining_time = 0 })
+					.Skip(Math.Max(0, ApiRequest.Int(request.Request, "offset"))).Take(limit > 0 ? limit : ranked.Count).ToArray()
+			};
+		}
+	}
+
+	// data/garden.json
+	public class GardenFile
+	{
+		public List<GardenOffset> start_sections = new List<GardenOffset>();
+		public List<DecorationData> decorations = new List<DecorationData>();
+	}
+
+	public class GardenOffset
+	{
+		public int x;
+		public int y;
+	}
+
+	public class DecorationData
+	{
+		public int id;
+		public string release_date = "";
+		public int season_month;
+		public int rare_id;
+	}
+}
