@@ -59,10 +59,21 @@ namespace Game.Tests
 			return host.Find<GardenControlPanel>().transform.Find("addButton").gameObject.activeSelf;
 		}
 
-		static InventoryElement Element(GameHost host, int id)
+		// the inventory's elements as shown, left to right
+		static InventoryElement[] Elements()
 		{
 			return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<InventoryElement>())
-				.SingleOrDefault(e => Shown(e, "nameText") == host.gameManager.text.GetText("DECORATION_" + id));
+				.OrderBy(e => ((RectTransform)e.transform).anchoredPosition.x).ToArray();
+		}
+
+		static InventoryElement Element(GameHost host, int id)
+		{
+			return Elements().SingleOrDefault(e => Shown(e, "nameText") == host.gameManager.text.GetText("DECORATION_" + id));
+		}
+
+		static int[] Listed(GameHost host)
+		{
+			return Elements().Select(e => Enumerable.Range(1, 4).Single(id => Shown(e, "nameText") == host.gameManager.text.GetText("DECORATION_" + id))).ToArray();
 		}
 
 		[Fact]
@@ -118,6 +129,154 @@ namespace Game.Tests
 				Assert.Equal(new[] { 25, 26 }, new[] { Decorations(2)[0].cell.column, Decorations(2)[0].cell.row });
 				Assert.True(Decorations(2)[0].isReversed);
 				Assert.Equal(new[] { 22, 22 }, new[] { Decorations(1)[0].cell.column, Decorations(1)[0].cell.row });
+			}
+		}
+
+		[Fact]
+		public void InventoryIsNarrowedByCategoryAndFilterAndOrdered()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host);
+				// got in March, January, February, April; categories 1, 2, 1 and 4, none (data/shop_goods.json); seasons 1, 2, 0, 3; rarities 1, 3, 5, 2 (data/garden.json)
+				for (int id = 1; id <= 4; id++) {
+					user.SetGoods(4, id, 1);
+					user.decorationGetDates[id] = new System.DateTimeOffset(2024, new[] { 3, 1, 2, 4 }[id - 1], 1, 0, 0, 0, System.TimeSpan.Zero);
+				}
+				Enter<EditScene>(host, GameSceneName.Edit);
+				var inventory = host.Find<InventoryView>();
+				Assert.True(Engine.RunUntil(() => Elements().Length == 4));
+				Assert.Equal(new[] { 4, 1, 3, 2 }, Listed(host));
+
+				// the category toggles
+				inventory.OnToggleCategoryDradavanButton(true);
+				Assert.Equal(new[] { 1, 3 }, Listed(host));
+				inventory.OnToggleCategoryTileButton(true);
+				Assert.Equal(new[] { 3 }, Listed(host));
+				inventory.OnToggleCategoryAllButton(true);
+
+				// the filter: oldest release first, no summer, no five stars
+				inventory.OnClickFilterButton();
+				var filter = host.RunUntilOpen<InventoryFilterModal>();
+				filter.ToggleAscendingByReleaseDate(true);
+				filter.FilterSeasonSummer(false);
+				filter.FilterRarity5(false);
+				filter.OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => Elements().Length == 2));
+				Assert.Equal(new[] { 1, 4 }, Listed(host));
+			}
+		}
+
+		static ShopElement OnShelf(GameHost host, int id)
+		{
+			return host.Find<ShelfView>().GetComponentsInChildren<ShopElement>().SingleOrDefault(e => Shown(e, "nameText") == host.gameManager.text.GetText("DECORATION_" + id));
+		}
+
+		[Fact]
+		public void DecorationIsTriedInTheGardenAndBoughtWithDrops()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host);
+				user.drop = 150;
+				Enter<ShopScene>(host, GameSceneName.Shop);
+				var controller = host.Find<GardenDecorationController>();
+				var footer = host.Find<ShopFooter>();
+				Assert.True(Engine.RunUntil(() => OnShelf(host, 1) != null));
+
+				// the tree tried in the garden goes into the cart
+				OnShelf(host, 1).OnClick();
+				Assert.True(Engine.RunUntil(() => controller.isSelected));
+				controller.OnTapAddButton();
+				Assert.Equal("100", Shown(footer, "totalPriceCounter"));
+				footer.OnClickCartButton();
+				Assert.Single(host.Find<CartView>().GetComponentsInChildren<ShopElement>());
+
+				// bought with drops: the drops fall, and the tree is owned where it was tried
+				footer.OnClickPurchaseButton();
+				host.RunUntilShown<ConfirmModalContainer>().OnClickOKButton();
+				var done = host.RunUntilOpen<AlertModal>();
+				Assert.Equal("デコを購入しました！", Shown(done, "bodyText"));
+				Assert.Equal(50, user.drop);
+				Assert.Equal(1, user.garden.SelectMany(section => section.deco).Single().id);
+				Assert.Equal(0, user.GoodsCount(4, 1));
+				done.OnClickOKButton();
+
+				// the shop again: another tree costs more drops than are left
+				Assert.True(Engine.RunUntil(() => host.Find<ShopFooter>() != footer && OnShelf(host, 1) != null));
+				footer = host.Find<ShopFooter>();
+				OnShelf(host, 1).OnClick();
+				Assert.True(Engine.RunUntil(() => host.Find<GardenDecorationController>().isSelected));
+				host.Find<GardenDecorationController>().OnTapAddButton();
+				footer.OnClickCartButton();
+				footer.OnClickPurchaseButton();
+				Assert.StartsWith("まほうの雫が足りません。", Shown(host.RunUntilOpen<AlertModal>(), "bodyText"));
+				Assert.Equal(50, user.drop);
+				Assert.Single(user.garden.SelectMany(section => section.deco));
+			}
+		}
+
+		// a second user, Hanako, with a tree at cell (3, 4) of her garden's section (1, 1) and a like already
+		static GameServer.User Hanako(GameHost host)
+		{
+			var hanako = new GameServer.User { id = 99, deviceId = "hanako", name = "Hanako" };
+			hanako.garden = new System.Collections.Generic.List<GameServer.GardenSection> {
+				new GameServer.GardenSection { x = 1, y = 1, deco = { new GameServer.PlacedDecoration { id = 1, x = 3, y = 4 } } }
+			};
+			hanako.likes.Add(new GameServer.Like { user_id = 98, time = System.DateTimeOffset.Now });
+			host.server.Users[hanako.id] = hanako;
+			return hanako;
+		}
+
+		[Fact]
+		public void AnotherUsersGardenIsVisitedFollowedAndLiked()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host);
+				var hanako = Hanako(host);
+
+				// as from a friend's, a ranking member's or a message's visit button
+				var visit = Enter<VisitScene>(host, GameSceneName.Visit, new VisitScene.Parameter(hanako.id));
+				Assert.Equal("Hanako", Shown(visit, "nameText"));
+				Assert.Equal("1", Shown(visit, "likeCounter"));
+				Assert.True(Engine.RunUntil(() => Decorations(1).Length == 1));
+				Assert.Equal(new[] { 15, 16 }, new[] { Decorations(1)[0].cell.column, Decorations(1)[0].cell.row });
+
+				visit.OnClickFollowButton();
+				Assert.True(Engine.RunUntil(() => visit.transform.Find("unfollowButtonObject").gameObject.activeSelf));
+				Assert.Contains(hanako.id, user.follows);
+				visit.OnClickUnfollowButton();
+				Assert.True(Engine.RunUntil(() => visit.transform.Find("followButtonObject").gameObject.activeSelf));
+				Assert.Empty(user.follows);
+
+				// a like: Hanako's likes hold it, and the button is spent for the day
+				visit.OnClickLikeButton();
+				Assert.True(Engine.RunUntil(() => Shown(visit, "likeCounter") == "2"));
+				Assert.Equal(user.id, hanako.likes.Last().user_id);
+				Assert.False(visit.transform.Find("likeButton").GetComponent<Button>().interactable);
+
+				visit.OnClickBackButton();
+				Assert.True(host.RunUntilScene("Mypage"));
+			}
+		}
+
+		[Fact]
+		public void StrollListsTheGardensPhotosAndVisitsOne()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host);
+				user.name = "Taro";
+				Hanako(host);
+				Enter<StrollScene>(host, GameSceneName.Stroll);
+
+				// the most liked first; the own garden marked
+				var elements = host.Find<StrollScene>().transform.Find("strollList").GetComponentsInChildren<StrollListElement>();
+				Assert.Equal(new[] { "Hanako", "Taro" }, elements.Select(e => Shown(e, "nameLabel")));
+				Assert.Equal("1", Shown(elements[0], "likeCounter"));
+				Assert.True(elements[1].transform.Find("myGardenPanelObject").gameObject.activeSelf);
+
+				elements[0].OnClickVisitButton();
+				Assert.True(host.RunUntilScene("Visit"));
+				Assert.True(Engine.RunUntil(() => Decorations(1).Length == 1));
+				Assert.Equal("Hanako", Shown(host.Find<VisitScene>(), "nameText"));
 			}
 		}
 	}
