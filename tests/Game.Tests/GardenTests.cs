@@ -144,6 +144,9 @@ namespace Game.Tests
 				}
 				Enter<EditScene>(host, GameSceneName.Edit);
 				var inventory = host.Find<InventoryView>();
+				// the list's viewport as wide as the screen (an Inspector value), shown again as a scroll does
+				((RectTransform)inventory.transform.Find("scrollRect/viewport")).sizeDelta = new Vector2(Screen.width, InventoryElement.Width);
+				inventory.OnValueChanged(Vector2.zero);
 				Assert.True(Engine.RunUntil(() => Elements().Length == 4));
 				Assert.Equal(new[] { 4, 1, 3, 2 }, Listed(host));
 
@@ -277,6 +280,46 @@ namespace Game.Tests
 				Assert.True(host.RunUntilScene("Visit"));
 				Assert.True(Engine.RunUntil(() => Decorations(1).Length == 1));
 				Assert.Equal("Hanako", Shown(host.Find<VisitScene>(), "nameText"));
+			}
+		}
+
+		[Fact]
+		public void FriendsCollectionShowsSeriesSkinsAndDetail()
+		{
+			using (var host = new GameHost()) {
+				NewUser(host);
+				var scene = Enter<DradavanFriendsScene>(host, GameSceneName.DradavanFriends);
+				var text = host.gameManager.text;
+
+				// the series: the rabbits and bears held from the start, the cats not
+				var series = host.Find<DradavanCharacterList>().GetComponentsInChildren<DradavanCharacterListElement>();
+				Assert.True(Engine.RunUntil(() => series[2].transform.Find("thumbnail").GetComponent<Button>() != null));
+				Assert.Equal(new[] { true, true, false }, series.Select(e => e.transform.Find("thumbnail").GetComponent<Button>().interactable));
+
+				// the rabbits' skins: the white one held
+				series[0].OnClick();
+				var skins = host.Find<DradavanCharacterSkinList>();
+				Assert.True(Engine.RunUntil(() => skins.isShowing));
+				Assert.Equal(text.GetText("CHARACTER_SERIES_1"), Shown(skins, "titleText"));
+				Assert.Equal(text.GetText("CHARACTER_SERIES_2"), Shown(skins, "nextButtonText"));
+				var skinElements = skins.GetComponentsInChildren<DradavanCharacterSkinListElement>();
+				Assert.Equal(new[] { true, false }, skinElements.Select(e => e.transform.Find("thumbnail").GetComponent<Button>().interactable));
+
+				// the white rabbit's detail: one star, its present
+				skinElements[0].OnClick();
+				var detail = host.Find<DradavanCharacterDetail>();
+				Assert.True(Engine.RunUntil(() => detail.isShowing));
+				Assert.Equal(text.GetText("CHARACTER_101"), Shown(detail, "descriptionText"));
+				Assert.Equal(new[] { true, false }, new[] { 0, 1 }.Select(i => detail.transform.Find("starObject" + i).gameObject.activeSelf));
+				Assert.Equal("x50", Shown(detail.GetComponentInChildren<DradavanCharacterPresentElement>(), "quantityText"));
+
+				// back: the skins, the series, My Page
+				scene.OnClickBackButton();
+				Assert.True(skins.isShowing);
+				scene.OnClickBackButton();
+				Assert.True(host.Find<DradavanCharacterList>().isShowing);
+				scene.OnClickBackButton();
+				Assert.True(host.RunUntilScene("Mypage"));
 			}
 		}
 	}
