@@ -64,6 +64,7 @@ namespace GameServer
 			actions["api/user/goods/use"] = UserGoodsUse;
 			actions["api/ad/status"] = AdStatus;
 			actions["api/ad/reward"] = AdReward;
+			actions["api/notice/list"] = NoticeList;
 			actions["api/garden/get"] = GardenGet;
 			actions["api/garden/save"] = GardenSave;
 			actions["api/garden/visit"] = GardenVisit;

@@ -74,7 +74,7 @@ namespace GameServer
 		private DateTime? PresentTime()
 		{
 			DateTime now = Now().LocalDateTime;
-			return FriendsData.give_times.Select(t => now.Date + TimeSpan.Parse(t, CultureInfo.InvariantCulture)).Where(t => t <= now).Select(t => (DateTime?)t).LastOrDefault();
+			return FriendsData.give_times.Select(t => now.Date + TimeSpan.Parse(t, CultureInfo.InvariantCulture)).Where(t => t <= now).Select(t => (DateTime?)t).Max();
 		}
 
 		// sanriofriends/walklist(user_id): the day's present times, and the characters walking in that user's garden: the rarest held of each series,

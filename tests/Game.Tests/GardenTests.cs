@@ -322,5 +322,33 @@ namespace Game.Tests
 				Assert.True(host.RunUntilScene("Mypage"));
 			}
 		}
+
+		[Fact]
+		public void WalkingCharactersMoveOnMypageAndOneBringsAPresent()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host);
+				// a returning player: My Page's tutorials done, today's notices put off; a present time begun a minute ago
+				var save = host.gameManager.saveData;
+				save.TutorialMypageFirst = save.TutorialMypageSecond = 1;
+				save.PickupDontShowToday = save.CampaignDontShowToday = save.NewsDontShowToday = System.DateTime.Today.ToString();
+				host.server.FriendsData.give_times[0] = System.DateTime.Now.AddMinutes(-1).ToString("HH:mm:ss");
+				Enter<MypageScene>(host, GameSceneName.Mypage);
+
+				// the rabbit and the bear walk; the rabbit carries the present
+				var characters = Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<SpriteGardenCharacter>()).ToArray();
+				Assert.Equal(new[] { 101, 201 }, characters.Select(c => c.id));
+				var start = characters.Select(c => c.transform.localPosition).ToArray();
+				Assert.True(Engine.RunUntil(() => characters.Any(c => c.transform.localPosition != start[System.Array.IndexOf(characters, c)])));
+				var rabbit = characters.Single(c => c.hasGift);
+				Assert.Equal(101, rabbit.id);
+
+				// tapped, it gives its present to the mail box
+				rabbit.OnPointerClick(new PointerEventData());
+				Assert.Contains("ドロップx50個", Shown(host.RunUntilOpen<AlertModal>(), "bodyText"));
+				Assert.Equal(50, user.presents.Single(g => g.goods_type_id == 2).give_count);
+				Assert.False(rabbit.hasGift);
+			}
+		}
 	}
 }
