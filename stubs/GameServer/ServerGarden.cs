@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not the real server): gardens (api/garden/...), their photos' list and the rankings (api/thumbnail/list, api/ranking/list),
-// from the users' state and data/garden.json (the sections a new garden has unlocked, the decorations' release dates, seasons and rarities).
+// from the users' state and data/garden.json (the sections a new garden has unlocked and the decorations it comes with, the decorations' release dates, seasons and rarities).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,9 @@ namespace GameServer
 		{
 			if (user.garden == null) {
 				user.garden = GardenData.start_sections.Select(s => new GardenSection { x = s.x, y = s.y }).ToList();
+				foreach (GoodsData goods in GardenData.start_decorations) {
+					Give(user, GoodsDecoration, goods.goods_id, goods.give_count);
+				}
 			}
 			return user.garden;
 		}
@@ -153,7 +156,9 @@ namespace GameServer
 	// data/garden.json
 	public class GardenFile
 	{
+		// A new garden: its unlocked sections, and the decorations it comes with (held, not placed).
 		public List<GardenOffset> start_sections = new List<GardenOffset>();
+		public List<GoodsData> start_decorations = new List<GoodsData>();
 		public List<DecorationData> decorations = new List<DecorationData>();
 	}
 

@@ -10,9 +10,10 @@ namespace Game.Tests
 	// The garden: editing it, the inventory, the shop, visits, the stroll, the friends collection and the walking characters.
 	public class GardenTests
 	{
-		// a signed-up user (the start's tutorial map), then the scene entered as its button does, run until its Show has begun
+		// a signed-up user (the start's tutorial map) whose garden starts empty; then the scene entered as its button does, run until its Show has begun
 		static GameServer.User NewUser(GameHost host)
 		{
+			host.server.GardenData.start_decorations.Clear();
 			host.Boot();
 			Assert.True(host.RunUntilScene("AreaMap"));
 			return host.server.Users.Values.Single();
@@ -88,10 +89,24 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => Element(host, 2) != null));
 				Assert.Equal("2", Shown(Element(host, 1), "quantityText"));
 
-				// the bench (3 x 1) picked from the inventory, moved, flipped (1 x 3) and placed
+				// a finger pans the garden (TouchScript's gesture): the bench (3 x 1) picked from the inventory comes at the middle of the view
+				var content = host.Find<GardenContentController>();
+				var gesture = content.transform.Find("gesture").GetComponent<TouchScript.Gestures.TransformGesture>();
+				gesture.OnBeginDrag(null);
+				for (int i = 0; i < 4; i++) {
+					Pointer.position += new Vector3(32, 0, 0);
+					Engine.RunFrame();
+				}
+				gesture.OnEndDrag(null);
+				Engine.RunFrames(60);
+				Assert.True(content.rectTransform.anchoredPosition.x >= 128);
 				Element(host, 2).OnClick();
 				Assert.True(Engine.RunUntil(() => controller.isSelected));
 				var bench = Decorations(2).Single();
+				Assert.Equal(bench.cell.grid.GetCell(-content.rectTransform.anchoredPosition.x, -content.rectTransform.anchoredPosition.y), bench.cell);
+				Assert.NotEqual(24, bench.cell.column);
+
+				// moved, flipped (1 x 3) and placed
 				Drag(bench, 25, 26);
 				controller.OnTapReverseButton();
 				Assert.True(AddShown(host));
