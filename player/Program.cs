@@ -109,12 +109,16 @@ static class Program
 			return;
 		}
 		UnityEngine.StandIn.Pointer.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-		begin.OnBeginDrag(null);
+		// the event system's data: where the finger went down and where it is, seen by the main camera
+		var data = new UnityEngine.EventSystems.PointerEventData { pressPosition = UnityEngine.StandIn.Pointer.position, position = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main, dragging = true };
+		begin.OnBeginDrag(data);
 		for (int i = 0; i < 5; i++) {
 			UnityEngine.StandIn.Pointer.position = UnityEngine.StandIn.Pointer.position + new Vector3(0, distance / 5, 0);
+			data.position = UnityEngine.StandIn.Pointer.position;
+			(target as UnityEngine.EventSystems.IDragHandler)?.OnDrag(data);
 			Engine.RunFrame();
 		}
-		end.OnEndDrag(null);
+		end.OnEndDrag(data);
 		Step(FramesPerStep);
 	}
 
@@ -138,11 +142,19 @@ static class Program
 		}
 		var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-		if (method == null) {
+		object[] values;
+		// an event system handler (OnPointerClick...) is given the event system's data of a tap where the pointer is
+		var handler = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.FirstOrDefault(m => m.Name == methodName && args.Length == 0 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(UnityEngine.EventSystems.PointerEventData));
+		if (method == null && handler != null) {
+			method = handler;
+			values = new object[] { new UnityEngine.EventSystems.PointerEventData { position = UnityEngine.StandIn.Pointer.position, pressPosition = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main } };
+		} else if (method == null) {
 			Console.WriteLine("no " + methodName + " with " + args.Length + " arguments on " + typeName);
 			return false;
+		} else {
+			values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 		}
-		var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 		try {
 			method.Invoke(component, values);
 		} catch (TargetInvocationException e) {
