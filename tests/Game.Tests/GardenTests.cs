@@ -148,6 +148,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeavingTheEditorAsksOnlyWhenSomethingChanged()
+		{
+			using (var host = new GameHost()) {
+				var user = NewUser(host);
+				user.SetGoods(4, 1, 1);
+
+				// nothing changed: no question, nothing saved
+				Enter<EditScene>(host, GameSceneName.Edit).OnClickShopButton();
+				Assert.True(host.RunUntilScene("Shop"));
+				Assert.DoesNotContain("api/garden/save", host.server.Actions);
+
+				// a tree picked and not placed: asked, and the garden saved without it
+				var edit = Enter<EditScene>(host, GameSceneName.Edit);
+				Assert.True(Engine.RunUntil(() => Element(host, 1) != null));
+				Element(host, 1).OnClick();
+				Assert.True(Engine.RunUntil(() => host.Find<GardenDecorationController>().isSelected));
+				edit.OnClickMypageButton();
+				var confirm = host.RunUntilShown<ConfirmModalContainer>();
+				Assert.StartsWith("配置が決まっていないデコがあります。", Shown(confirm, "bodyText"));
+				confirm.OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => host.server.Actions.Contains("api/garden/save")));
+				Assert.Empty(user.garden.SelectMany(section => section.deco));
+				Assert.Equal(1, user.GoodsCount(4, 1));
+			}
+		}
+
+		[Fact]
 		public void InventoryIsNarrowedByCategoryAndFilterAndOrdered()
 		{
 			using (var host = new GameHost()) {
@@ -199,6 +226,14 @@ namespace Game.Tests
 				var controller = host.Find<GardenDecorationController>();
 				var footer = host.Find<ShopFooter>();
 				Assert.True(Engine.RunUntil(() => OnShelf(host, 1) != null));
+
+				// an empty cart buys nothing
+				footer.OnClickCartButton();
+				footer.OnClickPurchaseButton();
+				var empty = host.RunUntilOpen<AlertModal>();
+				Assert.Equal("カートに何も入っていません！", Shown(empty, "bodyText"));
+				empty.OnClickOKButton();
+				host.Find<ShopHeader>().OnClickBackButton();
 
 				// the tree tried in the garden goes into the cart
 				OnShelf(host, 1).OnClick();
@@ -343,11 +378,11 @@ namespace Game.Tests
 		{
 			using (var host = new GameHost()) {
 				var user = NewUser(host);
-				// a returning player: My Page's tutorials done, today's notices put off; a present time begun a minute ago
+				// a returning player: My Page's tutorials done, today's notices put off; a present time begun a second ago
 				var save = host.gameManager.saveData;
 				save.TutorialMypageFirst = save.TutorialMypageSecond = 1;
 				save.PickupDontShowToday = save.CampaignDontShowToday = save.NewsDontShowToday = System.DateTime.Today.ToString();
-				host.server.FriendsData.give_times[0] = System.DateTime.Now.AddMinutes(-1).ToString("HH:mm:ss");
+				host.server.FriendsData.give_times[0] = System.DateTime.Now.AddSeconds(-1).ToString("HH:mm:ss");
 				Enter<MypageScene>(host, GameSceneName.Mypage);
 
 				// the rabbit and the bear walk; the rabbit carries the present
