@@ -78,7 +78,6 @@ namespace GameServer
 			actions["api/user/follow"] = UserFollow;
 			actions["api/user/unfollow"] = UserUnfollow;
 			actions["api/user/like"] = UserLike;
-			actions["api/list/like"] = ListLike;
 		}
 
 		public void Start(int port = 0)

@@ -1,4 +1,4 @@
-// Stand-in for the game's server (not the real server): gardens (api/garden/...), their photos' list and the rankings (api/thumbnail/list, api/ranking/list),
+// Stand-in for the game's server (not the real server): gardens (api/garden/...),
 // from the users' state and data/garden.json (the sections a new garden has unlocked and the decorations it comes with, the decorations' release dates, seasons and rarities).
 using System;
 using System.Collections.Generic;
@@ -33,16 +33,6 @@ namespace GameServer
 				throw new ApiError(404, "user not found");
 			}
 			return user;
-		}
-
-		private static bool SameDay(DateTimeOffset a, DateTimeOffset b)
-		{
-			return a.LocalDateTime.Date == b.LocalDateTime.Date;
-		}
-
-		private bool LikedToday(User from, User to)
-		{
-			return to.likes.Any(l => l.user_id == from.id && SameDay(l.time, Now()));
 		}
 
 		// garden/get(user_id): that user's garden (the requester's or another's), name, likes, and whether the requester follows and liked it today.
@@ -119,37 +109,6 @@ namespace GameServer
 				throw new ApiError(404, "user not found");
 			}
 			return new { user_id = others[new Random().Next(others.Count)].id };
-		}
-
-		// thumbnail/list: the gardens' photos to stroll through: every user's, the most liked first.
-		private object ThumbnailList(ApiRequest request)
-		{
-			FindUser(request);
-			return new {
-				user_list = Users.Values.OrderByDescending(u => u.likes.Count).ThenBy(u => u.id)
-					.Select(u => new { user_id = u.id, thumbnail_url = "", name = u.name, number = u.likes.Count }).ToArray()
-			};
-		}
-
-		// ranking/list(type, offset, limit): the users by stars won (type 1), followers (2) or likes received (3), the most first; and the requester's place.
-		private object RankingList(ApiRequest request)
-		{
-			User self = FindUser(request);
-			int type = ApiRequest.Int(request.Request, "type");
-			Func<User, int> number;
-			switch (type) {
-			case 1: number = u => u.clears.Values.Sum(c => c.star_count); break;
-			case 2: number = u => Users.Values.Count(f => f.follows.Contains(u.id)); break;
-			case 3: number = u => u.likes.Count; break;
-			default: throw new ApiError(400, "unknown ranking type " + type);
-			}
-			List<User> ranked = Users.Values.OrderByDescending(number).ThenBy(u => u.id).ToList();
-			int limit = ApiRequest.Int(request.Request, "limit", 20);
-			return new {
-				my_ranking = new { name = self.name, thumbnail_url = "", rank = ranked.IndexOf(self) + 1, number = number(self) },
-				ranking_list = ranked.Select((u, i) => new { rank = i + 1, number = number(u), user_id = u.id.ToString(), thumbnail_url = "", name = u.name, remaining_time = 0 })
-					.Skip(Math.Max(0, ApiRequest.Int(request.Request, "offset"))).Take(limit > 0 ? limit : ranked.Count).ToArray()
-			};
 		}
 	}
 

@@ -15,10 +15,11 @@ namespace GameServer
 			get { return noticeData ?? (noticeData = Read<NoticeFile>("notices.json") ?? new NoticeFile()); }
 		}
 
-		// notice/list(platform, display_type, offset, limit): the notices of that display type for the platform, open now, by priority.
+		// notice/list(platform, display_type, offset, limit): the notices of that display type for the platform and the user, open now, by priority.
+		// Display types: 0 news (an apology names its compensation_id), 1 campaign, 2 banner, 3 pickup (title: the gacha id, description: its image).
 		private object NoticeList(ApiRequest request)
 		{
-			FindUser(request);
+			User user = FindUser(request);
 			int displayType = ApiRequest.Int(request.Request, "display_type");
 			string platform = ApiRequest.Text(request.Request, "platform", "all");
 			int offset = Math.Max(0, ApiRequest.Int(request.Request, "offset"));
@@ -27,13 +28,15 @@ namespace GameServer
 			DateTime start, end;
 			List<NoticeData> open = NoticeData.notices
 				.Where(n => n.display_type == displayType && (n.platform == "all" || n.platform == platform)
+					&& (n.designated_user_id == 0 || n.designated_user_id == user.id)
 					&& (!TryTime(n.start_at, out start) || start <= now) && (!TryTime(n.end_at, out end) || now <= end))
 				.OrderBy(n => n.priority).ThenBy(n => n.id)
 				.ToList();
 			return new {
 				total = open.Count,
 				results = open.Skip(offset).Take(limit > 0 ? limit : open.Count).Select(n => new {
-					n.id, n.start_at, n.end_at, n.platform, n.display_type, n.notice_type, n.priority, n.title, n.description
+					n.id, n.start_at, n.end_at, n.platform, n.display_type, n.notice_type, n.priority, n.title, n.description,
+					n.designated_user_id, n.compensation_id, read_flag = false
 				}).ToArray()
 			};
 		}
@@ -57,5 +60,7 @@ namespace GameServer
 		public int priority;
 		public string title = "";
 		public string description = "";
+		public int designated_user_id;
+		public int compensation_id;
 	}
 }

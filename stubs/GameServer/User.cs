@@ -47,9 +47,10 @@ namespace GameServer
 		public List<GardenSection> garden;
 		// When each decoration was first got, by goods id.
 		public Dictionary<int, DateTimeOffset> decorationGetDates = new Dictionary<int, DateTimeOffset>();
-		// The users this one follows, and the likes this one received.
+		// The like box (the likes received, newest last), the users this user follows, and when this user last liked each user.
+		public List<Message> likes = new List<Message>();
 		public HashSet<int> follows = new HashSet<int>();
-		public List<Like> likes = new List<Like>();
+		public Dictionary<int, DateTimeOffset> likedAt = new Dictionary<int, DateTimeOffset>();
 		// The friends (characters) held, by character id (null until first asked: the start characters), and when a walking character's present was last taken.
 		public HashSet<int> characters;
 		public DateTimeOffset? presentTaken;
@@ -88,6 +89,17 @@ namespace GameServer
 		public int give_count;
 	}
 
+	// One mail of a box: from a user (0: the game), of a type (0 gift, 1 heart request, 3 follow), with goods for a gift.
+	public class Message : Goods
+	{
+		private static int lastId;
+
+		public string id = System.Threading.Interlocked.Increment(ref lastId).ToString();
+		public int type;
+		public int fromUserId;
+		public bool read;
+	}
+
 	// One section of a garden (12 x 12 cells at offset x, y) and the decorations placed in it, at cells x, y within it.
 	public class GardenSection
 	{
@@ -102,13 +114,5 @@ namespace GameServer
 		public int x;
 		public int y;
 		public int is_reversed;
-	}
-
-	// A like received: from whom, when.
-	public class Like
-	{
-		public int id;
-		public int user_id;
-		public DateTimeOffset time;
 	}
 }

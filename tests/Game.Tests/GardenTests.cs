@@ -274,7 +274,7 @@ namespace Game.Tests
 			hanako.garden = new System.Collections.Generic.List<GameServer.GardenSection> {
 				new GameServer.GardenSection { x = 1, y = 1, deco = { new GameServer.PlacedDecoration { id = 1, x = 3, y = 4 } } }
 			};
-			hanako.likes.Add(new GameServer.Like { user_id = 98, time = System.DateTimeOffset.Now });
+			hanako.likes.Add(new GameServer.Message { fromUserId = 98 });
 			host.server.Users[hanako.id] = hanako;
 			return hanako;
 		}
@@ -300,10 +300,10 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => visit.transform.Find("followButtonObject").gameObject.activeSelf));
 				Assert.Empty(user.follows);
 
-				// a like: Hanako's likes hold it, and the button is spent for the day
+				// a like: Hanako's like box holds it, and the button is spent for the day
 				visit.OnClickLikeButton();
 				Assert.True(Engine.RunUntil(() => Shown(visit, "likeCounter") == "2"));
-				Assert.Equal(user.id, hanako.likes.Last().user_id);
+				Assert.Equal(user.id, hanako.likes.Last().fromUserId);
 				Assert.False(visit.transform.Find("likeButton").GetComponent<Button>().interactable);
 
 				visit.OnClickBackButton();

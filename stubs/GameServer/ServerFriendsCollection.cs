@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not the real server): the friends collection and the walking characters (api/sanriofriends/...) from data/friends.json
-// (series, their characters' rarity and present, the start characters, the day's present times), and the users' follows and likes (api/user/follow, unfollow, like, api/list/like).
+// (series, their characters' rarity and present, the start characters, the day's present times).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -113,68 +113,13 @@ namespace GameServer
 			}
 			user.presentTaken = Now();
 			foreach (GoodsData goods in character.present_item) {
-				user.presents.Add(new Goods { goods_type_id = goods.goods_type_id, goods_id = goods.goods_id, give_count = goods.give_count });
+				user.presents.Add(new Message { goods_type_id = goods.goods_type_id, goods_id = goods.goods_id, give_count = goods.give_count });
 			}
 			Dictionary<string, object> answer = UserFields(user);
 			answer["user_id"] = user.id.ToString();
 			GoodsData first = character.present_item[0];
 			answer["recent_result"] = new { goods_id = first.goods_id, goods_type_id = first.goods_type_id, give_count = first.give_count };
 			return answer;
-		}
-
-		// user/follow(follow_user_id), user/unfollow(follow_user_id): another user followed or no more.
-		private object UserFollow(ApiRequest request)
-		{
-			User user = FindUser(request);
-			User other = OtherUser(ApiRequest.Int(request.Request, "follow_user_id"));
-			if (other == user) {
-				throw new ApiError(400, "cannot follow yourself");
-			}
-			user.follows.Add(other.id);
-			return new { };
-		}
-
-		private object UserUnfollow(ApiRequest request)
-		{
-			User user = FindUser(request);
-			user.follows.Remove(ApiRequest.Int(request.Request, "follow_user_id"));
-			return new { };
-		}
-
-		private int nextLikeId = 1;
-
-		// user/like(like_user_id): another user's garden liked, once a day.
-		private object UserLike(ApiRequest request)
-		{
-			User user = FindUser(request);
-			User other = OtherUser(ApiRequest.Int(request.Request, "like_user_id"));
-			if (other == user) {
-				throw new ApiError(400, "cannot like yourself");
-			}
-			if (LikedToday(user, other)) {
-				throw new ApiError(403, "今日はもういいねしました");
-			}
-			other.likes.Add(new Like { id = nextLikeId++, user_id = user.id, time = Now() });
-			return new { };
-		}
-
-		// list/like(offset, limit, unread_flag): the likes received, the newest first, and the counts of what waits in the mail box.
-		private object ListLike(ApiRequest request)
-		{
-			User user = FindUser(request);
-			int limit = ApiRequest.Int(request.Request, "limit");
-			IEnumerable<Like> likes = user.likes.AsEnumerable().Reverse().Skip(Math.Max(0, ApiRequest.Int(request.Request, "offset")));
-			return new {
-				list = likes.Take(limit > 0 ? limit : user.likes.Count).Select(l => new {
-					message_id = l.id.ToString(),
-					message_type = 0,
-					user_id = l.user_id,
-					thumbnail_url = "",
-					name = Users.ContainsKey(l.user_id) ? Users[l.user_id].name : "",
-					remaining_time = 0
-				}).ToArray(),
-				unread = new { presents = user.presents.Count, messages = 0, likes = user.likes.Count }
-			};
 		}
 	}
 
