@@ -89,7 +89,7 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => Element(host, 2) != null));
 				Assert.Equal("2", Shown(Element(host, 1), "quantityText"));
 
-				// a finger pans the garden (TouchScript's gesture): the bench (3 x 1) picked from the inventory comes at the middle of the view
+				// a finger pans the garden (TouchScript's gesture): the flower arch (3 x 1) picked from the inventory comes at the middle of the view
 				var content = host.Find<GardenContentController>();
 				var gesture = content.transform.Find("gesture").GetComponent<TouchScript.Gestures.TransformGesture>();
 				gesture.OnBeginDrag(null);
@@ -102,30 +102,30 @@ namespace Game.Tests
 				Assert.True(content.rectTransform.anchoredPosition.x >= 128);
 				Element(host, 2).OnClick();
 				Assert.True(Engine.RunUntil(() => controller.isSelected));
-				var bench = Decorations(2).Single();
-				Assert.Equal(bench.cell.grid.GetCell(-content.rectTransform.anchoredPosition.x, -content.rectTransform.anchoredPosition.y), bench.cell);
-				Assert.NotEqual(24, bench.cell.column);
+				var arch = Decorations(2).Single();
+				Assert.Equal(arch.cell.grid.GetCell(-content.rectTransform.anchoredPosition.x, -content.rectTransform.anchoredPosition.y), arch.cell);
+				Assert.NotEqual(24, arch.cell.column);
 
 				// moved, flipped (1 x 3) and placed
-				Drag(bench, 25, 26);
+				Drag(arch, 25, 26);
 				controller.OnTapReverseButton();
 				Assert.True(AddShown(host));
 				controller.OnTapAddButton();
 				Assert.False(controller.isSelected);
 
-				// a tree (2 x 2) on the bench's cells is refused; beside them it is placed, and the next tree comes up to place
+				// a little bench (2 x 1) on the arch's cells is refused; beside them it is placed, and the next bench comes up to place
 				Element(host, 1).OnClick();
 				Assert.True(Engine.RunUntil(() => controller.isSelected));
-				var tree = Decorations(1).Single();
-				Drag(tree, 24, 27);
+				var bench = Decorations(1).Single();
+				Drag(bench, 24, 27);
 				Assert.False(AddShown(host));
-				Drag(tree, 22, 22);
+				Drag(bench, 22, 22);
 				Assert.True(AddShown(host));
 				controller.OnTapAddButton();
 				Assert.True(controller.isSelected);
 				Assert.Equal("1", Shown(Element(host, 1), "quantityText"));
 
-				// the next tree is put back
+				// the next bench is put back
 				controller.OnTapRemoveButton();
 				Engine.RunFrame();
 				Assert.Single(Decorations(1));
@@ -159,7 +159,7 @@ namespace Game.Tests
 				Assert.True(host.RunUntilScene("Shop"));
 				Assert.DoesNotContain("api/garden/save", host.server.Actions);
 
-				// a tree picked and not placed: asked, and the garden saved without it
+				// a bench picked and not placed: asked, and the garden saved without it
 				var edit = Enter<EditScene>(host, GameSceneName.Edit);
 				Assert.True(Engine.RunUntil(() => Element(host, 1) != null));
 				Element(host, 1).OnClick();
@@ -179,7 +179,7 @@ namespace Game.Tests
 		{
 			using (var host = new GameHost()) {
 				var user = NewUser(host);
-				// got in March, January, February, April; categories 1, 2, 1 and 4, none (data/shop_goods.json); seasons 1, 2, 0, 3; rarities 1, 3, 5, 2 (data/garden.json)
+				// got in March, January, February, April; categories 1, 2, 1 and 4, none (data/shop_goods.json); seasons 1, 2, 0, 3; rarities 1, 2, 3, 3 (data/garden.json)
 				for (int id = 1; id <= 4; id++) {
 					user.SetGoods(4, id, 1);
 					user.decorationGetDates[id] = new System.DateTimeOffset(2024, new[] { 3, 1, 2, 4 }[id - 1], 1, 0, 0, 0, System.TimeSpan.Zero);
@@ -199,12 +199,12 @@ namespace Game.Tests
 				Assert.Equal(new[] { 3 }, Listed(host));
 				inventory.OnToggleCategoryAllButton(true);
 
-				// the filter: oldest release first, no summer, no five stars
+				// the filter: oldest release first, no season-less, no two stars
 				inventory.OnClickFilterButton();
 				var filter = host.RunUntilOpen<InventoryFilterModal>();
 				filter.ToggleAscendingByReleaseDate(true);
-				filter.FilterSeasonSummer(false);
-				filter.FilterRarity5(false);
+				filter.FilterSeasonNone(false);
+				filter.FilterRarity2(false);
 				filter.OnClickOKButton();
 				Assert.True(Engine.RunUntil(() => Elements().Length == 2));
 				Assert.Equal(new[] { 1, 4 }, Listed(host));
@@ -235,7 +235,7 @@ namespace Game.Tests
 				empty.OnClickOKButton();
 				host.Find<ShopHeader>().OnClickBackButton();
 
-				// the tree tried in the garden goes into the cart
+				// the bench tried in the garden goes into the cart
 				OnShelf(host, 1).OnClick();
 				Assert.True(Engine.RunUntil(() => controller.isSelected));
 				controller.OnTapAddButton();
@@ -243,7 +243,7 @@ namespace Game.Tests
 				footer.OnClickCartButton();
 				Assert.Single(host.Find<CartView>().GetComponentsInChildren<ShopElement>());
 
-				// bought with drops: the drops fall, and the tree is owned where it was tried
+				// bought with drops: the drops fall, and the bench is owned where it was tried
 				footer.OnClickPurchaseButton();
 				host.RunUntilShown<ConfirmModalContainer>().OnClickOKButton();
 				var done = host.RunUntilOpen<AlertModal>();
@@ -253,7 +253,7 @@ namespace Game.Tests
 				Assert.Equal(0, user.GoodsCount(4, 1));
 				done.OnClickOKButton();
 
-				// the shop again: another tree costs more drops than are left
+				// the shop again: another bench costs more drops than are left
 				Assert.True(Engine.RunUntil(() => host.Find<ShopFooter>() != footer && OnShelf(host, 1) != null));
 				footer = host.Find<ShopFooter>();
 				OnShelf(host, 1).OnClick();
@@ -267,7 +267,7 @@ namespace Game.Tests
 			}
 		}
 
-		// a second user, Hanako, with a tree at cell (3, 4) of her garden's section (1, 1) and a like already
+		// a second user, Hanako, with a little bench at cell (3, 4) of her garden's section (1, 1) and a like already
 		static GameServer.User Hanako(GameHost host)
 		{
 			var hanako = new GameServer.User { id = 99, deviceId = "hanako", name = "Hanako" };
