@@ -589,8 +589,9 @@ namespace UnityEngine.StandIn
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
-				// a reference to a component above it in the hierarchy is that component; a widget (image, text, button) or a transform (a container) is its own
-				var widget = typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Selectable).IsAssignableFrom(type) || typeof(Transform).IsAssignableFrom(type);
+				// a reference to a component above it in the hierarchy is that component; a widget (image, text, button), or a game component's transform (a container), is its own
+				var widget = typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Selectable).IsAssignableFrom(type)
+					|| (typeof(Transform).IsAssignableFrom(type) && !(owner.GetType().Namespace ?? "").StartsWith("UnityEngine"));
 				for (var t = owner.transform; t != null && !widget; t = t.parent) {
 					var above = t.gameObject.components.FirstOrDefault(c => type.IsInstanceOfType(c));
 					if (above != null) {

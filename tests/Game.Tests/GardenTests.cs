@@ -187,7 +187,7 @@ namespace Game.Tests
 				Enter<EditScene>(host, GameSceneName.Edit);
 				var inventory = host.Find<InventoryView>();
 				// the list's viewport as wide as the screen (an Inspector value), shown again as a scroll does
-				((RectTransform)inventory.transform.Find("scrollRect/viewport")).sizeDelta = new Vector2(Screen.width, InventoryElement.Width);
+				inventory.transform.Find("scrollRect").GetComponent<ScrollRect>().viewport.sizeDelta = new Vector2(Screen.width, InventoryElement.Width);
 				inventory.OnValueChanged(Vector2.zero);
 				Assert.True(Engine.RunUntil(() => Elements().Length == 4));
 				Assert.Equal(new[] { 4, 1, 3, 2 }, Listed(host));
@@ -389,14 +389,21 @@ namespace Game.Tests
 				var characters = Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<SpriteGardenCharacter>()).ToArray();
 				Assert.Equal(new[] { 101, 201 }, characters.Select(c => c.id));
 				var start = characters.Select(c => c.transform.localPosition).ToArray();
-				Assert.True(Engine.RunUntil(() => characters.Any(c => c.transform.localPosition != start[System.Array.IndexOf(characters, c)])));
+				Assert.True(Engine.RunUntil(() => {
+					// the day's login bonuses, if any, taken as they open: then My Page runs its loop
+					var bonus = host.Newest<LoginBonusModal>();
+					if (bonus != null && bonus.isOpening) {
+						bonus.OnClickOKButton();
+					}
+					return characters.Any(c => c.transform.localPosition != start[System.Array.IndexOf(characters, c)]);
+				}));
 				var rabbit = characters.Single(c => c.hasGift);
 				Assert.Equal(101, rabbit.id);
 
 				// tapped, it gives its present to the mail box
 				rabbit.OnPointerClick(new PointerEventData());
 				Assert.Contains("ドロップx50個", Shown(host.RunUntilOpen<AlertModal>(), "bodyText"));
-				Assert.Equal(50, user.presents.Single(g => g.goods_type_id == 2).give_count);
+				Assert.Equal(new[] { 2, 50 }, new[] { user.presents.Last().goods_type_id, user.presents.Last().give_count });
 				Assert.False(rabbit.hasGift);
 			}
 		}
