@@ -79,7 +79,7 @@ namespace GameServer
 			actions["api/thumbnail/save"] = ThumbnailSave;
 			actions["api/thumbnail/list"] = ThumbnailList;
 			actions["api/garden/get"] = GardenGet;
-			actions["api/sanriofriends/walklist"] = DradavanFriendsWalkList;
+			actions["api/sanriofriends/walklist"] = FriendsWalkList;
 			actions["api/list/present"] = ListPresent;
 			actions["api/list/message"] = ListMessage;
 			actions["api/list/like"] = ListLike;
@@ -98,6 +98,13 @@ namespace GameServer
 			actions["api/verify/appstore"] = VerifyAppstore;
 			actions["api/ranking/list"] = RankingList;
 			actions["api/event/ranking"] = EventRanking;
+			actions["api/garden/save"] = GardenSave;
+			actions["api/garden/visit"] = GardenVisit;
+			actions["api/sanriofriends/series"] = FriendsSeries;
+			actions["api/sanriofriends/list"] = FriendsList;
+			actions["api/sanriofriends/detail"] = FriendsDetail;
+			actions["api/sanriofriends/present"] = FriendsPresent;
+			actions["api/user/like"] = UserLike;
 		}
 
 		public void Start(int port = 0)

@@ -164,36 +164,8 @@ namespace GameServer
 			FindUser(request);
 			return new {
 				user_list = Users.Values.Where(u => u.thumbnailSavedAt != null).OrderByDescending(u => u.thumbnailSavedAt)
-					.Select(u => new { user_id = u.id, thumbnail_url = "", name = u.name, number = u.clears.Count(c => c.Value.clear_flag > 0) }).ToArray()
+					.Select(u => new { user_id = u.id, thumbnail_url = "", name = u.name, number = u.likes.Count }).ToArray()
 			};
-		}
-
-		// garden/get (plainest, the garden issue owns the garden): the user's name, progress and login bonuses; no decoration yet.
-		private object GardenGet(ApiRequest request)
-		{
-			User me = FindUser(request);
-			User user;
-			if (!Users.TryGetValue(ApiRequest.Int(request.Request, "user_id", me.id), out user)) {
-				throw new ApiError(404, "user not found");
-			}
-			return new {
-				thumbnail_url = "",
-				name = user.name,
-				remaining_time = 0,
-				clear_stage_no = user.clears.Count(c => c.Value.clear_flag > 0),
-				is_follow = 0,
-				is_like = 0,
-				number = 0,
-				login_bonus_id_list = (user == me ? LoginBonusIds(user) : new int[0]).Select(id => new { login_bonus_id = id }).ToArray(),
-				garden = new object[0]
-			};
-		}
-
-		// sanriofriends/walklist (plainest): no friend walks in the garden yet.
-		private object DradavanFriendsWalkList(ApiRequest request)
-		{
-			FindUser(request);
-			return new { give_times = new object[0], characters = new object[0] };
 		}
 	}
 

@@ -30,6 +30,7 @@ namespace GameServer
 			switch (ApiRequest.Int(request.Request, "type")) {
 			case RankingPuzzle: number = u => u.clears.Values.Sum(c => c.star_count); break;
 			case RankingFollower: number = u => Followers(u).Count(); break;
+			case 3: number = u => u.likes.Count; break;
 			default: throw new ApiError(400, "bad type");
 			}
 			var ranked = Ranked(Users.Values, number);

@@ -62,6 +62,16 @@ namespace GameServer
 		public Dictionary<string, int> gachaFreeDraws = new Dictionary<string, int>();
 		public int snsIncentives;
 
+		// The garden: its unlocked sections with the decorations placed in them (null until first asked: the start sections).
+		public List<GardenSection> garden;
+		// When each decoration was first got, by goods id.
+		public Dictionary<int, DateTimeOffset> decorationGetDates = new Dictionary<int, DateTimeOffset>();
+		// When this user last liked each user.
+		public Dictionary<int, DateTimeOffset> likedAt = new Dictionary<int, DateTimeOffset>();
+		// The friends (characters) held, by character id (null until first asked: the start characters), and when a walking character's present was last taken.
+		public HashSet<int> characters;
+		public DateTimeOffset? presentTaken;
+
 		public int GoodsCount(int typeId, int goodsId)
 		{
 			Dictionary<int, int> kind;
@@ -105,5 +115,21 @@ namespace GameServer
 		public int type;
 		public int fromUserId;
 		public bool read;
+	}
+
+	// One section of a garden (12 x 12 cells at offset x, y) and the decorations placed in it, at cells x, y within it.
+	public class GardenSection
+	{
+		public int x;
+		public int y;
+		public List<PlacedDecoration> deco = new List<PlacedDecoration>();
+	}
+
+	public class PlacedDecoration
+	{
+		public int id;
+		public int x;
+		public int y;
+		public int is_reversed;
 	}
 }
