@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -36,11 +37,6 @@ namespace Game.Tests
 		static Stage StageIcon(int stageId)
 		{
 			return Engine.Objects.Where(go => go.activeInHierarchy && go.name == "stage_" + stageId).Select(go => go.GetComponent<Stage>()).SingleOrDefault();
-		}
-
-		static string Shown(Component component, string child)
-		{
-			return component.transform.Find(child).GetComponent<Text>().text;
 		}
 
 		// the Inspector's value of a serialized field

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -22,11 +23,6 @@ namespace Game.Tests
 			host.gameManager.scene.ChangeScene(GameSceneName.Gacha);
 			Assert.True(Engine.RunUntil(() => host.scene == "Gacha" && host.Find<GachaButton>() != null));
 			return user;
-		}
-
-		static string Shown(Component component, string child)
-		{
-			return component.transform.Find(child).GetComponent<Text>().text;
 		}
 
 		static GachaButton Button(GameHost host, string count, string price)

@@ -79,6 +79,12 @@ namespace Game.Tests
 			return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).LastOrDefault();
 		}
 
+		// the text shown by a child of a component
+		public static string Shown(Component component, string child)
+		{
+			return component.transform.Find(child).GetComponent<UnityEngine.UI.Text>().text;
+		}
+
 		// the active component of a type, as on screen
 		public T Find<T>() where T : Component
 		{

@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -26,11 +27,6 @@ namespace Game.Tests
 			Assert.True(Engine.RunUntil(() => host.Find<T>() != null && host.Find<T>() != before
 				&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy), string.Join("\n", Engine.Errors));
 			return host.Find<T>();
-		}
-
-		static string Shown(Component component, string child)
-		{
-			return component.transform.Find(child).GetComponent<Text>().text;
 		}
 
 		static IGardenDecoration[] Decorations(int id)

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 using Message = GameServer.Message;
 using MailBoxType = MailBoxModalContainer.Tabs.MailBoxType;
 
@@ -72,11 +73,6 @@ namespace Game.Tests
 		static AreaMapButtonView Buttons(GameHost host)
 		{
 			return host.Find<AreaMapButtonView>();
-		}
-
-		static string Shown(Component component, string child)
-		{
-			return component.transform.Find(child).GetComponent<Text>().text;
 		}
 
 		static bool Visible(Component component, string child)

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -50,11 +51,6 @@ namespace Game.Tests
 		static string Log(GameHost host)
 		{
 			return string.Join("\n", Engine.Errors) + "\n" + string.Join(" ", host.server.Actions);
-		}
-
-		static string Shown(Component component, string child)
-		{
-			return component.transform.Find(child).GetComponent<Text>().text;
 		}
 
 		static bool Visible(Component component, string child)

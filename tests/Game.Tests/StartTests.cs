@@ -2,17 +2,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
 	// The start: Boot inits the managers, Title checks the version and signs the device in.
 	public class StartTests
 	{
-		static string Shown(Component modal, string child)
-		{
-			return modal.transform.Find(child).GetComponent<Text>().text;
-		}
-
 		static bool Visible(Component modal, string child)
 		{
 			return modal.transform.Find(child).gameObject.activeInHierarchy;
