@@ -4,67 +4,14 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
+using static Game.Tests.PuzzleTests;
 
 namespace Game.Tests
 {
 	// The puzzle's ways in and out: items, pause and give up, continue, clear (and the tutorial after stage 2, the review request), fail.
 	public class PuzzleClearTests
 	{
-		// a new user whose stages before the given one the server holds as cleared; with stones, the map is entered again
-		// so that the game reads them (user/get)
-		static GameServer.User NewUser(GameHost host, int upToStageId, int stones = 0)
-		{
-			host.Boot();
-			Assert.True(host.RunUntilScene("AreaMap"));
-			var user = host.server.Users.Values.Single();
-			for (int id = 2; id < upToStageId; id++) {
-				user.clears[id] = new GameServer.QuestClear { clear_flag = 1, star_count = 3, hi_score = 1000 };
-			}
-			if (stones > 0) {
-				user.stone = stones;
-				var map = host.Find<AreaMapScene>();
-				host.gameManager.scene.ChangeScene(GameSceneName.AreaMap, AreaMapScene.Parameter.CreateReturnOption(AreaMapType.Story, upToStageId, 1, false));
-				Assert.True(Engine.RunUntil(() => host.Find<AreaMapScene>() != map && host.gameManager.data.stone == stones
-					&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy));
-			}
-			return user;
-		}
-
-		// the puzzle entered as StageDetailModal's start does it, with the stage file data/puzzle/stage_<file>.json; the mission modal
-		// closed by a tap; the board ready for a move
-		static PuzzleGrid Play(GameHost host, int stageId, int file)
-		{
-			host.gameManager.saveData.TutorialPuzzle = 1;
-			var json = JsonUtility.FromJson<PuzzleJSON>(File.ReadAllText(Path.Combine(Settings.DataPath, "puzzle/stage_" + file.ToString("0000") + ".json")));
-			host.gameManager.scene.ChangeScene(GameSceneName.Puzzle, new PuzzleScene.Parameter {
-				stageId = stageId, areaId = 1, stageName = (stageId - 1).ToString(), isClear = false,
-				json = json, boosts = new int[0], eventId = 0, autoPlay = false, mapType = AreaMapType.Story
-			});
-			host.RunUntilOpen<PuzzleMissionModal>().OnClick();
-			Engine.RunFrames(30);
-			Assert.True(Engine.RunUntil(() => Ready(host)), string.Join("\n", Engine.Errors));
-			return host.Find<PuzzleGrid>();
-		}
-
-		// no task is running: the footer's boost buttons take taps again
-		static bool Ready(GameHost host)
-		{
-			return host.Find<PuzzleFooter>().transform.Find("wandButton").GetComponent<Button>().interactable;
-		}
-
-		// a finger drags the piece of one cell onto the next cell
-		static void Swap(PuzzleGrid grid, int x1, int y1, int x2, int y2)
-		{
-			var source = Cell(grid, x1, y1);
-			Cell(grid, x2, y2).OnPointerEnter(new UnityEngine.EventSystems.PointerEventData { pointerPress = source.gameObject });
-		}
-
-		// a cell by the stage file's position (x from the left, y from the bottom)
-		static PuzzleCell Cell(PuzzleGrid grid, int x, int y)
-		{
-			return grid[x, 8 - y];
-		}
-
 		// the confirm modal open on top
 		static ConfirmModalContainer Confirm(GameHost host)
 		{
@@ -83,16 +30,6 @@ namespace Game.Tests
 		static bool LineCrystal(PuzzlePiece piece)
 		{
 			return piece.crystalType == PuzzleCrystalType.Vline || piece.crystalType == PuzzleCrystalType.Hline;
-		}
-
-		static string Shown(Component view, string child)
-		{
-			return view.transform.Find(child).GetComponent<Text>().text;
-		}
-
-		static int Counter(Component view, string child)
-		{
-			return view.transform.Find(child).GetComponent<ImageCounter>().value;
 		}
 
 		[Fact]

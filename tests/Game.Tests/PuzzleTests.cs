@@ -10,8 +10,9 @@ namespace Game.Tests
 	// The puzzle: a stage entered, moves, cascades, crystals, missions, the limits, and the AI's own play.
 	public class PuzzleTests
 	{
-		// a new user whose stages before the given one the server holds as cleared
-		static GameServer.User NewUser(GameHost host, int upToStageId)
+		// a new user whose stages before the given one the server holds as cleared; with stones, the map is entered again
+		// so that the game reads them (user/get)
+		internal static GameServer.User NewUser(GameHost host, int upToStageId, int stones = 0)
 		{
 			host.Boot();
 			Assert.True(host.RunUntilScene("AreaMap"));
@@ -19,22 +20,30 @@ namespace Game.Tests
 			for (int id = 2; id < upToStageId; id++) {
 				user.clears[id] = new GameServer.QuestClear { clear_flag = 1, star_count = 3, hi_score = 1000 };
 			}
+			if (stones > 0) {
+				user.stone = stones;
+				var map = host.Find<AreaMapScene>();
+				host.gameManager.scene.ChangeScene(GameSceneName.AreaMap, AreaMapScene.Parameter.CreateReturnOption(AreaMapType.Story, upToStageId, 1, false));
+				Assert.True(Engine.RunUntil(() => host.Find<AreaMapScene>() != map && host.gameManager.data.stone == stones
+					&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy));
+			}
 			return user;
 		}
 
 		// the stage file the quest of the stage names (data/puzzle/stage_000N.json), as StageDetailModal reads it
-		static PuzzleJSON StageFile(string path)
+		internal static PuzzleJSON StageFile(string path)
 		{
 			return JsonUtility.FromJson<PuzzleJSON>(File.ReadAllText(Path.Combine(Settings.DataPath, path)));
 		}
 
-		// the puzzle entered as StageDetailModal's start does it; the mission modal closed by a tap; the board ready for a move
-		static PuzzleGrid Play(GameHost host, int stageId)
+		// the puzzle entered as StageDetailModal's start does it (with the stage file data/puzzle/stage_<file>.json, the
+		// stage's own by default); the mission modal closed by a tap; the board ready for a move
+		internal static PuzzleGrid Play(GameHost host, int stageId, int file = 0)
 		{
 			host.gameManager.saveData.TutorialPuzzle = 1;
 			host.gameManager.scene.ChangeScene(GameSceneName.Puzzle, new PuzzleScene.Parameter {
 				stageId = stageId, areaId = 1, stageName = (stageId - 1).ToString(), isClear = false,
-				json = StageFile("puzzle/stage_" + stageId.ToString("0000") + ".json"), boosts = new int[0],
+				json = StageFile("puzzle/stage_" + (file > 0 ? file : stageId).ToString("0000") + ".json"), boosts = new int[0],
 				eventId = 0, autoPlay = false, mapType = AreaMapType.Story
 			});
 			host.RunUntilOpen<PuzzleMissionModal>().OnClick();
@@ -44,20 +53,20 @@ namespace Game.Tests
 		}
 
 		// no task is running: the footer's boost buttons take taps again
-		static bool Ready(GameHost host)
+		internal static bool Ready(GameHost host)
 		{
 			return host.Find<PuzzleFooter>().transform.Find("wandButton").GetComponent<Button>().interactable;
 		}
 
 		// a finger drags the piece of one cell onto the next cell
-		static void Swap(PuzzleGrid grid, int x1, int y1, int x2, int y2)
+		internal static void Swap(PuzzleGrid grid, int x1, int y1, int x2, int y2)
 		{
 			var source = Cell(grid, x1, y1);
 			Cell(grid, x2, y2).OnPointerEnter(new UnityEngine.EventSystems.PointerEventData { pointerPress = source.gameObject });
 		}
 
 		// a cell by the stage file's position (x from the left, y from the bottom)
-		static PuzzleCell Cell(PuzzleGrid grid, int x, int y)
+		internal static PuzzleCell Cell(PuzzleGrid grid, int x, int y)
 		{
 			return grid[x, 8 - y];
 		}
@@ -89,7 +98,7 @@ namespace Game.Tests
 			return Enumerable.Range(0, 72).Select(i => grid[i % 8, i / 8]).Where(c => c.hasPiece && c.piece.crystalType != PuzzleCrystalType.None).Select(c => c.piece.crystalType).ToArray();
 		}
 
-		static int Counter(Component view, string child)
+		internal static int Counter(Component view, string child)
 		{
 			return view.transform.Find(child).GetComponent<ImageCounter>().value;
 		}
