@@ -223,7 +223,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 		public Type type;
 		public bool preserveAspect;
 
