@@ -108,6 +108,7 @@ namespace UnityEngine.StandIn
 			doomed.Clear();
 			Errors.Clear();
 			Time.Reset();
+			Random.Reset();
 		}
 
 		// one frame: Start, Update, coroutines, LateUpdate, end of frame, destruction

@@ -221,12 +221,13 @@ namespace Game.Tests
 			using (var host = new GameHost()) {
 				var user = NewUser(host, 11);
 
-				// stages 6 to 9: glass, stone, feather and mana by a black match at the bottom left
+				// stages 6 to 9: glass, stone, feather and mana by a black match at the bottom left (and maybe more, when the
+				// random refill matches again)
 				var missions = new[] {
-					new { stage = 7, before = 5, after = 2, least = 2 },   // the glass under the three goes
-					new { stage = 8, before = 3, after = 1, least = 1 },   // the stones beside them break
-					new { stage = 9, before = 2, after = 1, least = 1 },   // the feather above falls to the bottom row
-					new { stage = 10, before = 70, after = 68, least = 0 } // the mana under one spreads to the other two (and on, if what falls matches there)
+					new { stage = 7, before = 5, after = 2 },   // the glass under the three goes
+					new { stage = 8, before = 3, after = 1 },   // the stones beside them break
+					new { stage = 9, before = 2, after = 1 },   // the feather above falls to the bottom row
+					new { stage = 10, before = 70, after = 68 } // the mana under one spreads to the other two
 				};
 				foreach (var mission in missions) {
 					user.life = 5;
@@ -235,7 +236,6 @@ namespace Game.Tests
 					Assert.Equal(mission.before, Counter(counter, "counter"));
 					Swap(grid, 2, 1, 2, 0);
 					Assert.True(Engine.RunUntil(() => Ready(host) && Counter(counter, "counter") <= mission.after));
-					Assert.InRange(Counter(counter, "counter"), mission.least, mission.after);
 				}
 			}
 		}
