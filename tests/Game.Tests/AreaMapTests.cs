@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using BindingFlags = System.Reflection.BindingFlags;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -37,12 +36,6 @@ namespace Game.Tests
 		static Stage StageIcon(int stageId)
 		{
 			return Engine.Objects.Where(go => go.activeInHierarchy && go.name == "stage_" + stageId).Select(go => go.GetComponent<Stage>()).SingleOrDefault();
-		}
-
-		// the Inspector's value of a serialized field
-		static void SetInspectorValue(object target, string field, object value)
-		{
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}
 
 		static void Drag(AreaMapScroller scroller, float distance)
@@ -126,8 +119,7 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => StageIcon(3) != null));
 
 				// the detail prefab's boost nodes: broom (1), circle (2), powder (3), none picked
-				var prefab = (GameObject)typeof(AreaMapScene).GetField("stageDetailModalPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(map);
-				var prefabNodes = prefab.GetComponent<StageDetailModal>().GetComponentsInChildren<BoosterItemNode>(true);
+				var prefabNodes = Prefab<StageDetailModal>(map, "stageDetailModalPrefab").GetComponentsInChildren<BoosterItemNode>(true);
 				for (int i = 0; i < prefabNodes.Length; i++) {
 					SetInspectorValue(prefabNodes[i], "itemId", i < 3 ? i + 1 : 0);
 					prefabNodes[i].transform.Find("btn_on").GetComponent<Image>().enabled = false;

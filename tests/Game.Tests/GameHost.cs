@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -77,6 +78,35 @@ namespace Game.Tests
 		public T Newest<T>() where T : Component
 		{
 			return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).LastOrDefault();
+		}
+
+		// a serialized field's value, as the Inspector holds it (declared on the type or a base)
+		public static object Field(object target, string name)
+		{
+			for (var t = target.GetType(); t != null; t = t.BaseType) {
+				var field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (field != null) {
+					return field.GetValue(target);
+				}
+			}
+			return null;
+		}
+
+		public static T Field<T>(object target, string name)
+		{
+			return (T)Field(target, name);
+		}
+
+		// the Inspector's value of a serialized field
+		public static void SetInspectorValue(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		}
+
+		// the component that a prefab field's prefab holds
+		public static T Prefab<T>(object owner, string field) where T : Component
+		{
+			return ((GameObject)Field(owner, field)).GetComponent<T>();
 		}
 
 		// the text shown by a child of a component

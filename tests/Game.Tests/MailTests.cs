@@ -1,5 +1,4 @@
 using System.Linq;
-using BindingFlags = System.Reflection.BindingFlags;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -51,23 +50,6 @@ namespace Game.Tests
 		static Message Gift(GameServer.User from, int typeId, int goodsId, int count)
 		{
 			return new Message { fromUserId = from != null ? from.id : 0, goods_type_id = typeId, goods_id = goodsId, give_count = count };
-		}
-
-		static object Field(object target, string name)
-		{
-			for (var t = target.GetType(); t != null; t = t.BaseType) {
-				var field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (field != null) {
-					return field.GetValue(target);
-				}
-			}
-			return null;
-		}
-
-		// the component that a prefab field's prefab holds
-		static T Prefab<T>(object owner, string field) where T : Component
-		{
-			return ((GameObject)Field(owner, field)).GetComponent<T>();
 		}
 
 		static AreaMapButtonView Buttons(GameHost host)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using BindingFlags = System.Reflection.BindingFlags;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -56,11 +55,6 @@ namespace Game.Tests
 		static bool Visible(Component component, string child)
 		{
 			return component.transform.Find(child).gameObject.activeInHierarchy;
-		}
-
-		static T Field<T>(object target, string field)
-		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 		}
 
 		static bool Opened<T>() where T : IModal
