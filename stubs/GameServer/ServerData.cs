@@ -27,6 +27,11 @@ namespace GameServer
 		public List<LoginBonusData> LoginBonusData { get; private set; }
 		public List<CompensationData> CompensationData { get; private set; }
 		public List<StoreProductData> StoreProductData { get; private set; }
+		// data/gachas.json, data/notices.json, data/garden.json, data/friends.json
+		public GachaFile GachaData { get; private set; }
+		public NoticeFile NoticeData { get; private set; }
+		public GardenFile GardenData { get; private set; }
+		public FriendsFile FriendsData { get; private set; }
 
 		private static readonly JsonSerializerOptions dataOptions = new JsonSerializerOptions {
 			IncludeFields = true,
@@ -45,6 +50,10 @@ namespace GameServer
 			LoginBonusData = (Read<LoginBonusFile>("login_bonuses.json") ?? new LoginBonusFile()).login_bonuses;
 			CompensationData = (Read<CompensationFile>("compensations.json") ?? new CompensationFile()).compensations;
 			StoreProductData = (Read<StoreProductFile>("store_products.json") ?? new StoreProductFile()).products;
+			GachaData = Read<GachaFile>("gachas.json") ?? new GachaFile();
+			NoticeData = Read<NoticeFile>("notices.json") ?? new NoticeFile();
+			GardenData = Read<GardenFile>("garden.json") ?? new GardenFile();
+			FriendsData = Read<FriendsFile>("friends.json") ?? new FriendsFile();
 			puzzleCache.Clear();
 		}
 

@@ -9,9 +9,6 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		private FriendsFile friendsData;
-		public FriendsFile FriendsData { get { return friendsData ?? (friendsData = Read<FriendsFile>("friends.json") ?? new FriendsFile()); } }
-
 		private IEnumerable<CharacterData> Characters { get { return FriendsData.series.SelectMany(s => s.characters); } }
 
 		private HashSet<int> CharactersOf(User user)

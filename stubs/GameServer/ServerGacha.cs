@@ -8,14 +8,7 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		private GachaFile gachaData;
 		private readonly Random lottery = new Random();
-
-		// data/gachas.json, read once
-		public GachaFile GachaData
-		{
-			get { return gachaData ?? (gachaData = Read<GachaFile>("gachas.json") ?? new GachaFile()); }
-		}
 
 		// A draw's count key: the user's free draws of a gacha on a day.
 		private string FreeDrawKey(GachaData gacha)
@@ -96,7 +89,7 @@ namespace GameServer
 			}
 			return new {
 				prize_goods = prizes,
-				user = new { stone = user.stone, drop = user.drop, life = LifeAnswer(user) }
+				user = WalletAnswer(user)
 			};
 		}
 

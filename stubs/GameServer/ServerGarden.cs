@@ -12,9 +12,6 @@ namespace GameServer
 		private const int SectionCells = 12;
 		private const int SectionCount = 4;
 
-		private GardenFile gardenData;
-		public GardenFile GardenData { get { return gardenData ?? (gardenData = Read<GardenFile>("garden.json") ?? new GardenFile()); } }
-
 		private List<GardenSection> GardenOf(User user)
 		{
 			if (user.garden == null) {
@@ -26,6 +23,7 @@ namespace GameServer
 			return user.garden;
 		}
 
+		// A user by id: status 404 when unknown.
 		private User OtherUser(int id)
 		{
 			User user;

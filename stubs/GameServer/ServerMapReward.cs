@@ -51,7 +51,7 @@ namespace GameServer
 			}
 			user.receivedMapRewards.Add(id);
 			Give(user, reward.goods_type_id, reward.goods_id, reward.give_count);
-			return new { user = new { stone = user.stone, drop = user.drop, life = LifeAnswer(user) } };
+			return new { user = WalletAnswer(user) };
 		}
 	}
 }

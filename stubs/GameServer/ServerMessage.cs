@@ -17,10 +17,7 @@ namespace GameServer
 		// Another user, by id: status 404 when unknown, 400 when it is the user asking.
 		private User OtherUser(User user, int id)
 		{
-			User other;
-			if (!Users.TryGetValue(id, out other)) {
-				throw new ApiError(404, "user not found");
-			}
+			User other = OtherUser(id);
 			if (other == user) {
 				throw new ApiError(400, "自分には送れません");
 			}

@@ -83,7 +83,7 @@ namespace GameServer
 			if (received) {
 				Give(user, compensation.goods);
 			}
-			return new { received = received, user = new { stone = user.stone, drop = user.drop, life = LifeAnswer(user) } };
+			return new { received = received, user = WalletAnswer(user) };
 		}
 
 		// user/takeover/password(email, create): create 1 publishes a new code for the email; 0 shows the code held.

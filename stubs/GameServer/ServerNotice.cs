@@ -7,14 +7,6 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		private NoticeFile noticeData;
-
-		// data/notices.json, read once
-		public NoticeFile NoticeData
-		{
-			get { return noticeData ?? (noticeData = Read<NoticeFile>("notices.json") ?? new NoticeFile()); }
-		}
-
 		// notice/list(platform, display_type, offset, limit): the notices of that display type for the platform and the user, open now, by priority.
 		// Display types: 0 news (an apology names its compensation_id), 1 campaign, 2 banner, 3 pickup (title: the gacha id, description: its image).
 		private object NoticeList(ApiRequest request)

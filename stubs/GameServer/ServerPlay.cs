@@ -47,6 +47,12 @@ namespace GameServer
 			return new { max_life = user.maxLife, life = user.life, recovery_rest_time = rest, recovery_time = LifeRecoveryTime };
 		}
 
+		// The user's stones, drops and hearts, as the answers that change them carry them.
+		private object WalletAnswer(User user)
+		{
+			return new { stone = user.stone, drop = user.drop, life = LifeAnswer(user) };
+		}
+
 		private object ContinueCostAnswer(QuestData stage)
 		{
 			return new[] { new { goods_id = 1, goods_type_id = GoodsStone, cost_count = stage.continue_cost } };
