@@ -46,6 +46,22 @@ namespace Game.Tests
 			return list.GetComponentsInChildren<GachaResultItem>().Where(item => item.name.StartsWith("resultItemPrefab")).ToArray();
 		}
 
+		// the result list's button: the gacha list again
+		static void BackToGachas(GameHost host)
+		{
+			host.Find<GachaResultListPhase>().OnClickBackButton();
+			Assert.True(Engine.RunUntil(() => host.Find<GachaTopPhase>() != null && host.Find<GachaButton>() != null));
+		}
+
+		// the gacha list's back button to My Page: whether its footer shows the free-gacha icon
+		static bool FreeGachaIconOnMypage(GameHost host)
+		{
+			int before = host.server.Actions.Count;
+			host.Find<GachaTopPhase>().OnClickBackButton();
+			Assert.True(Engine.RunUntil(() => host.scene == "Mypage" && host.server.Actions.Skip(before).Contains("api/garden/get")));
+			return host.Find<CommonFooter>().transform.Find("freeGachaIcon").gameObject.activeSelf;
+		}
+
 		[Fact]
 		public void GachaListShowsEachGachaWithItsPricesAndItsPickupCatalogAndOdds()
 		{
@@ -96,9 +112,11 @@ namespace Game.Tests
 				Assert.Equal(45, host.gameManager.data.stone);
 				Assert.Equal(1, Enumerable.Range(1, 3).Sum(id => user.GoodsCount(4, id)));
 
+				// the list's button: back to the gachas, the header with the stones left
+				BackToGachas(host);
+				Assert.Equal("45", Shown(host.Find<CommonHeader>(), "stoneCounter"));
+
 				// ten at once: ten results, then the list of ten; owned as drawn
-				host.gameManager.scene.ChangeScene(GameSceneName.Gacha);
-				Assert.True(Engine.RunUntil(() => host.Find<GachaTopPhase>() != null && host.Find<GachaButton>() != null));
 				Button(host, "10回", "x45").OnClickGacha();
 				host.RunUntilOpen<GachaPriceCheckModal>().OnClickOkButton();
 				Assert.Equal(10, TapThroughResults(host, 10).Length);
@@ -137,6 +155,7 @@ namespace Game.Tests
 				Assert.Equal(2, user.stone);
 				Assert.Single(host.gameManager.sns.sharedTexts);
 				alert.OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => Shown(Field<CommonHeader>(detail, "header"), "stoneCounter") == "2"));
 
 				// the incentive is had once
 				Assert.True(Engine.RunUntil(() => host.Find<AlertModal>() == null));

@@ -305,6 +305,11 @@ namespace Game.Tests
 
 				host.Find<CommonHeader>().OnClickHeartRecoverButton();
 				var modal = host.RunUntilOpen<HeartRecoverModal>();
+				// the time to the next heart runs down (mm:ss)
+				Assert.True(Engine.RunUntil(() => Shown(modal, "limitBgText") != ""));
+				var time = Shown(modal, "limitBgText");
+				Engine.RunFrames(60);
+				Assert.True(string.CompareOrdinal(Shown(modal, "limitBgText"), time) < 0, time);
 				Assert.Equal("残り視聴回数" + "5回".ChangeColor("#f9ff56"), Shown(modal, "restPlayCountText"));
 
 				// too few stones: the shop is offered

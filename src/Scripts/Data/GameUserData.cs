@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /*
  * サーバーから受け取ったユーザーの数値と設定
  */
@@ -8,7 +10,6 @@ public class GameUserData
 	public string contactId;
 	public int heart;
 	public int maxHeart;
-	public int recoveryTimeLeft;
 	public int stone;
 	public int drop;
 
@@ -19,6 +20,13 @@ public class GameUserData
 	public int cadge_incentive_item_kind;
 	public int cadge_incentive_item_id;
 	public int cadge_incentive_item_number;
+
+	// 次のハート回復までの秒数: 答えを受け取ってから経った時間だけ減る
+	public int recoveryTimeLeft {
+		get { return Mathf.Max(0, recoveryRestTime - Mathf.FloorToInt(Time.time - recoveryReceivedTime)); }
+	}
+	int recoveryRestTime;
+	float recoveryReceivedTime;
 
 	public void Apply(VersionGetResponseJSON json)
 	{
@@ -97,6 +105,13 @@ public class GameUserData
 		ApplyLife(user.life.max_life, user.life.life, user.life.recovery_rest_time);
 	}
 
+	public void Apply(SNSIncentiveExecuteResponseJSON json)
+	{
+		SNSIncentiveExecuteResponseJSON.Response response = json.response;
+		ApplyWallet(response.stone, response.drop);
+		ApplyLife(response.life.max_life, response.life.life, response.life.recovery_rest_time);
+	}
+
 	public void Apply(GardenGetResponseJSON json)
 	{
 		userName = json.response.name;
@@ -125,6 +140,7 @@ public class GameUserData
 	{
 		this.maxHeart = maxHeart;
 		this.heart = heart;
-		this.recoveryTimeLeft = recoveryTimeLeft;
+		this.recoveryRestTime = recoveryTimeLeft;
+		this.recoveryReceivedTime = Time.time;
 	}
 }

@@ -43,4 +43,12 @@ public class GachaResultListPhase : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 	}
+
+	/// <summary>
+	/// 戻るボタン: ガチャ一覧へ (ヘッダーは新しい数で)
+	/// </summary>
+	public void OnClickBackButton()
+	{
+		gameManager.scene.ChangeScene(GameSceneName.Gacha);
+	}
 }

@@ -45,6 +45,7 @@ public class GachaDetail : MonoBehaviour {
             {
 				GameAPIRequest<SNSIncentiveExecuteResponseJSON> request = gameManager.api.Post(new SNSIncentiveExecuteRequestJSON());
 				yield return request.Send();
+				gameManager.data.Apply(request.result);
 
 				alertText = gameManager.text.GetText(GameTextKey.GetNameKey(response.goods_type_id, response.goods_id)) + "x" + response.give_count + "\nをもらいました!";
 				yield return gameManager.sns.TakeScreenShot();
