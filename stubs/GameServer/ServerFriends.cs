@@ -45,7 +45,7 @@ namespace GameServer
 			}
 			return Page(list, request).Select(f => new {
 				user_id = f.id.ToString(),
-				thumbnail_url = "",
+				thumbnail_url = ThumbnailUrl(f),
 				name = f.name,
 				remaining_time = SendWait(user.heartSentAt, f.id),
 				clear_stage_no = ClearedStageCount(f)

@@ -22,16 +22,27 @@ namespace GameServer
 			return user.gachaFreeDraws.TryGetValue(FreeDrawKey(gacha), out count) ? count : 0;
 		}
 
-		// gacha/list(platform, display_type): the gachas open now (display_type 0: all), with the user's free draws today.
-		private object GachaList(ApiRequest request)
+		// The gachas open now (display_type 0: all).
+		private IEnumerable<GachaData> OpenGachas(int displayType)
 		{
-			User user = FindUser(request);
-			int displayType = ApiRequest.Int(request.Request, "display_type");
 			DateTime now = Now().LocalDateTime;
 			DateTime start, end;
 			return GachaData.gachas
 				.Where(g => (displayType == 0 || g.display_type == displayType)
-					&& (!TryTime(g.start_at, out start) || start <= now) && (!TryTime(g.end_at, out end) || now <= end))
+					&& (!TryTime(g.start_at, out start) || start <= now) && (!TryTime(g.end_at, out end) || now <= end));
+		}
+
+		// Whether an open gacha still has a free draw for the user today (user/get's is_free_gacha).
+		private bool HasFreeDraw(User user)
+		{
+			return OpenGachas(0).Any(g => FreeDrawsToday(user, g) < g.free_count);
+		}
+
+		// gacha/list(platform, display_type): the gachas open now (display_type 0: all), with the user's free draws today.
+		private object GachaList(ApiRequest request)
+		{
+			User user = FindUser(request);
+			return OpenGachas(ApiRequest.Int(request.Request, "display_type"))
 				.Select(g => new {
 					id = g.id,
 					start_at = g.start_at,

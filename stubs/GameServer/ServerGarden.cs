@@ -39,7 +39,7 @@ namespace GameServer
 			User self = FindUser(request);
 			User user = OtherUser(ApiRequest.Int(request.Request, "user_id"));
 			return new {
-				thumbnail_url = "",
+				thumbnail_url = ThumbnailUrl(user),
 				name = user.name,
 				remaining_time = 0,
 				clear_stage_no = user.clears.Values.Count(c => c.clear_flag > 0),

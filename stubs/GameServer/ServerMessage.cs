@@ -94,7 +94,7 @@ namespace GameServer
 						{ "message_id", m.id },
 						{ "message_type", m.type },
 						{ "user_id", m.fromUserId },
-						{ "thumbnail_url", "" },
+						{ "thumbnail_url", Users.ContainsKey(m.fromUserId) ? ThumbnailUrl(Users[m.fromUserId]) : "" },
 						{ "name", NameOf(m.fromUserId) }
 					};
 					fields(user, m, item);
@@ -137,7 +137,7 @@ namespace GameServer
 			User user = FindUser(request);
 			return Friends(user).Select(f => new {
 				user_id = f.id.ToString(),
-				thumbnail_url = "",
+				thumbnail_url = ThumbnailUrl(f),
 				name = f.name,
 				remaining_time = SendWait(user.requestSentAt, f.id),
 				clear_stage_no = ClearedStageCount(f)

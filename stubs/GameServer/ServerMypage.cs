@@ -147,6 +147,13 @@ namespace GameServer
 			return Uploads.Keys.FirstOrDefault(k => k.EndsWith("Screenshots/" + user.id + ".png"));
 		}
 
+		// The address the user's last uploaded garden photo is served at, "" while there is none.
+		private string ThumbnailUrl(User user)
+		{
+			string path = ScreenshotPath(user);
+			return path != null ? Url + path : "";
+		}
+
 		// thumbnail/save: the user's uploaded garden photo is published (success 0 when none was uploaded).
 		private object ThumbnailSave(ApiRequest request)
 		{
@@ -164,7 +171,7 @@ namespace GameServer
 			FindUser(request);
 			return new {
 				user_list = Users.Values.Where(u => u.thumbnailSavedAt != null).OrderByDescending(u => u.thumbnailSavedAt)
-					.Select(u => new { user_id = u.id, thumbnail_url = "", name = u.name, number = u.likes.Count }).ToArray()
+					.Select(u => new { user_id = u.id, thumbnail_url = ThumbnailUrl(u), name = u.name, number = u.likes.Count }).ToArray()
 			};
 		}
 	}

@@ -35,12 +35,12 @@ namespace GameServer
 			}
 			var ranked = Ranked(Users.Values, number);
 			return new {
-				my_ranking = new { name = user.name, thumbnail_url = "", rank = RankOf(ranked, number(user)), number = number(user) },
+				my_ranking = new { name = user.name, thumbnail_url = ThumbnailUrl(user), rank = RankOf(ranked, number(user)), number = number(user) },
 				ranking_list = Page(ranked, request).Select(p => new {
 					rank = RankOf(ranked, p.Value),
 					number = p.Value,
 					user_id = p.Key.id.ToString(),
-					thumbnail_url = "",
+					thumbnail_url = ThumbnailUrl(p.Key),
 					name = p.Key.name,
 					remaining_time = SendWait(user.heartSentAt, p.Key.id)
 				}).ToArray()
@@ -59,12 +59,12 @@ namespace GameServer
 			Func<User, int> score = u => u.clears.ContainsKey(ev.quest_id) ? u.clears[ev.quest_id].hi_score : 0;
 			var ranked = Ranked(Users.Values.Where(u => score(u) > 0), score);
 			return new {
-				my_ranking = new[] { new { rank = score(user) > 0 ? RankOf(ranked, score(user)) : 0, score = score(user), thumbnail_url = "", name = user.name } },
+				my_ranking = new[] { new { rank = score(user) > 0 ? RankOf(ranked, score(user)) : 0, score = score(user), thumbnail_url = ThumbnailUrl(user), name = user.name } },
 				ranking_list = Page(ranked, request).Select(p => new {
 					rank = RankOf(ranked, p.Value),
 					score = p.Value,
 					user_id = p.Key.id,
-					thumbnail_url = "",
+					thumbnail_url = ThumbnailUrl(p.Key),
 					name = p.Key.name,
 					remaining_time = SendWait(user.heartSentAt, p.Key.id)
 				}).ToArray(),

@@ -43,9 +43,9 @@ namespace GameServer
 			// head_of_challenge_stage asks for the challenge map's head instead of the story map's
 			bool challenge = ApiRequest.Bool(request.Options, "head_of_challenge_stage") && !ApiRequest.Bool(request.Options, "head_of_stage");
 			answer["head_of_stage"] = HeadOfStage(user, challenge ? ChallengeMapId : StoryMapId);
-			answer["thumbnail_url"] = "";
+			answer["thumbnail_url"] = ThumbnailUrl(user);
 			answer["number_of_unread"] = UnreadCount(user);
-			answer["is_free_gacha"] = 0;
+			answer["is_free_gacha"] = HasFreeDraw(user) ? 1 : 0;
 			return answer;
 		}
 

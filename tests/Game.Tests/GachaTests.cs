@@ -135,6 +135,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FreeDrawShowsOnMypagesFooterUntilTakenToday()
+		{
+			using (var host = new GameHost()) {
+				UserInGacha(host, 0);
+				Assert.True(FreeGachaIconOnMypage(host));
+
+				host.Find<CommonFooter>().OnClickGachaButton();
+				Assert.True(Engine.RunUntil(() => host.scene == "Gacha" && host.Find<GachaButton>() != null));
+				Button(host, "1回", "x10").OnClickGacha();
+				host.RunUntilOpen<GachaPriceCheckModal>().OnClickOkButton();
+				TapThroughResults(host, 1);
+				BackToGachas(host);
+				Assert.False(FreeGachaIconOnMypage(host));
+			}
+		}
+
+		[Fact]
 		public void ResultDetailSharesOnceForTheIncentive()
 		{
 			using (var host = new GameHost()) {

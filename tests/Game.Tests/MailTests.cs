@@ -52,6 +52,17 @@ namespace Game.Tests
 			return new Message { fromUserId = from != null ? from.id : 0, goods_type_id = typeId, goods_id = goodsId, give_count = count };
 		}
 
+		// a photo of the user's garden, as its upload leaves it on the server; a list node shows it once loaded from its address
+		static void Photo(GameHost host, GameServer.User user)
+		{
+			host.server.Uploads["production/Screenshots/" + user.id + ".png"] = new Texture2D(6, 3).EncodeToPNG();
+		}
+
+		static bool PhotoShown(INode node)
+		{
+			return node != null && node.thumbnail.sprite != null && node.thumbnail.sprite.texture.width == 6;
+		}
+
 		static AreaMapButtonView Buttons(GameHost host)
 		{
 			return host.Find<AreaMapButtonView>();
@@ -258,11 +269,12 @@ namespace Game.Tests
 				var user = Map(host);
 				var ken = Other(host, "Ken");
 				Clear(ken, 2, 3);
+				Photo(host, ken);
 				Other(host, "Aya", true, false);
 
-				// the friend tab: Ken, who follows back, and how far he plays
+				// the friend tab: Ken, who follows back, his garden's photo and how far he plays
 				var modal = OpenFriendList(host);
-				Assert.True(Engine.RunUntil(() => Node<FriendNode>("Ken") != null));
+				Assert.True(Engine.RunUntil(() => PhotoShown(Node<FriendNode>("Ken"))));
 				Assert.Null(Node<FriendNode>("Aya"));
 				Assert.Contains("ステージ1", Shown(Node<FriendNode>("Ken"), "descriptionText"));
 
@@ -447,12 +459,13 @@ namespace Game.Tests
 				Clear(ken, 2, 3);
 				Clear(ken, 3, 3);
 				Clear(ken, 4, 3);
+				Photo(host, ken);
 
 				var ranking = OpenRanking(host);
 				var mine = (MyRankingController)Field(ranking, "myRankingController");
 				Assert.Equal("2", Shown(mine, "rankText"));
 				Assert.Equal("6", Shown(mine, "totalText"));
-				Assert.True(Engine.RunUntil(() => Node<RankingMemberNode>("Ken") != null));
+				Assert.True(Engine.RunUntil(() => PhotoShown(Node<RankingMemberNode>("Ken"))));
 				Assert.Equal("9", Shown(Node<RankingMemberNode>("Ken"), "totalText"));
 				Assert.False(Visible(Node<RankingMemberNode>("Me"), "sendObj"));
 
