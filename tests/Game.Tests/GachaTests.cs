@@ -75,6 +75,7 @@ namespace Game.Tests
 
 				// the pickup gacha's list of pickups, one with its catalog
 				var pickupContent = Button(host, "1回", "x10").GetComponentInParent<GachaContent>();
+				Assert.True(pickupContent.transform.Find("catalogButtonObject").gameObject.activeSelf);
 				pickupContent.OnClickCatalogButton();
 				var pickup = host.RunUntilOpen<GachaPickupModal>();
 				var elements = pickup.GetComponentsInChildren<GachaPickupModalElement>();

@@ -527,6 +527,9 @@ namespace Game.Tests
 				host.RunUntilOpen<NotesModal>();
 				Assert.NotNull(Node<NotesNode>(host.gameManager.text.GetText("NOTES_ELEMENT_1")));
 				Assert.NotNull(Node<NotesNode>(host.gameManager.text.GetText("NOTES_ELEMENT_2")));
+				Node<NotesNode>(host.gameManager.text.GetText("NOTES_ELEMENT_1")).OnClick();
+				var answer = Shown(host.RunUntilOpen<NotesDetailModal>(), "answer");
+				Assert.False(answer == "" || answer.StartsWith("NOTES_"), answer);
 
 				// with stage 2 cleared the event's stage is reached: start opens its detail
 				Clear(user, 3, 3);

@@ -225,7 +225,7 @@ namespace Game.Tests
 				// the campaigns: a page opens its address, one its detail; put off for today
 				var campaigns = host.RunUntilOpen<CampaignListModal>();
 				var elements = campaigns.GetComponentInChildren<ModalScrollView>().nodeList.Cast<CampaignListElement>().ToList();
-				Assert.Equal(3, campaigns.GetComponentInChildren<ModalScrollView>().dataList.Count);
+				Assert.Equal(4, campaigns.GetComponentInChildren<ModalScrollView>().dataList.Count);
 				elements.Single(e => e.GetThumbnailUrl() != null && e.GetThumbnailUrl().EndsWith("site.png")).OnClick();
 				Assert.Contains("https://www.puzzle-game.example/", Application.openedURLs);
 				elements.Single(e => e.GetThumbnailUrl() != null && e.GetThumbnailUrl().EndsWith("sale.png")).OnClick();
