@@ -202,6 +202,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NewsOpenedByMypageScrollsOnWithoutRepeatingRows()
+		{
+			using (var host = new GameHost()) {
+				KnownUser(host);
+				PlayerPrefs.SetString("NewsDontShowToday", DateTime.Today.AddDays(-1).ToShortDateString());
+				host.gameManager.scene.ChangeScene(GameSceneName.Mypage);
+				var list = host.RunUntilOpen<NewsModal>().GetComponentInChildren<ModalScrollView>();
+				Assert.Equal(12, list.dataList.Count);
+
+				// scrolled past the middle: the next page starts after the rows received
+				int before = host.server.Actions.Count(a => a == "api/notice/list");
+				Field<ScrollRect>(list, "scrollRect").verticalNormalizedPosition = 0.4f;
+				list.OnValueChanged(Vector2.zero);
+				Assert.True(Engine.RunUntil(() => host.server.Actions.Count(a => a == "api/notice/list") == before + 1));
+				Engine.RunFrames(30);
+				Assert.Equal(12, list.dataList.Cast<NoticeListResponseJSON.Result>().Select(r => r.title).Distinct().Count());
+				Assert.Equal(12, list.dataList.Count);
+			}
+		}
+
+		[Fact]
 		public void PickupAndCampaignsPutOffForTodayStayClosed()
 		{
 			using (var host = new GameHost()) {

@@ -78,7 +78,7 @@ public class NoticeListController : MonoBehaviour
 				response = _androidrequest.result.response;
 			}
 			
-			offset += limit;
+			offset += response.results.Length;
 			if (response.results.Length < limit)
 			{
 				isNextLoad = false;
