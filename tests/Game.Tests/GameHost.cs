@@ -27,17 +27,27 @@ namespace Game.Tests
 			}
 		}
 
-		// the app starts from its first scene, as Unity loads it
-		public void Boot()
+		// the app starts from its first scene, as Unity loads it, and the player taps the title (unless a test taps it later)
+		public void Boot(bool tapTitle = true)
 		{
 			Engine.LoadScene("Boot");
+			if (tapTitle) {
+				TapTitle();
+			}
+		}
+
+		// the title that waits for the player's tap is tapped
+		public void TapTitle()
+		{
+			Assert.True(Engine.RunUntil(() => Find<TitleScene>() != null && !Field<bool>(Find<TitleScene>(), "isTapped")), "no title waits. " + string.Join("\n", Engine.Errors));
+			Find<TitleScene>().OnClickStartButton();
 		}
 
 		// the app is closed and started again on the same device
-		public void Restart()
+		public void Restart(bool tapTitle = true)
 		{
 			Engine.Reset();
-			Boot();
+			Boot(tapTitle);
 		}
 
 		public GameManager gameManager { get { return UnityEngine.Object.FindObjectOfType<GameManager>(); } }

@@ -299,10 +299,11 @@ namespace Game.Tests
 
 				options = OpenOptions(host);
 				Assert.False(Field<Toggle>(options, "bgmToggle").isOn);
-				// back to title: Title checks the version and signs in again
+				// back to title: tapped, Title checks the version and signs in again
 				int before = host.server.Actions.Count;
 				options.OnClickBackToTitleButton();
 				ConfirmOK(host);
+				host.TapTitle();
 				Assert.True(Engine.RunUntil(() => host.server.Actions.Skip(before).Take(2).SequenceEqual(new[] { "api/version/get", "api/user/auth" })), Log(host));
 			}
 		}
@@ -393,9 +394,10 @@ namespace Game.Tests
 			}
 		}
 
-		// the title's take-over button, tapped before the start goes on
+		// the app started again, the title's take-over button tapped before the title
 		static TakeOverModal TakeOver(GameHost host)
 		{
+			host.Restart(tapTitle: false);
 			Assert.True(host.RunUntilScene("Title"));
 			host.Find<TitleScene>().OnClickTakeOverButton();
 			return host.RunUntilOpen<TakeOverModal>();
@@ -408,7 +410,6 @@ namespace Game.Tests
 				var user = KnownUser(host);
 
 				// the first device publishes a code for its mail address
-				host.Restart();
 				var takeOver = TakeOver(host);
 				takeOver.OnClickPublishButton();
 				var publish = host.RunUntilOpen<TakeOverPublishModal>();
@@ -421,12 +422,12 @@ namespace Game.Tests
 				Assert.NotEqual("", code);
 				publish.OnClickOkButton();
 				takeOver.OnClickBackButton();
+				host.TapTitle();
 				Assert.True(host.RunUntilScene("Mypage"));
 
 				// another device: a wrong code shows the server's message
 				Settings.PersistentDataPath = Settings.PersistentDataPath + "-other";
 				PlayerPrefs.DeleteAll();
-				host.Restart();
 				takeOver = TakeOver(host);
 				takeOver.OnClickInputButton();
 				var input = host.RunUntilOpen<TakeOverInputModal>();
@@ -446,6 +447,7 @@ namespace Game.Tests
 				Assert.Equal("", user.takeoverPassword);
 				alert.OnClickOKButton();
 				takeOver.OnClickBackButton();
+				host.TapTitle();
 				Assert.True(host.RunUntilScene("Mypage"));
 				Assert.Single(host.server.Users);
 				System.IO.Directory.Delete(Settings.PersistentDataPath, true);

@@ -82,6 +82,7 @@ namespace Game.Tests
 				Assert.Equal("Title", host.scene);
 
 				error.OnClickRebootButton();
+				host.TapTitle();
 
 				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.server.Actions.Count(a => a == "api/user/auth") == 2));
 				Assert.Equal("Title", host.scene);
@@ -122,6 +123,7 @@ namespace Game.Tests
 				Assert.Equal(host.gameManager.text.GetText("FORCE_UPDATE"), Shown(alert, "bodyText"));
 
 				alert.OnClickOKButton();
+				host.TapTitle();
 
 				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.server.Actions.Count(a => a == "api/version/get") == 2));
 				Assert.Contains(host.server.StoreUrl, Application.openedURLs);

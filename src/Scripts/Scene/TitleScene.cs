@@ -4,7 +4,7 @@ using UnityEngine;
 /*
  * タイトルシーン
  * バージョンを確認し、新しい端末ならユーザーを作成してチュートリアルへ、登録済みならログインしてマイページへ
- * データ引継ぎボタン: 引継ぎが閉じるまで待ってから進む
+ * タップで始まる。データ引継ぎボタン: 引継ぎが閉じるまで待ってから進む
  */
 public class TitleScene : IGameScene
 {
@@ -12,11 +12,12 @@ public class TitleScene : IGameScene
 	private GameObject takeOverModalPrefab;
 
 	private TakeOverModal takeOverModal;
+	private bool isTapped;
 
 	public override IEnumerator Enter(IGameSceneParameter param)
 	{
-		// タイトル画面を1フレーム見せる (引継ぎボタンを押せる)
-		yield return null;
+		// タイトル画面: プレイヤーのタップを待つ (引継ぎボタンを押せる)
+		yield return new WaitUntil(() => isTapped);
 
 		GameAPIRequest<VersionGetResponseJSON> versionRequest = gameManager.api.Post(new VersionGetRequestJSON());
 		yield return versionRequest.Send();
@@ -62,6 +63,11 @@ public class TitleScene : IGameScene
 			gameManager.analytics.TrackLoginEvent();
 			gameManager.scene.ChangeScene(GameSceneName.Mypage);
 		}
+	}
+
+	public void OnClickStartButton()
+	{
+		isTapped = true;
 	}
 
 	public void OnClickTakeOverButton()
