@@ -1,6 +1,7 @@
 // The player: does Unity's part and no more. Starts the stand-in server (unless GAME_SERVER_URL names a running one),
 // loads the first scene (Boot), runs frames, prints the screen in text and reads taps from standard input.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -41,22 +42,23 @@ static class Program
 				break;
 			} else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out var count)) {
 				Step(count);
+			} else if (words[0] == "tap" && words.Length == 2 && words[1].StartsWith("@")) {
+				if (TapObject(words[1].Substring(1))) {
+					Step(FramesPerStep);
+				}
 			} else if (words[0] == "tap" && words.Length >= 2) {
 				var on = words.Last().StartsWith("@") ? words.Last().Substring(1) : null;
 				if (Tap(words[1], words.Skip(2).Take(words.Length - (on != null ? 3 : 2)).ToArray(), on)) {
 					Step(FramesPerStep);
 				}
 			} else if (words[0] == "type" && words.Length >= 2) {
-				// the keyboard: the text goes into the input field on screen
-				var field = Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<InputField>()).LastOrDefault();
-				if (field != null) {
-					field.text = line.Trim().Substring(5);
-					Step(1);
-				}
-			} else if (words[0] == "drag" && words.Length == 3 && float.TryParse(words[2], out var distance)) {
-				Drag(words[1], distance);
+				var on = words.Length >= 3 && words.Last().StartsWith("@") ? words.Last().Substring(1) : null;
+				var text = line.Trim().Substring(5);
+				Type(on == null ? text : text.Substring(0, text.Length - on.Length - 1).TrimEnd(), on);
+			} else if (words[0] == "drag" && words.Length >= 3 && float.TryParse(words[2], out var distance)) {
+				Drag(words[1], distance, words.Length == 4 && words[3].StartsWith("@") ? words[3].Substring(1) : null);
 			} else {
-				Console.WriteLine("commands: tap Type.Method [args] [@object] | type text | drag Type dy | frames N | quit");
+				Console.WriteLine("commands: tap Type.Method [args] [@object] | tap @object | type text [@field] | drag Type dy [@object] | frames N | quit");
 			}
 		}
 		server?.Stop();
@@ -74,6 +76,7 @@ static class Program
 	// the screen: the scene, the modals open, the texts shown, and what the game logged as errors
 	static void PrintScreen()
 	{
+		Number();
 		var scene = GameObject.FindWithTag("GameScene");
 		Console.WriteLine("== scene: " + (scene != null ? scene.name : "(none)") + "  frame " + Time.frameCount);
 		foreach (var modal in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<IModal>())) {
@@ -87,6 +90,7 @@ static class Program
 				Console.WriteLine("   " + Path(text.transform) + ": " + text.text.Replace("\n", " "));
 			}
 		}
+		PrintControls();
 		foreach (var error in Engine.Errors.Skip(errorsShown)) {
 			Console.WriteLine("   error: " + error.Split('\n')[0]);
 		}
@@ -95,13 +99,97 @@ static class Program
 
 	static string Path(Transform transform)
 	{
-		return transform.parent == null ? transform.gameObject.name : Path(transform.parent) + "/" + transform.gameObject.name;
+		return transform.parent == null ? Label(transform.gameObject) : Path(transform.parent) + "/" + Label(transform.gameObject);
 	}
 
-	// a finger moved up (dy > 0) or down across the object that carries Type
-	static void Drag(string typeName, float distance)
+	// several active objects of one name in one place (list rows, tabs) are told apart by their number: nodePrefab(Clone)#2
+	static Dictionary<GameObject, int> numbers = new Dictionary<GameObject, int>();
+
+	static void Number()
 	{
-		var target = Engine.Objects.Where(go => go.activeInHierarchy)
+		numbers = Engine.Objects.Where(go => go.activeInHierarchy).GroupBy(go => (go.transform.parent, go.name)).Where(g => g.Count() > 1)
+			.SelectMany(g => g.Select((go, i) => (go, i))).ToDictionary(p => p.go, p => p.i + 1);
+	}
+
+	static string Label(GameObject go)
+	{
+		return numbers.TryGetValue(go, out var number) ? go.name + "#" + number : go.name;
+	}
+
+	// the active objects that a path names as the screen shows it, from its end (a name alone is any of its numbers); all if none
+	static IEnumerable<GameObject> Named(string path)
+	{
+		Number();
+		var names = path != null ? path.Split('/') : new string[0];
+		return Engine.Objects.Where(go => go.activeInHierarchy).Where(go => {
+			var t = go.transform;
+			for (int i = names.Length - 1; i >= 0; i--, t = t.parent) {
+				if (t == null || (names[i] != t.gameObject.name && names[i] != Label(t.gameObject))) {
+					return false;
+				}
+			}
+			return true;
+		});
+	}
+
+	// what else a player sees: a list's rows that show no text (a picture: its components named), the toggles on or off,
+	// the input fields' texts, the addresses opened (browser, store, mail)
+	static int urlsShown;
+
+	static void PrintControls()
+	{
+		foreach (var row in numbers.Keys.Where(go => go.GetComponentInParent<ScrollRect>() != null && !go.GetComponentsInChildren<Text>().Any(text => !string.IsNullOrEmpty(text.text)))) {
+			Console.WriteLine("   row: " + Path(row.transform) + " " + string.Join(" ", row.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(Text).Assembly).Select(c => c.GetType().Name)));
+		}
+		foreach (var toggle in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Toggle>())) {
+			Console.WriteLine("   toggle: " + Path(toggle.transform) + (toggle.isOn ? " on" : " off"));
+		}
+		foreach (var field in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<InputField>())) {
+			Console.WriteLine("   field: " + Path(field.transform) + ": " + field.text);
+		}
+		foreach (var url in Application.openedURLs.Skip(urlsShown)) {
+			Console.WriteLine("   opened: " + url);
+		}
+		urlsShown = Application.openedURLs.Count;
+	}
+
+	// a tap on an object: the event system's click reaches the first handler from it up (a Button, a Toggle...)
+	static bool TapObject(string path)
+	{
+		var target = Named(path).LastOrDefault();
+		for (var t = target != null ? target.transform : null; t != null; t = t.parent) {
+			var handler = t.GetComponents<MonoBehaviour>().Where(c => c.isActiveAndEnabled).OfType<UnityEngine.EventSystems.IPointerClickHandler>().FirstOrDefault();
+			if (handler != null) {
+				try {
+					handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData { position = UnityEngine.StandIn.Pointer.position, pressPosition = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main, pointerPress = t.gameObject });
+				} catch (Exception e) {
+					Debug.LogException(e);
+				}
+				return true;
+			}
+		}
+		Console.WriteLine(target == null ? "no active " + path : "nothing at " + path + " takes a tap");
+		return false;
+	}
+
+	// the keyboard: the text goes into the input field named (else the last on screen), which tells its listeners as Unity's does
+	static void Type(string text, string path)
+	{
+		var field = Named(path).SelectMany(go => go.GetComponents<InputField>()).LastOrDefault();
+		if (field == null) {
+			Console.WriteLine("no active input field " + path);
+			return;
+		}
+		field.text = text;
+		field.onValueChanged.Invoke(text);
+		field.onEndEdit.Invoke(text);
+		Step(1);
+	}
+
+	// a finger moved up (dy > 0) or down across the object that carries Type (the one named @object, when several do)
+	static void Drag(string typeName, float distance, string objectName)
+	{
+		var target = Named(objectName)
 			.SelectMany(go => go.GetComponents<MonoBehaviour>())
 			.LastOrDefault(c => c.GetType().Name == typeName);
 		if (!(target is UnityEngine.EventSystems.IBeginDragHandler begin) || !(target is UnityEngine.EventSystems.IEndDragHandler end)) {
@@ -133,9 +221,9 @@ static class Program
 		}
 		var typeName = target.Substring(0, dot);
 		var methodName = target.Substring(dot + 1);
-		var component = Engine.Objects.Where(go => go.activeInHierarchy)
+		var component = Named(objectName)
 			.SelectMany(go => go.GetComponents<MonoBehaviour>())
-			.LastOrDefault(c => c.GetType().Name == typeName && (objectName == null || c.gameObject.name == objectName));
+			.LastOrDefault(c => c.GetType().Name == typeName);
 		if (component == null) {
 			Console.WriteLine("no active " + typeName);
 			return false;

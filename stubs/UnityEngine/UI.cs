@@ -256,17 +256,33 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Button : Selectable
+	// a tap (the event system's click) calls onClick, as Unity's does when the button is active and interactable
+	public class Button : Selectable, EventSystems.IPointerClickHandler
 	{
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		public void OnPointerClick(EventSystems.PointerEventData eventData)
+		{
+			if (IsActive() && interactable) {
+				onClick.Invoke();
+			}
+		}
 
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 	}
 
-	public class Toggle : Selectable
+	// the toggles that share a group: one on at a time (none, if it allows switching off)
+	public class ToggleGroup : EventSystems.UIBehaviour
+	{
+		public bool allowSwitchOff;
+	}
+
+	// a tap switches it (one of a group stays on unless the group allows switching off); turned on, the others of its group turn off
+	public class Toggle : Selectable, EventSystems.IPointerClickHandler
 	{
 		bool value;
+		public ToggleGroup group { get; set; }
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
 		public bool isOn
@@ -275,8 +291,22 @@ namespace UnityEngine.UI
 			set {
 				if (this.value != value) {
 					this.value = value;
+					if (value && group != null) {
+						foreach (var other in StandIn.Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Toggle>())) {
+							if (other != this && other.group == group) {
+								other.isOn = false;
+							}
+						}
+					}
 					onValueChanged.Invoke(value);
 				}
+			}
+		}
+
+		public void OnPointerClick(EventSystems.PointerEventData eventData)
+		{
+			if (IsActive() && interactable && !(isOn && group != null && !group.allowSwitchOff)) {
+				isOn = !isOn;
 			}
 		}
 
@@ -290,12 +320,18 @@ namespace UnityEngine.UI
 		public int characterLimit;
 		public Graphic placeholder;
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		public SubmitEvent onEndEdit = new SubmitEvent();
 
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
+
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string> { }
 	}
 
-	public class ScrollRect : EventSystems.UIBehaviour
+	// a drag moves the content with the finger, within its length past the view, and calls onValueChanged with the new
+	// normalized position (1: the top shown). A placeholder's viewport is its content: the view then hides all the content.
+	public class ScrollRect : EventSystems.UIBehaviour, EventSystems.IBeginDragHandler, EventSystems.IDragHandler, EventSystems.IEndDragHandler
 	{
 		public RectTransform content;
 		public RectTransform viewport;
@@ -305,6 +341,28 @@ namespace UnityEngine.UI
 		public float verticalNormalizedPosition = 1f;
 		public Vector2 velocity;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+		Vector2 contentStart;
+
+		public void OnBeginDrag(EventSystems.PointerEventData eventData)
+		{
+			contentStart = content.anchoredPosition;
+		}
+
+		public void OnDrag(EventSystems.PointerEventData eventData)
+		{
+			if (!vertical) {
+				return;
+			}
+			var hidden = content.rect.height - (viewport == content ? 0 : viewport.rect.height);
+			var y = Mathf.Clamp(contentStart.y + eventData.position.y - eventData.pressPosition.y, 0, Mathf.Max(0, hidden));
+			if (y != content.anchoredPosition.y) {
+				content.anchoredPosition = new Vector2(content.anchoredPosition.x, y);
+				verticalNormalizedPosition = hidden > 0 ? 1 - y / hidden : 1;
+				onValueChanged.Invoke(new Vector2(0, verticalNormalizedPosition));
+			}
+		}
+
+		public void OnEndDrag(EventSystems.PointerEventData eventData) { }
 
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
