@@ -202,6 +202,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NewsOpenedByMypageScrollsOnWithoutRepeatingRows()
+		{
+			using (var host = new GameHost()) {
+				KnownUser(host);
+				PlayerPrefs.SetString("NewsDontShowToday", DateTime.Today.AddDays(-1).ToShortDateString());
+				host.gameManager.scene.ChangeScene(GameSceneName.Mypage);
+				var list = host.RunUntilOpen<NewsModal>().GetComponentInChildren<ModalScrollView>();
+				Assert.Equal(12, list.dataList.Count);
+
+				// scrolled past the middle: the next page starts after the rows received
+				int before = host.server.Actions.Count(a => a == "api/notice/list");
+				Field<ScrollRect>(list, "scrollRect").verticalNormalizedPosition = 0.4f;
+				list.OnValueChanged(Vector2.zero);
+				Assert.True(Engine.RunUntil(() => host.server.Actions.Count(a => a == "api/notice/list") == before + 1));
+				Engine.RunFrames(30);
+				Assert.Equal(12, list.dataList.Cast<NoticeListResponseJSON.Result>().Select(r => r.title).Distinct().Count());
+				Assert.Equal(12, list.dataList.Count);
+			}
+		}
+
+		[Fact]
 		public void PickupAndCampaignsPutOffForTodayStayClosed()
 		{
 			using (var host = new GameHost()) {
@@ -278,10 +299,11 @@ namespace Game.Tests
 
 				options = OpenOptions(host);
 				Assert.False(Field<Toggle>(options, "bgmToggle").isOn);
-				// back to title: Title checks the version and signs in again
+				// back to title: tapped, Title checks the version and signs in again
 				int before = host.server.Actions.Count;
 				options.OnClickBackToTitleButton();
 				ConfirmOK(host);
+				host.TapTitle();
 				Assert.True(Engine.RunUntil(() => host.server.Actions.Skip(before).Take(2).SequenceEqual(new[] { "api/version/get", "api/user/auth" })), Log(host));
 			}
 		}
@@ -372,9 +394,10 @@ namespace Game.Tests
 			}
 		}
 
-		// the title's take-over button, tapped before the start goes on
+		// the app started again, the title's take-over button tapped before the title
 		static TakeOverModal TakeOver(GameHost host)
 		{
+			host.Restart(tapTitle: false);
 			Assert.True(host.RunUntilScene("Title"));
 			host.Find<TitleScene>().OnClickTakeOverButton();
 			return host.RunUntilOpen<TakeOverModal>();
@@ -387,7 +410,6 @@ namespace Game.Tests
 				var user = KnownUser(host);
 
 				// the first device publishes a code for its mail address
-				host.Restart();
 				var takeOver = TakeOver(host);
 				takeOver.OnClickPublishButton();
 				var publish = host.RunUntilOpen<TakeOverPublishModal>();
@@ -400,12 +422,12 @@ namespace Game.Tests
 				Assert.NotEqual("", code);
 				publish.OnClickOkButton();
 				takeOver.OnClickBackButton();
+				host.TapTitle();
 				Assert.True(host.RunUntilScene("Mypage"));
 
 				// another device: a wrong code shows the server's message
 				Settings.PersistentDataPath = Settings.PersistentDataPath + "-other";
 				PlayerPrefs.DeleteAll();
-				host.Restart();
 				takeOver = TakeOver(host);
 				takeOver.OnClickInputButton();
 				var input = host.RunUntilOpen<TakeOverInputModal>();
@@ -425,6 +447,7 @@ namespace Game.Tests
 				Assert.Equal("", user.takeoverPassword);
 				alert.OnClickOKButton();
 				takeOver.OnClickBackButton();
+				host.TapTitle();
 				Assert.True(host.RunUntilScene("Mypage"));
 				Assert.Single(host.server.Users);
 				System.IO.Directory.Delete(Settings.PersistentDataPath, true);
