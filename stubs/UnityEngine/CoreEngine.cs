@@ -355,6 +355,7 @@ namespace UnityEngine.StandIn
 			go.components.Add(component);
 			if (fill) {
 				Fill(component, depth);
+				Inspector.Apply(component);
 			}
 			if (component is MonoBehaviour mono) {
 				behaviours.Add(mono);

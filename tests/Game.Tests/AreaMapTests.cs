@@ -118,13 +118,6 @@ namespace Game.Tests
 				var map = Enter(host);
 				Assert.True(Engine.RunUntil(() => StageIcon(3) != null));
 
-				// the detail prefab's boost nodes: broom (1), circle (2), powder (3), none picked
-				var prefabNodes = Prefab<StageDetailModal>(map, "stageDetailModalPrefab").GetComponentsInChildren<BoosterItemNode>(true);
-				for (int i = 0; i < prefabNodes.Length; i++) {
-					SetInspectorValue(prefabNodes[i], "itemId", i < 3 ? i + 1 : 0);
-					prefabNodes[i].transform.Find("btn_on").GetComponent<Image>().enabled = false;
-				}
-
 				StageIcon(3).OnClick();
 				var detail = host.RunUntilOpen<StageDetailModal>();
 				var nodes = detail.GetComponentsInChildren<BoosterItemNode>();

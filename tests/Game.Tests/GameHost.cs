@@ -97,18 +97,6 @@ namespace Game.Tests
 			return (T)Field(target, name);
 		}
 
-		// the Inspector's value of a serialized field
-		public static void SetInspectorValue(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-		}
-
-		// the component that a prefab field's prefab holds
-		public static T Prefab<T>(object owner, string field) where T : Component
-		{
-			return ((GameObject)Field(owner, field)).GetComponent<T>();
-		}
-
 		// the text shown by a child of a component
 		public static string Shown(Component component, string child)
 		{

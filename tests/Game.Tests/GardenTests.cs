@@ -182,9 +182,6 @@ namespace Game.Tests
 				}
 				Enter<EditScene>(host, GameSceneName.Edit);
 				var inventory = host.Find<InventoryView>();
-				// the list's viewport as wide as the screen (an Inspector value), shown again as a scroll does
-				inventory.transform.Find("scrollRect").GetComponent<ScrollRect>().viewport.sizeDelta = new Vector2(Screen.width, InventoryElement.Width);
-				inventory.OnValueChanged(Vector2.zero);
 				Assert.True(Engine.RunUntil(() => Elements().Length == 4));
 				Assert.Equal(new[] { 4, 1, 3, 2 }, Listed(host));
 

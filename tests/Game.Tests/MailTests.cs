@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.GameHost;
 using Message = GameServer.Message;
-using MailBoxType = MailBoxModalContainer.Tabs.MailBoxType;
 
 namespace Game.Tests
 {
@@ -98,23 +97,8 @@ namespace Game.Tests
 			return text;
 		}
 
-		// the mail box prefab as the Inspector holds it: each tab's controller and type, the present tab on, the nodes
 		static MailBoxModalContainer OpenMailBox(GameHost host)
 		{
-			var prefab = Prefab<MailBoxModalContainer>(Buttons(host), "mailboxModalPrefab");
-			var controllers = (MailBoxModalContainer.Controllers)Field(prefab, "controllers");
-			var tabs = new IMailBoxController[] { controllers.presentBox, controllers.messageBox, controllers.likeBox };
-			var names = new[] { "giftTab", "messageTab", "likeTab" };
-			for (int i = 0; i < 3; i++) {
-				var tab = (MailBoxModalContainer.Tabs)Field(prefab, names[i]);
-				tab.controller = tabs[i];
-				tab.mailBoxType = (MailBoxType)i;
-				tab.toggle.isOn = i == 0;
-			}
-			Prefab<PresentBoxNode>(controllers.presentBox, "nodePrefab");
-			Prefab<MessageBoxNode>(controllers.messageBox, "nodePrefab");
-			Prefab<LikeBoxNode>(controllers.likeBox, "nodePrefab");
-
 			Buttons(host).OnClickMailboxButton();
 			return host.RunUntilOpen<MailBoxModal>().container;
 		}
@@ -125,7 +109,6 @@ namespace Game.Tests
 			foreach (var each in new[] { "giftTab", "messageTab", "likeTab" }) {
 				((MailBoxModalContainer.Tabs)Field(container, each)).toggle.isOn = each == name;
 			}
-			container.OnChangeTabs();
 			return (MailBoxModalContainer.Tabs)Field(container, name);
 		}
 
@@ -237,16 +220,8 @@ namespace Game.Tests
 			}
 		}
 
-		// the friend list prefab as the Inspector holds it: each tab's list controller and node, the friend tab on
 		static FriendListModal OpenFriendList(GameHost host)
 		{
-			var prefab = Prefab<FriendListModal>(Buttons(host), "FriendListModalPrefab");
-			foreach (var name in new[] { "friendListTab", "followListTab", "followerListTab" }) {
-				var tab = (FriendListModal.Tabs)Field(prefab, name);
-				tab.controller = tab.controller.gameObject.GetComponent<FriendListController>();
-				Prefab<FriendNode>(tab.controller, "nodePrefab");
-				tab.toggle.isOn = name == "friendListTab";
-			}
 			Buttons(host).OnClickFriendsButton();
 			return host.RunUntilOpen<FriendListModal>();
 		}
@@ -277,7 +252,6 @@ namespace Game.Tests
 				// Aya, who follows only, is on the follower tab
 				((FriendListModal.Tabs)Field(modal, "friendListTab")).toggle.isOn = false;
 				((FriendListModal.Tabs)Field(modal, "followerListTab")).toggle.isOn = true;
-				modal.OnChangeFollowerTab();
 				Assert.True(Engine.RunUntil(() => Node<FriendNode>("Aya") != null));
 				modal.OnCloseBtn();
 				Assert.True(Engine.RunUntil(() => !modal.gameObject.activeSelf));
@@ -339,7 +313,6 @@ namespace Game.Tests
 
 				host.Find<CommonHeader>().OnClickHeartRecoverButton();
 				var recover = host.RunUntilOpen<HeartRecoverModal>();
-				Prefab<HeartRequestNode>(Prefab<HeartRequestModal>(recover, "heartRequestModalPrefab").GetComponentInChildren<HeartRequestController>(), "nodePrefab");
 				recover.OnHeartRequestBtn();
 				host.RunUntilOpen<HeartRequestModal>();
 
@@ -419,14 +392,8 @@ namespace Game.Tests
 			user.clears[stageId] = new GameServer.QuestClear { clear_flag = 1, star_count = stars, hi_score = score };
 		}
 
-		// the ranking prefab as the Inspector holds it: the tabs' types and nodes, the puzzle tab on
 		static RankingModal OpenRanking(GameHost host)
 		{
-			var prefab = Prefab<RankingModal>(Buttons(host), "RankingModalPrefab");
-			prefab.puzzleTab.toggle.isOn = true;
-			prefab.puzzleTab.tabType = RankingModal.TabType.Puzzle;
-			prefab.followerTab.tabType = RankingModal.TabType.Follower;
-			Prefab<RankingMemberNode>(prefab.puzzleTab.controller, "nodePrefab");
 			Buttons(host).OnClickRankingButton();
 			return host.RunUntilOpen<RankingModal>();
 		}
@@ -487,12 +454,6 @@ namespace Game.Tests
 				// the event's ranking from the ranking: Ken's score, the user out of it, the rewards, the notes
 				var ranking = OpenRanking(host);
 				Assert.True(Visible(ranking, "eventRankingBtn"));
-				var eventRanking = Prefab<EventRankingModal>(ranking, "eventRankingModalPrefab");
-				var controller = (EventRankingContentController)Field(eventRanking, "controller");
-				Prefab<EventRankingNode>(controller, "nodePrefab");
-				var rewards = Prefab<EventRewardListModal>(controller, "rewardListModalPrefab").GetComponentInChildren<EventRewardListController>();
-				Prefab<EventRewardListNode>(Prefab<EventRewardListContent>(rewards, "listContentObj"), "nodeObj");
-				Prefab<NotesNode>(Prefab<NotesModal>(controller, "notesModal"), "notesNodePrefab");
 				ranking.OnEventRankingBtn();
 				var modal = host.RunUntilOpen<EventRankingModal>();
 				Assert.Equal("圏外", Shown(modal, "controller/myRank"));

@@ -75,17 +75,9 @@ namespace Game.Tests
 			host.Newest<ConfirmModalContainer>().OnClickOKButton();
 		}
 
-		// the list modals' node prefabs carry their node, as the prefabs hold it
-		static void ListNodes(Component owner)
-		{
-			Field<GameObject>(Field<NoticeListController>(Field<GameObject>(owner, "newsModalPrefab").GetComponent<NewsModal>(), "controller"), "nodePrefab").GetComponent<NoticeNode>();
-			Field<GameObject>(Field<GameObject>(owner, "campaignListModalPrefab").GetComponent<CampaignListModal>(), "nodePrefab").GetComponent<CampaignListElement>();
-		}
-
 		static OptionModal OpenOptions(GameHost host)
 		{
 			var header = host.Find<CommonHeader>();
-			ListNodes(Field<GameObject>(header, "optionModalPrefab").GetComponent<OptionModal>());
 			header.OnClickOptionButton();
 			return host.RunUntilOpen<OptionModal>();
 		}
@@ -209,7 +201,6 @@ namespace Game.Tests
 					PlayerPrefs.SetInt("TutorialMypageFirst", 1);
 					PlayerPrefs.SetInt("TutorialMypageSecond", 1);
 				}, quiet: false);
-				ListNodes(host.Find<MypageScene>());
 				foreach (var bonus in Enumerable.Range(0, 2)) {
 					host.RunUntilOpen<LoginBonusModal>().OnClickOKButton();
 					Engine.RunFrames(5);
@@ -243,7 +234,6 @@ namespace Game.Tests
 				int before = host.server.Actions.Count;
 				host.Restart();
 				Assert.True(host.RunUntilScene("Mypage"));
-				ListNodes(host.Find<MypageScene>());
 				host.RunUntilOpen<NewsModal>();
 				Assert.False(Opened<MypagePickupModal>());
 				Assert.False(Opened<CampaignListModal>());
@@ -326,10 +316,6 @@ namespace Game.Tests
 			using (var host = new GameHost()) {
 				KnownUser(host);
 				var options = OpenOptions(host);
-				// the contact form's inquiry types, as its prefab holds them
-				var contactPrefab = Field<GameObject>(Field<GameObject>(Field<GameObject>(options, "helpModalPrefab").GetComponent<HelpModal>(), "confirmPolicyModalPrefab")
-					.GetComponent<ConfirmPolicyModal>(), "editContactModalPrefab").GetComponent<EditContactModal>();
-				Field<Dropdown>(contactPrefab, "inquiryDropDown").options.AddRange(new[] { new Dropdown.OptionData { text = "不具合" }, new Dropdown.OptionData { text = "その他" } });
 				options.OnClickHelpButton();
 				var help = host.RunUntilOpen<HelpModal>();
 

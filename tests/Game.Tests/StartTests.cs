@@ -29,7 +29,7 @@ namespace Game.Tests
 
 				// the first visit asks for a name: an empty one shows the warning
 				var form = host.RunUntilShown<TutorialFormModal>();
-				form.transform.Find("warning").gameObject.SetActive(false);
+				Assert.False(Visible(form, "warning"));
 				form.OnOkButton();
 				Assert.True(Visible(form, "warning"));
 
