@@ -192,15 +192,29 @@ namespace Game.Tests
 				Assert.Equal(new[] { 3 }, Listed(host));
 				inventory.OnToggleCategoryAllButton(true);
 
-				// the filter: oldest release first, no season-less, no two stars
+				// the filter's toggles: oldest release first, no season-less, no two stars
 				inventory.OnClickFilterButton();
 				var filter = host.RunUntilOpen<InventoryFilterModal>();
-				filter.ToggleAscendingByReleaseDate(true);
-				filter.FilterSeasonNone(false);
-				filter.FilterRarity2(false);
+				Field<Toggle>(filter, "ascendingByReleaseDateToggle").isOn = true;
+				Field<Toggle>(filter, "seasonNoneToggle").isOn = false;
+				Field<Toggle>(filter, "rarity2Toggle").isOn = false;
 				filter.OnClickOKButton();
 				Assert.True(Engine.RunUntil(() => Elements().Length == 2));
 				Assert.Equal(new[] { 1, 4 }, Listed(host));
+
+				// opened again, it keeps them; all seasons and rarities selected, all four by release
+				inventory.OnClickFilterButton();
+				Assert.True(Engine.RunUntil(() => host.Newest<InventoryFilterModal>() != filter));
+				filter = host.RunUntilOpen<InventoryFilterModal>();
+				filter.OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => host.Find<InventoryFilterModal>() == null));
+				Assert.Equal(new[] { 1, 4 }, Listed(host));
+				inventory.OnClickFilterButton();
+				filter = host.RunUntilOpen<InventoryFilterModal>();
+				filter.FilterAll(true);
+				filter.OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => Elements().Length == 4));
+				Assert.Equal(new[] { 3, 1, 2, 4 }, Listed(host));
 			}
 		}
 
