@@ -80,7 +80,11 @@ namespace UnityEngine.StandIn
 				return found;
 			}
 			var go = found as GameObject ?? (found as Component)?.gameObject;
-			return type == typeof(GameObject) ? go : (object)go?.components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+			if (type == typeof(GameObject)) {
+				return go;
+			}
+			// a placeholder holds the component asked of it (a toggle group)
+			return go.components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed) ?? (go.placeholder && !type.IsAbstract ? Engine.AddComponent(go, type, true) : null);
 		}
 
 		static object Convert(Component component, Type type, object current, JsonElement value)
@@ -134,9 +138,14 @@ namespace UnityEngine.StandIn
 			return JsonSerializer.Deserialize(value.GetRawText(), type, Plain);
 		}
 
-		// a listener as the Inspector wires it: the component's handler, given the event's value or none
+		// a listener as the Inspector wires it: a handler of the component (or of a placeholder by its path), given the event's value or none
 		static void Listen(UnityEventBase unityEvent, Component component, string handler)
 		{
+			var dot = handler.LastIndexOf('.');
+			if (dot >= 0) {
+				component = (Component)Find(component, handler.Substring(0, dot));
+				handler = handler.Substring(dot + 1);
+			}
 			var add = unityEvent.GetType().GetMethod("AddListener");
 			var action = add.GetParameters()[0].ParameterType;
 			var arguments = action.IsGenericType ? action.GetGenericArguments() : Type.EmptyTypes;
