@@ -85,7 +85,7 @@ static class Program
 		foreach (var button in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Button>())) {
 			Console.WriteLine("   button: " + Path(button.transform));
 		}
-		foreach (var text in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Text>())) {
+		foreach (var text in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Text>()).Where(text => text.enabled)) {
 			if (!string.IsNullOrEmpty(text.text)) {
 				Console.WriteLine("   " + Path(text.transform) + ": " + text.text.Replace("\n", " "));
 			}

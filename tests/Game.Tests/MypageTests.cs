@@ -366,9 +366,10 @@ namespace Game.Tests
 				var contact = host.RunUntilOpen<EditContactModal>();
 				contact.OnConfirmContact();
 				Assert.True(Visible(contact, "detailCaution"));
-				contact.OnMailAddressChanged("taro@example.com");
+				// typed: the fields tell the form
+				Field<InputField>(contact, "mailInput").onValueChanged.Invoke("taro@example.com");
 				contact.OnInquiryTypeChanged(1);
-				contact.OnDetailChanged("ハートが増えません");
+				Field<InputField>(contact, "detailInput").onValueChanged.Invoke("ハートが増えません");
 				contact.OnConfirmContact();
 				var confirm = host.RunUntilOpen<ConfirmContactModal>();
 				Assert.Equal("その他", Shown(confirm, "inquiryType"));
