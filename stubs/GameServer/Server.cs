@@ -178,6 +178,9 @@ namespace GameServer
 		private void Handle(HttpListenerContext context)
 		{
 			string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
+			if (Environment.GetEnvironmentVariable("GAME_LOG") != null) {
+				Console.WriteLine("[server] " + context.Request.HttpMethod + " /" + path);
+			}
 			if (context.Request.HttpMethod == "PUT") {
 				Put(context, path);
 			} else if (context.Request.HttpMethod == "GET") {
