@@ -55,8 +55,14 @@ static class Program
 				}
 			} else if (words[0] == "drag" && words.Length == 3 && float.TryParse(words[2], out var distance)) {
 				Drag(words[1], distance);
+			} else if ((words[0] == "swipe" && words.Length == 5 || words[0] == "cell" && words.Length == 3) && words.Skip(1).All(w => int.TryParse(w, out _))) {
+				Board.Touch(words.Skip(1).Select(int.Parse).ToArray());
+				Step(FramesPerStep);
+			} else if (words[0] == "scene" && words.Length == 2) {
+				Board.LoadScene(words[1]);
+				Step(FramesPerStep);
 			} else {
-				Console.WriteLine("commands: tap Type.Method [args] [@object] | type text | drag Type dy | frames N | quit");
+				Console.WriteLine("commands: tap Type.Method [args] [@object] | type text | drag Type dy | swipe C R C R | cell C R | scene Name | frames N | quit");
 			}
 		}
 		server?.Stop();
@@ -87,6 +93,10 @@ static class Program
 				Console.WriteLine("   " + Path(text.transform) + ": " + text.text.Replace("\n", " "));
 			}
 		}
+		foreach (var counter in Engine.Objects.Where(go => go.activeInHierarchy && go.GetComponentInParent<PuzzleHeader>() == null).SelectMany(go => go.GetComponents<ImageCounter>())) {
+			Console.WriteLine("   " + Path(counter.transform) + ": " + Board.Shown(counter));
+		}
+		Board.Print();
 		foreach (var error in Engine.Errors.Skip(errorsShown)) {
 			Console.WriteLine("   error: " + error.Split('\n')[0]);
 		}
