@@ -87,7 +87,10 @@ static class Board
 			grid[cell.column, cell.row] = cell;
 		}
 		var walls = grid[0, 0].GetComponentInParent<PuzzleGrid>().wallList;
-		Console.WriteLine("   board:" + string.Concat(header.GetComponentsInChildren<ImageCounter>().Where(c => c.gameObject.activeInHierarchy).Select(c => "  " + Label(c) + " " + Shown(c))));
+		// the footer's items grey out while pieces move (a swipe then is not taken)
+		var footer = UnityEngine.Object.FindObjectOfType<PuzzleFooter>();
+		var moving = footer != null && footer.GetComponentsInChildren<Button>().All(b => !b.interactable);
+		Console.WriteLine("   board:" + string.Concat(header.GetComponentsInChildren<ImageCounter>().Where(c => c.gameObject.activeInHierarchy).Select(c => "  " + Label(c) + " " + Shown(c))) + (moving ? "  (moving)" : ""));
 		Console.WriteLine("       " + string.Join("   ", Enumerable.Range(0, PuzzleGrid.Width)));
 		for (int y = 0; y < PuzzleGrid.Height; y++) {
 			var line = new StringBuilder("   " + y + "  ");

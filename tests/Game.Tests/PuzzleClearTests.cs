@@ -82,7 +82,7 @@ namespace Game.Tests
 				for (int id = 1; id <= 4; id++) {
 					user.SetGoods(6, id, 1);
 				}
-				// the one-move stage whose star is out of reach: items spend no move
+				// the one-move stage whose star is out of one move's reach: items spend no move
 				var grid = Play(host, 12, 12);
 				var footer = host.Find<PuzzleFooter>();
 				var header = host.Find<PuzzleHeader>();

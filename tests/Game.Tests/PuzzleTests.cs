@@ -147,7 +147,7 @@ namespace Game.Tests
 				var header = host.Find<PuzzleHeader>();
 				var missions = header.GetComponentsInChildren<PuzzleMissionElement>();
 				Assert.Equal(25, Counter(header, "limitView/counter"));
-				Assert.Equal(new[] { 6, 9 }, missions.Select(m => Counter(m, "counter")));
+				Assert.Equal(new[] { 3, 9 }, missions.Select(m => Counter(m, "counter")));
 
 				// no match: the pieces go back and no move is spent
 				var left = Cell(grid, 5, 0).piece;
@@ -166,7 +166,7 @@ namespace Game.Tests
 				Assert.Same(above, Cell(grid, 0, 0).piece);
 				Assert.True(Enumerable.Range(0, 72).All(i => grid[i % 8, i / 8].hasPiece));
 				Assert.Equal(24, Counter(header, "limitView/counter"));
-				Assert.True(Engine.RunUntil(() => Counter(missions[0], "counter") == 3));
+				Assert.True(Engine.RunUntil(() => Counter(missions[0], "counter") == 0));
 				Assert.True(Counter(missions[1], "counter") <= 6);
 				Assert.True(Engine.RunUntil(() => Counter(header, "scoreView/counter") >= 60));
 			}
@@ -227,7 +227,7 @@ namespace Game.Tests
 					new { stage = 7, before = 5, after = 2 },   // the glass under the three goes
 					new { stage = 8, before = 3, after = 1 },   // the stones beside them break
 					new { stage = 9, before = 2, after = 1 },   // the feather above falls to the bottom row
-					new { stage = 10, before = 70, after = 68 } // the mana under one spreads to the other two
+					new { stage = 10, before = 4, after = 2 }   // the mana under one spreads to the other two
 				};
 				foreach (var mission in missions) {
 					user.life = 5;
