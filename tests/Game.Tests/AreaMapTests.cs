@@ -209,6 +209,9 @@ namespace Game.Tests
 				Assert.Equal(4, host.gameManager.data.heart);
 				Assert.Contains(1, user.receivedMapRewards);
 				Assert.False(nodes[1].transform.Find("getBtn").gameObject.activeSelf);
+				// on screen: the first reads received, the next does not
+				Assert.True(nodes[0].transform.Find("getEndBtn/getEndBtnText").gameObject.activeInHierarchy);
+				Assert.False(nodes[1].transform.Find("getEndBtn/getEndBtnText").gameObject.activeInHierarchy);
 			}
 		}
 
