@@ -69,18 +69,11 @@ namespace AssetBundles
 			return blank;
 		}
 
-		// the prefab's component, its serialized fields (numbers, flags, enums by value) as the file gives them
+		// the prefab's component, its serialized fields (numbers, flags, enums by value) as the file gives them, set as the
+		// Inspector's values are
 		static void Carry(GameObject prefab, System.Text.Json.JsonElement values)
 		{
-			var component = prefab.AddComponent(Engine.FindType(values.GetProperty("component").GetString()));
-			foreach (var value in values.EnumerateObject()) {
-				var field = component.GetType().GetField(value.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (field != null) {
-					var fieldType = field.FieldType.IsEnum ? Enum.GetUnderlyingType(field.FieldType) : field.FieldType;
-					var converted = System.Text.Json.JsonSerializer.Deserialize(value.Value.GetRawText(), fieldType);
-					field.SetValue(component, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, converted) : converted);
-				}
-			}
+			Inspector.Apply(prefab.AddComponent(Engine.FindType(values.GetProperty("component").GetString())), values);
 		}
 	}
 }

@@ -11,7 +11,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.StandIn
 {
-	internal static class Inspector
+	public static class Inspector
 	{
 		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { IncludeFields = true };
@@ -33,7 +33,9 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		static void Apply(Component component, JsonElement own)
+		// the values the file gives one component (an asset bundle's prefab file too); a key that names no member of the
+		// component (the prefab file's "component") is not a value
+		public static void Apply(Component component, JsonElement own)
 		{
 			foreach (var value in own.EnumerateObject()) {
 				var dot = value.Name.LastIndexOf('.');
@@ -45,6 +47,9 @@ namespace UnityEngine.StandIn
 				}
 				var field = target.GetType().GetField(name, Members);
 				var property = field == null ? target.GetType().GetProperty(name, Members) : null;
+				if (field == null && property == null) {
+					continue;
+				}
 				var type = field != null ? field.FieldType : property.PropertyType;
 				var current = field != null ? field.GetValue(target) : property.GetValue(target);
 				if (current is UnityEventBase unityEvent) {
