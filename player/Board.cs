@@ -38,7 +38,7 @@ static class Board
 		if (from == null || to == null) {
 			return;
 		}
-		var data = new PointerEventData { position = Pointer.position, pressPosition = Pointer.position, pressEventCamera = Camera.main, pointerPress = from.gameObject };
+		var data = Program.Touch(from.gameObject);
 		if (from == to) {
 			foreach (var handler in from.GetComponents<IPointerClickHandler>()) {
 				handler.OnPointerClick(data);

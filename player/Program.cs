@@ -163,6 +163,12 @@ static class Program
 		urlsShown = Application.openedURLs.Count;
 	}
 
+	// the event system's data of a finger down where the pointer is, seen by the main camera (pressed on an object, if given)
+	public static UnityEngine.EventSystems.PointerEventData Touch(GameObject press)
+	{
+		return new UnityEngine.EventSystems.PointerEventData { position = UnityEngine.StandIn.Pointer.position, pressPosition = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main, pointerPress = press };
+	}
+
 	// a tap on an object: the event system's click reaches the first handler from it up (a Button, a Toggle...)
 	static bool TapObject(string path)
 	{
@@ -171,7 +177,7 @@ static class Program
 			var handler = t.GetComponents<MonoBehaviour>().Where(c => c.isActiveAndEnabled).OfType<UnityEngine.EventSystems.IPointerClickHandler>().FirstOrDefault();
 			if (handler != null) {
 				try {
-					handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData { position = UnityEngine.StandIn.Pointer.position, pressPosition = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main, pointerPress = t.gameObject });
+					handler.OnPointerClick(Touch(t.gameObject));
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}
@@ -208,7 +214,8 @@ static class Program
 		}
 		UnityEngine.StandIn.Pointer.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		// the event system's data: where the finger went down and where it is, seen by the main camera
-		var data = new UnityEngine.EventSystems.PointerEventData { pressPosition = UnityEngine.StandIn.Pointer.position, position = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main, dragging = true };
+		var data = Touch(null);
+		data.dragging = true;
 		begin.OnBeginDrag(data);
 		for (int i = 0; i < 5; i++) {
 			UnityEngine.StandIn.Pointer.position = UnityEngine.StandIn.Pointer.position + new Vector3(0, distance / 5, 0);
@@ -246,7 +253,7 @@ static class Program
 			.FirstOrDefault(m => m.Name == methodName && args.Length == 0 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(UnityEngine.EventSystems.PointerEventData));
 		if (method == null && handler != null) {
 			method = handler;
-			values = new object[] { new UnityEngine.EventSystems.PointerEventData { position = UnityEngine.StandIn.Pointer.position, pressPosition = UnityEngine.StandIn.Pointer.position, pressEventCamera = Camera.main } };
+			values = new object[] { Touch(null) };
 		} else if (method == null) {
 			Console.WriteLine("no " + methodName + " with " + args.Length + " arguments on " + typeName);
 			return false;
