@@ -85,19 +85,19 @@ static class Program
 		Number();
 		var scene = GameObject.FindWithTag("GameScene");
 		Console.WriteLine("== scene: " + (scene != null ? scene.name : "(none)") + "  frame " + Time.frameCount);
-		foreach (var modal in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<IModal>())) {
+		foreach (var modal in Engine.Objects.Where(Shown).SelectMany(go => go.GetComponents<IModal>())) {
 			Console.WriteLine("   modal: " + modal.GetType().Name);
 		}
-		foreach (var button in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Button>())) {
+		foreach (var button in Engine.Objects.Where(Shown).SelectMany(go => go.GetComponents<Button>())) {
 			Console.WriteLine("   button: " + Path(button.transform));
 		}
-		foreach (var text in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Text>()).Where(text => text.enabled)) {
+		foreach (var text in Engine.Objects.Where(Shown).SelectMany(go => go.GetComponents<Text>()).Where(text => text.enabled)) {
 			if (!string.IsNullOrEmpty(text.text)) {
 				Console.WriteLine("   " + Path(text.transform) + ": " + text.text.Replace("\n", " "));
 			}
 		}
 		PrintControls();
-		foreach (var counter in Engine.Objects.Where(go => go.activeInHierarchy && go.GetComponentInParent<PuzzleHeader>() == null).SelectMany(go => go.GetComponents<ImageCounter>())) {
+		foreach (var counter in Engine.Objects.Where(go => Shown(go) && go.GetComponentInParent<PuzzleHeader>() == null).SelectMany(go => go.GetComponents<ImageCounter>())) {
 			Console.WriteLine("   " + Path(counter.transform) + ": " + Board.Shown(counter));
 		}
 		Board.Print();
@@ -105,6 +105,17 @@ static class Program
 			Console.WriteLine("   error: " + error.Split('\n')[0]);
 		}
 		errorsShown = Engine.Errors.Count;
+	}
+
+	// on screen: active, and under no CanvasGroup faded out (alpha 0)
+	static bool Shown(GameObject go)
+	{
+		for (var t = go.transform; t != null; t = t.parent) {
+			if (t.GetComponents<CanvasGroup>().Any(group => group.alpha == 0)) {
+				return false;
+			}
+		}
+		return go.activeInHierarchy;
 	}
 
 	static string Path(Transform transform)
@@ -148,13 +159,13 @@ static class Program
 
 	static void PrintControls()
 	{
-		foreach (var row in numbers.Keys.Where(go => go.GetComponentInParent<ScrollRect>() != null && !go.GetComponentsInChildren<Text>().Any(text => !string.IsNullOrEmpty(text.text)))) {
+		foreach (var row in numbers.Keys.Where(go => Shown(go) && go.GetComponentInParent<ScrollRect>() != null && !go.GetComponentsInChildren<Text>().Any(text => !string.IsNullOrEmpty(text.text)))) {
 			Console.WriteLine("   row: " + Path(row.transform) + " " + string.Join(" ", row.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(Text).Assembly).Select(c => c.GetType().Name)));
 		}
-		foreach (var toggle in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Toggle>())) {
+		foreach (var toggle in Engine.Objects.Where(Shown).SelectMany(go => go.GetComponents<Toggle>())) {
 			Console.WriteLine("   toggle: " + Path(toggle.transform) + (toggle.isOn ? " on" : " off"));
 		}
-		foreach (var field in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<InputField>())) {
+		foreach (var field in Engine.Objects.Where(Shown).SelectMany(go => go.GetComponents<InputField>())) {
 			Console.WriteLine("   field: " + Path(field.transform) + ": " + field.text);
 		}
 		foreach (var url in Application.openedURLs.Skip(urlsShown)) {

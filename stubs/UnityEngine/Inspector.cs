@@ -65,7 +65,7 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		// a field path from the component: fields and properties
+		// a field path from the component: fields and properties, or a child object by its name
 		static object Find(object from, string path)
 		{
 			foreach (var name in path.Split('.')) {
@@ -74,7 +74,7 @@ namespace UnityEngine.StandIn
 				}
 				var field = from.GetType().GetField(name, Members);
 				var property = field == null ? from.GetType().GetProperty(name, Members) : null;
-				from = field != null ? field.GetValue(from) : property != null ? property.GetValue(from) : null;
+				from = field != null ? field.GetValue(from) : property != null ? property.GetValue(from) : (from as Component)?.transform.Find(name)?.gameObject;
 			}
 			return from;
 		}
@@ -96,6 +96,12 @@ namespace UnityEngine.StandIn
 		{
 			if (typeof(Object).IsAssignableFrom(type) && value.ValueKind == JsonValueKind.String) {
 				var found = Find(component, value.GetString());
+				if (found == null && Engine.FindType(value.GetString()) == null) {
+					// an object of the prefab that no field names (a row that holds a toggle): a blank child of the component
+					var row = new GameObject(value.GetString()) { placeholder = true };
+					row.transform.SetParent(component.transform, false);
+					return Cast(row, type);
+				}
 				if (found == null) {
 					// the component that the prefab or the placeholder carries
 					var go = current as GameObject ?? ((Component)current).gameObject;

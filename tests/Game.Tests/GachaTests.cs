@@ -83,6 +83,13 @@ namespace Game.Tests
 				elements[0].OnClick();
 				host.RunUntilOpen<GachaCatalogModal>().OnClickCloseButton();
 				pickup.OnClickCloseButton();
+				// its odds, as its prizes are drawn: SSR (three stars) and SR (two) half each
+				pickupContent.OnClickOddsButton();
+				var odds = host.RunUntilOpen<GachaOddsModal>();
+				Assert.Equal(host.gameManager.text.GetText("GACHA_ODDS_0"), Shown(odds, "bodyText"));
+				Assert.Equal(new[] { "3:50", "2:50" }, host.server.GachaData.gachas.Single(g => g.id == 3).prizes.Select(p => p.rare_id + ":" + p.percent));
+				odds.OnClickOKButton();
+				Assert.True(Engine.RunUntil(() => !odds));
 
 				// the deco gacha's catalog from its notice, and its odds
 				var decoContent = Button(host, "1回", "x5").GetComponentInParent<GachaContent>();

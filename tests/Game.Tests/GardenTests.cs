@@ -175,7 +175,7 @@ namespace Game.Tests
 		{
 			using (var host = new GameHost()) {
 				var user = NewUser(host);
-				// got in March, January, February, April; categories 1, 2, 1 and 4, none (data/shop_goods.json); seasons 1, 2, 0, 3; rarities 1, 2, 3, 3 (data/garden.json)
+				// got in March, January, February, April; categories 1, 2, 1 and 4, none (data/shop_goods.json); seasons 1, 2, 0, 3; rarities 1, 2, 3, 2 (data/garden.json)
 				for (int id = 1; id <= 4; id++) {
 					user.SetGoods(4, id, 1);
 					user.decorationGetDates[id] = new System.DateTimeOffset(2024, new[] { 3, 1, 2, 4 }[id - 1], 1, 0, 0, 0, System.TimeSpan.Zero);
@@ -192,15 +192,15 @@ namespace Game.Tests
 				Assert.Equal(new[] { 3 }, Listed(host));
 				inventory.OnToggleCategoryAllButton(true);
 
-				// the filter's toggles: oldest release first, no season-less, no two stars
+				// the filter's toggles: oldest release first, no season-less, no one star
 				inventory.OnClickFilterButton();
 				var filter = host.RunUntilOpen<InventoryFilterModal>();
 				Field<Toggle>(filter, "ascendingByReleaseDateToggle").isOn = true;
 				Field<Toggle>(filter, "seasonNoneToggle").isOn = false;
-				Field<Toggle>(filter, "rarity2Toggle").isOn = false;
+				Field<Toggle>(filter, "rarity1Toggle").isOn = false;
 				filter.OnClickOKButton();
 				Assert.True(Engine.RunUntil(() => Elements().Length == 2));
-				Assert.Equal(new[] { 1, 4 }, Listed(host));
+				Assert.Equal(new[] { 2, 4 }, Listed(host));
 
 				// opened again, it keeps them; all seasons and rarities selected, all four by release
 				inventory.OnClickFilterButton();
@@ -208,7 +208,7 @@ namespace Game.Tests
 				filter = host.RunUntilOpen<InventoryFilterModal>();
 				filter.OnClickOKButton();
 				Assert.True(Engine.RunUntil(() => host.Find<InventoryFilterModal>() == null));
-				Assert.Equal(new[] { 1, 4 }, Listed(host));
+				Assert.Equal(new[] { 2, 4 }, Listed(host));
 				inventory.OnClickFilterButton();
 				filter = host.RunUntilOpen<InventoryFilterModal>();
 				filter.FilterAll(true);

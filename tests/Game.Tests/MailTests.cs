@@ -200,6 +200,7 @@ namespace Game.Tests
 
 				// Ken's follow: the notice is deleted and his garden visited
 				Assert.True(Engine.RunUntil(() => Node<MessageBoxNode>("フォローされたよ♪") != null));
+				Assert.False(Field<Button>(Node<MessageBoxNode>("フォローされたよ♪"), "btn").gameObject.activeInHierarchy);
 				Node<MessageBoxNode>("フォローされたよ♪").OnClickBtn();
 				Assert.Equal("Kenさんの\n庭を訪問しますか？", Confirm(host));
 				AssertVisiting(host, ken);

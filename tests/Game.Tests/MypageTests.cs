@@ -182,6 +182,7 @@ namespace Game.Tests
 				Assert.Equal(5, user.stone);
 				Assert.Equal(5, host.gameManager.data.stone);
 				Assert.False(Visible(detail, "getBtn"));
+				Assert.False(Field<Text>(detail, "getBtnText").gameObject.activeInHierarchy);
 				alert.OnClickOKButton();
 				detail.OnClose();
 				RunUntilGone(host, detail);
@@ -236,6 +237,7 @@ namespace Game.Tests
 
 				// the campaigns: a page opens its address, one its detail; put off for today
 				var campaigns = host.RunUntilOpen<CampaignListModal>();
+				Assert.True(Field<Toggle>(campaigns, "dontShowTodayToggle").gameObject.activeInHierarchy);
 				var elements = campaigns.GetComponentInChildren<ModalScrollView>().nodeList.Cast<CampaignListElement>().ToList();
 				Assert.Equal(4, campaigns.GetComponentInChildren<ModalScrollView>().dataList.Count);
 				elements.Single(e => e.GetThumbnailUrl() != null && e.GetThumbnailUrl().EndsWith("site.png")).OnClick();
@@ -258,6 +260,13 @@ namespace Game.Tests
 				host.RunUntilOpen<NewsModal>();
 				Assert.False(Opened<MypagePickupModal>());
 				Assert.False(Opened<CampaignListModal>());
+
+				// from Options: the same list, with no not-today toggle
+				OpenOptions(host).OnClickCampaignButton();
+				campaigns = host.RunUntilOpen<CampaignListModal>();
+				Assert.Equal(4, campaigns.GetComponentInChildren<ModalScrollView>().dataList.Count);
+				Assert.False(Field<Toggle>(campaigns, "dontShowTodayToggle").gameObject.activeInHierarchy);
+				Assert.Empty(Engine.Errors);
 			}
 		}
 
@@ -268,9 +277,10 @@ namespace Game.Tests
 				var user = KnownUser(host);
 				var options = OpenOptions(host);
 				Assert.True(Field<Toggle>(options, "bgmToggle").isOn);
-				options.ToggleBGM(false);
-				options.ToggleSE(false);
-				options.ToggleNotification(false);
+				// tapped off: each toggle calls its handler, as the Inspector wires it
+				Field<Toggle>(options, "bgmToggle").isOn = false;
+				Field<Toggle>(options, "seToggle").isOn = false;
+				Field<Toggle>(options, "notificationToggle").isOn = false;
 				Assert.False(host.gameManager.audio.BGM);
 				Assert.False(host.gameManager.audio.SE);
 				user.pushToken = "before";
@@ -353,12 +363,19 @@ namespace Game.Tests
 				answer.OnClose();
 				faq.OnClose();
 
-				// the terms
-				help.OnClickTextView("TERMS_2");
-				var terms = host.RunUntilOpen<HelpTextModal>();
-				Assert.Equal(host.gameManager.text.GetText("TERMS_TITLE"), Shown(terms, "contentTitleText"));
-				Assert.Equal(new[] { "TERMS_CONTENT_0", "TERMS_CONTENT_1" }.Select(host.gameManager.text.GetText), terms.GetComponentsInChildren<Text>().Where(t => t.name.StartsWith("helpTextPrefab")).Select(t => t.text));
-				terms.OnClose();
+				// the terms, the credit and the two legal notices: each its title and lines
+				foreach (var key in new[] { "TERMS_2", "CREDIT_1", "ASCT_2", "PSA_2" }) {
+					help.OnClickTextView(key);
+					var terms = host.RunUntilOpen<HelpTextModal>();
+					var name = key.Split('_')[0];
+					Assert.NotEqual(name + "_TITLE", Shown(terms, "contentTitleText"));
+					Assert.Equal(host.gameManager.text.GetText(name + "_TITLE"), Shown(terms, "contentTitleText"));
+					var lines = terms.GetComponentsInChildren<Text>().Where(t => t.name.StartsWith("helpTextPrefab")).Select(t => t.text).ToArray();
+					Assert.Equal(Enumerable.Range(0, int.Parse(key.Split('_')[1])).Select(i => host.gameManager.text.GetText(name + "_CONTENT_" + i)), lines);
+					Assert.DoesNotContain(lines, line => line.StartsWith(name + "_CONTENT_"));
+					terms.OnClose();
+					RunUntilGone(host, terms);
+				}
 
 				// the contact: the policy agreed, the form filled, the mail opened with the contact code
 				help.OnConfirmPolicy();

@@ -102,6 +102,8 @@ namespace Game.Tests
 				Assert.True(footer.transform.Find("boostPanel").gameObject.activeSelf);
 				Tapped(host, Cell(grid, 4, 4));
 				Assert.NotEqual(PuzzleCrystalType.None, Cell(grid, 4, 4).piece.crystalType);
+				// used: the item's name goes with its panel
+				Assert.False(Field<Text>(footer, "descriptionText").gameObject.activeInHierarchy);
 
 				// the wand takes the tapped piece away
 				var piece = Cell(grid, 6, 6).piece;
