@@ -468,6 +468,13 @@ namespace Game.Tests
 				Enter(host);
 				var detail = host.RunUntilOpen<EventDetailModal>();
 				Assert.False(Visible(detail, "startButtonObject"));
+				Assert.True(Field<Toggle>(detail, "dontShowTodayToggle").gameObject.activeInHierarchy);
+				detail.OnClickCloseButton();
+				// the map's event button: the detail with no not-today toggle
+				Assert.True(Engine.RunUntil(() => !detail));
+				host.Find<EventButtonView>().OnClick();
+				detail = host.RunUntilOpen<EventDetailModal>();
+				Assert.False(Field<Toggle>(detail, "dontShowTodayToggle").gameObject.activeInHierarchy);
 				detail.OnClickCloseButton();
 
 				// the event's ranking from the ranking: Ken's score, the user out of it, the rewards, the notes
