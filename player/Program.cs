@@ -110,12 +110,15 @@ static class Program
 	// on screen: active, and under no CanvasGroup faded out (alpha 0)
 	static bool Shown(GameObject go)
 	{
+		if (!go.activeInHierarchy) {
+			return false;
+		}
 		for (var t = go.transform; t != null; t = t.parent) {
 			if (t.GetComponents<CanvasGroup>().Any(group => group.alpha == 0)) {
 				return false;
 			}
 		}
-		return go.activeInHierarchy;
+		return true;
 	}
 
 	static string Path(Transform transform)

@@ -96,16 +96,17 @@ namespace UnityEngine.StandIn
 		{
 			if (typeof(Object).IsAssignableFrom(type) && value.ValueKind == JsonValueKind.String) {
 				var found = Find(component, value.GetString());
-				if (found == null && Engine.FindType(value.GetString()) == null) {
-					// an object of the prefab that no field names (a row that holds a toggle): a blank child of the component
-					var row = new GameObject(value.GetString()) { placeholder = true };
-					row.transform.SetParent(component.transform, false);
-					return Cast(row, type);
-				}
 				if (found == null) {
+					var carried = Engine.FindType(value.GetString());
+					if (carried == null) {
+						// an object of the prefab that no field names (a row that holds a toggle): a blank child of the component
+						var row = new GameObject(value.GetString()) { placeholder = true };
+						row.transform.SetParent(component.transform, false);
+						return Cast(row, type);
+					}
 					// the component that the prefab or the placeholder carries
 					var go = current as GameObject ?? ((Component)current).gameObject;
-					var added = Engine.AddComponent(go, Engine.FindType(value.GetString()), true);
+					var added = Engine.AddComponent(go, carried, true);
 					if (current is Component replaced) {
 						Engine.DestroyNow(replaced);
 						return added;
