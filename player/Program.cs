@@ -272,7 +272,12 @@ static class Program
 			Console.WriteLine("no " + methodName + " with " + args.Length + " arguments on " + typeName);
 			return false;
 		} else {
-			values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+			try {
+				values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException) {
+				Console.WriteLine("cannot read " + string.Join(" ", args) + " as " + string.Join(", ", method.GetParameters().Select(p => p.ParameterType.Name)));
+				return false;
+			}
 		}
 		try {
 			method.Invoke(component, values);

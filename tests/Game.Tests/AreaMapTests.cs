@@ -71,6 +71,10 @@ namespace Game.Tests
 				Assert.True(StageIcon(35).transform.Find("button").GetComponent<Button>().interactable);
 				Assert.False(StageIcon(35).transform.Find("stars0").gameObject.activeSelf);
 				Assert.False(StageIcon(36).transform.Find("button").GetComponent<Button>().interactable);
+
+				// an event's stage opened from My Page (stage 3 of area 1, whose number is area 3's): the map opens on area 3
+				Enter(host, AreaMapScene.Parameter.CreateReturnOption(AreaMapType.Story, 1, 4, true));
+				Assert.True(Engine.RunUntil(() => StageIcon(34) != null));
 			}
 		}
 

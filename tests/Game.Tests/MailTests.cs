@@ -188,8 +188,17 @@ namespace Game.Tests
 				Assert.Contains("x1個", AlertText(host));
 				Assert.Equal(4, user.life);
 
-				// Aya's request answered: she gets a heart in her message box, the giver the incentive
+				// Aya's request answered within the interval of a heart sent to her: the server's refusal, the request stays
 				Assert.True(Engine.RunUntil(() => Node<MessageBoxNode>("おねだりが届いたよ♪") != null));
+				user.heartSentAt[aya.id] = host.server.Now();
+				Node<MessageBoxNode>("おねだりが届いたよ♪").OnClickBtn();
+				Assert.Equal("ハートを送りますか？", Confirm(host));
+				Assert.Equal("同じ人にハートを送れるのは" + host.server.SendHeartInterval + "時間に1回です", AlertText(host));
+				Assert.Empty(aya.messages);
+				Assert.NotNull(Node<MessageBoxNode>("おねだりが届いたよ♪"));
+				user.heartSentAt.Remove(aya.id);
+
+				// answered: she gets a heart in her message box, the giver the incentive
 				Node<MessageBoxNode>("おねだりが届いたよ♪").OnClickBtn();
 				Assert.Equal("ハートを送りますか？", Confirm(host));
 				host.RunUntilOpen<ConfirmSendHeartModal>().OnOK();
@@ -277,6 +286,64 @@ namespace Game.Tests
 				Engine.RunFrames(30);
 				Assert.Single(host.server.Actions, "api/message/send");
 				Assert.Single(ken.presents);
+			}
+		}
+
+		// a finger scrolls the list to its end
+		static void Scroll(ScrollRect scrollRect)
+		{
+			scrollRect.verticalNormalizedPosition = 0;
+			scrollRect.onValueChanged.Invoke(Vector2.zero);
+		}
+
+		static System.Collections.Generic.List<IModalScrollViewData> Rows(Component controller)
+		{
+			return Field<ModalScrollView>(controller, "scrollView").dataList;
+		}
+
+		[Fact]
+		public void ListsLoadTheirNextPageAsTheyScroll()
+		{
+			using (var host = new GameHost()) {
+				var user = Map(host);
+				var ken = Other(host, "Ken");
+				for (int i = 0; i < 12; i++) {
+					user.presents.Add(Gift(ken, 6, 1, 1));
+				}
+				for (int i = 0; i < 11; i++) {
+					Other(host, "Friend" + i);
+				}
+				Photo(host, host.server.Users.Values.Single(u => u.name == "Friend10"));
+
+				// the present box scrolled: its second page joins the first
+				var container = OpenMailBox(host);
+				var gifts = (MailBoxModalContainer.Tabs)Field(container, "giftTab");
+				Assert.True(Engine.RunUntil(() => gifts.offset == 10));
+				Scroll(gifts.scrollRect);
+				Assert.True(Engine.RunUntil(() => gifts.offset == 12));
+				Assert.Equal(12, Rows(gifts.controller).Count);
+				container.OnClose();
+
+				// the friend list scrolled: its next pages, each friend once
+				var modal = OpenFriendList(host);
+				var friends = (FriendListModal.Tabs)Field(modal, "friendListTab");
+				Assert.True(Engine.RunUntil(() => friends.offset == 5));
+				Scroll(friends.scrollRect);
+				Assert.True(Engine.RunUntil(() => !friends.isNextLoad));
+				var ids = Rows(friends.controller).Select(row => ((PlayFriendsListResponseJSON.Response)row).user_id).ToList();
+				Assert.Equal(12, ids.Count);
+				Assert.Equal(12, ids.Distinct().Count());
+
+				// a fast scroll to the last friend shows his photo; back near the top, the third row shows its own picture
+				var last = ids.IndexOf(host.server.Users.Values.Single(u => u.name == "Friend10").id.ToString());
+				var height = Node<FriendNode>("Ken").height;
+				friends.scrollRect.content.anchoredPosition = new Vector2(0, last * height);
+				friends.scrollRect.onValueChanged.Invoke(Vector2.zero);
+				Assert.True(Engine.RunUntil(() => PhotoShown(Node<FriendNode>("Friend10"))));
+				friends.scrollRect.content.anchoredPosition = new Vector2(0, height);
+				friends.scrollRect.onValueChanged.Invoke(Vector2.zero);
+				Engine.RunFrames(30);
+				Assert.False(PhotoShown(Engine.Objects.SelectMany(go => go.GetComponents<FriendNode>()).Single(node => Shown(node, "nameText") == "Friend1")));
 			}
 		}
 
@@ -437,6 +504,13 @@ namespace Game.Tests
 				Assert.Equal("9", Shown(Node<RankingMemberNode>("Ken"), "totalText"));
 				Assert.False(Visible(Node<RankingMemberNode>("Me"), "sendObj"));
 
+				// a heart sent to Ken meanwhile from elsewhere: the server's refusal, the button stays
+				user.heartSentAt[ken.id] = host.server.Now();
+				Node<RankingMemberNode>("Ken").OnSend();
+				Assert.Equal("同じ人にハートを送れるのは" + host.server.SendHeartInterval + "時間に1回です", AlertText(host));
+				Assert.False(Visible(Node<RankingMemberNode>("Ken"), "sendedObj"));
+				user.heartSentAt.Remove(ken.id);
+
 				// a heart to Ken: in his present box
 				Node<RankingMemberNode>("Ken").OnSend();
 				host.RunUntilOpen<ConfirmSendHeartModal>().OnOK();
@@ -467,6 +541,8 @@ namespace Game.Tests
 				// the map opens the running event; its stage is one past the user's: no start yet
 				Enter(host);
 				var detail = host.RunUntilOpen<EventDetailModal>();
+				// the media server has no picture of it (404): none shown
+				Assert.Null(Field<Image>(detail, "image").sprite);
 				Assert.False(Visible(detail, "startButtonObject"));
 				Assert.True(Field<Toggle>(detail, "dontShowTodayToggle").gameObject.activeInHierarchy);
 				detail.OnClickCloseButton();

@@ -433,6 +433,14 @@ namespace Game.Tests
 				Settings.PersistentDataPath = Settings.PersistentDataPath + "-other";
 				PlayerPrefs.DeleteAll();
 				takeOver = TakeOver(host);
+				// it has no user yet, so no code: the server's message, then the modal with none
+				takeOver.OnClickPublishButton();
+				Assert.True(host.RunUntilErrorShown());
+				host.Find<ErrorModal>().OnClickCloseButton();
+				publish = host.RunUntilOpen<TakeOverPublishModal>();
+				Assert.Equal("", Shown(publish, "takeOverCode"));
+				Assert.Null(host.Find<LoadingModal>());
+				publish.OnClickOkButton();
 				takeOver.OnClickInputButton();
 				var input = host.RunUntilOpen<TakeOverInputModal>();
 				Field<InputField>(input, "takeOverAdress").text = "taro@example.com";

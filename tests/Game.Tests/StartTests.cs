@@ -18,7 +18,10 @@ namespace Game.Tests
 		public void NewDeviceCreatesUserAndGoesToTutorialMap()
 		{
 			using (var host = new GameHost()) {
-				host.Boot();
+				// the title waits for the tap on screen: the loading tips are gone
+				host.Boot(tapTitle: false);
+				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.Find<TitleScene>() != null && !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy));
+				host.TapTitle();
 
 				Assert.True(host.RunUntilScene("AreaMap"));
 				var user = Assert.Single(host.server.Users.Values);

@@ -125,11 +125,11 @@ public class ConfirmContactModal : IModal
         string subject = "お問い合わせ(" + data.inquiryType + ")";
         //件名と本文をURLエンコードする
         subject = System.Uri.EscapeDataString(subject);
-        body = System.Uri.EscapeDataString(body);
+        string escapedBody = System.Uri.EscapeDataString(body);
 
         //メーラーを起動
         Application.OpenURL("mailto:" + email +
-                            "?subject=" + subject + "&body=" + body);
+                            "?subject=" + subject + "&body=" + escapedBody);
         yield return new WaitForSeconds(0.25f);
         OnClose();
     }

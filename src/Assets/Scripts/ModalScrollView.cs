@@ -140,7 +140,7 @@ public class ModalScrollView : MonoBehaviour
 
 	private void SetThumbnail (int index, INode inode)
 	{
-		if (thumbnailList.Count - 1 < index) // ダウンロードしてないとき
+		if (thumbnailList.Count - 1 < index || thumbnailList[index] == null) // ダウンロードしてないとき
 		{
 			var url = inode.GetThumbnailUrl ();
 			var thumbnail = new NodeThumbnail ();
@@ -154,7 +154,11 @@ public class ModalScrollView : MonoBehaviour
 				StartCoroutine (inode.LoadAssetBundle (thumbnail));
 			}
 
-			thumbnailList.Add (thumbnail);
+			while (thumbnailList.Count <= index) // 飛ばした行の分も空けて、この行の位置に置く
+			{
+				thumbnailList.Add (null);
+			}
+			thumbnailList[index] = thumbnail;
 		}
 		else if (thumbnailList[index].isLoadingThumbnail)
 		{

@@ -21,6 +21,8 @@ public class NodeThumbnail
 			thumbnail = thumbnailRequest.sprite;
 			node.SetThumnail(thumbnail);
 		}
+
+		isLoadingThumbnail = false;
 	}
 
 	public void SetThumbnail (Sprite thumbnail, INode node)

@@ -42,7 +42,7 @@ public class RankingListResponseJSON : IResponseJSON
 			@"
 			{
 				""response"" : {
-					""my_ranking"" : [{""rank"" : 1, ""number"" : 11, ""name"" : ""あいうえお"", ""thumbnail_url"" : ""http://i2.kym-cdn.com/entries/icons/facebook/000/013/564/aP2dv.jpg""}],
+					""my_ranking"" : {""rank"" : 1, ""number"" : 11, ""name"" : ""あいうえお"", ""thumbnail_url"" : ""http://i2.kym-cdn.com/entries/icons/facebook/000/013/564/aP2dv.jpg""},
 					""ranking_list"" : [
 						{""rank"" : 10, ""number"" : 22,""user_id"" : ""1010"", ""name"" : ""ドギー"", ""remaining_time"" : 0, ""thumbnail_url"" : ""http://i2.kym-cdn.com/entries/icons/facebook/000/013/564/aP2dv.jpg""},
 						{""rank"" : 2, ""number"" : 443, ""user_id"" : ""1012"", ""name"" : ""マスター"", ""remaining_time"" : 1, ""thumbnail_url"" : ""http://i2.kym-cdn.com/entries/icons/facebook/000/013/564/aP2dv.jpg""},

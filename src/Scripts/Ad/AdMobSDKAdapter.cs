@@ -95,6 +95,8 @@ public class AdMobSDKAdapter : IRewardedVideoOperation {
 
 	private void OnVideoClosed(object sender, System.EventArgs args) {
 		Debug.Log("RewardBasedVideoAd AdClosed");
+		rewardBasedVideoAd.LoadAd(new AdRequest.Builder().AddTestDevice("SIMULATOR").Build(), RewardedVideoUnitId);
+		canPlay = false;
 	}
 
 	private void OnVideoRewarded(object sender, Reward args) {

@@ -22,7 +22,7 @@ public class GameAudioManager : MonoBehaviour {
 		}
 		set {
 			isOnBGM = value;
-			audioMixer.SetFloat("BGMVolume", isOnBGM ? bgmVolume : -80f);
+			audioMixer.SetFloat("BGMVolume", isOnBGM && !isMute ? bgmVolume : -80f);
 		}
 	}
 
@@ -34,7 +34,7 @@ public class GameAudioManager : MonoBehaviour {
 		}
 		set {
 			isOnSE = value;
-			audioMixer.SetFloat("SEVolume", isOnSE ? 0f : -80f);
+			audioMixer.SetFloat("SEVolume", isOnSE && !isMute ? 0f : -80f);
 		}
 	}
 
@@ -63,7 +63,7 @@ public class GameAudioManager : MonoBehaviour {
 	public void SetBGMVolume(float volume) {
 		bgmVolume = volume;
 
-		if (isOnBGM) {
+		if (isOnBGM && !isMute) {
 			audioMixer.SetFloat("BGMVolume", bgmVolume);
 		}
 	}

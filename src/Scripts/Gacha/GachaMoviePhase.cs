@@ -113,7 +113,7 @@ public class GachaMoviePhase : MonoBehaviour
 				items.Add(item_character);
 				continue;
 			default:
-				yield break;
+				continue;
 			}
 		}
 	}

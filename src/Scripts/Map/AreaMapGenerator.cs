@@ -180,7 +180,10 @@ public class AreaMapGenerator : MonoBehaviour {
             yield return _areaMapRequest.Send();
 
             CurrentAreaID = int.Parse(_areaMapRequest.result.response.title) - 1;
-            this.areaIdList.Add(CurrentAreaID, _areaMapRequest.result.response.id);
+            if (!this.areaIdList.ContainsKey(CurrentAreaID))
+            {
+                this.areaIdList.Add(CurrentAreaID, _areaMapRequest.result.response.id);
+            }
         }
 
         Debug.Log("[AreaMapGenerator] CurrentAreaID = " + CurrentAreaID);

@@ -21,7 +21,7 @@ public class WebRequestUtil : MonoBehaviour {
 			using (UnityWebRequest _request = UnityWebRequest.GetTexture(url)) {
 				yield return _request.Send();
 
-				if (_request.isError) {
+				if (_request.isError || _request.responseCode >= 400) {
 					Debug.Log("ERROR : " + url + " - " + _request.error);
 					yield break;
 				}
@@ -46,7 +46,7 @@ public class WebRequestUtil : MonoBehaviour {
 			using (UnityWebRequest _request = UnityWebRequest.Get(url)) {
 				yield return _request.Send();
 
-				if (_request.isError) {
+				if (_request.isError || _request.responseCode >= 400) {
 					Debug.Log("ERROR : " + this.url + " - " + _request.error);
 					yield break;
 				}

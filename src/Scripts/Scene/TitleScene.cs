@@ -14,9 +14,9 @@ public class TitleScene : IGameScene
 	private TakeOverModal takeOverModal;
 	private bool isTapped;
 
-	public override IEnumerator Enter(IGameSceneParameter param)
+	public override IEnumerator Show()
 	{
-		// タイトル画面: プレイヤーのタップを待つ (引継ぎボタンを押せる)
+		// タイトル画面 (Tipsが消えてから): プレイヤーのタップを待つ (引継ぎボタンを押せる)
 		yield return new WaitUntil(() => isTapped);
 
 		GameAPIRequest<VersionGetResponseJSON> versionRequest = gameManager.api.Post(new VersionGetRequestJSON());

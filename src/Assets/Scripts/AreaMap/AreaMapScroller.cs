@@ -233,7 +233,7 @@ public class AreaMapScroller : MonoBehaviour, IDragHandler, IBeginDragHandler, I
         if (!isChanging) {
             isMoving = true;
         }
-        inertiaVelocity = _scrollDistance / Time.fixedDeltaTime;
+        inertiaVelocity = _scrollDistance;
 
         if (isOutOfRange && !isChanging) {
             targetPos = new Vector2(contentRect.anchoredPosition.x, GetIndexPositionY());

@@ -40,8 +40,10 @@ public class TakeOverPublishModal : IModal {
 
     var loader = gameManager.api.Post(new UserTakeoverPasswordRequestJSON(string.Empty, 0));
     yield return loader.Send();
-    gameManager.text.SetRawText(domainText, "@" + loader.result.response.from_email.Split('@')[1], 20, true);
-    gameManager.text.SetRawText(takeOverCode, loader.result.response.takeover_password, 32, true);
+    if (!loader.isError) {
+      gameManager.text.SetRawText(domainText, "@" + loader.result.response.from_email.Split('@')[1], 20, true);
+      gameManager.text.SetRawText(takeOverCode, loader.result.response.takeover_password, 32, true);
+    }
 
     loading.Close();
 

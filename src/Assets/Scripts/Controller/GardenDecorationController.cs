@@ -106,6 +106,7 @@ public class GardenDecorationController : MonoBehaviour
         onRemove.RemoveAllListeners();
         onSelect.RemoveAllListeners();
         onDeselect.RemoveAllListeners();
+        onChanged.RemoveAllListeners();
     }
 
     /// <summary>

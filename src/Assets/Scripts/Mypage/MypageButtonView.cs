@@ -129,7 +129,8 @@ public class MypageButtonView : MonoBehaviour, IButtonView
         // 企画さんの指示です。
         var mailBox = Instantiate(mailboxModalPrefab).GetComponent<MailBoxModalContainer>().Init(gameManager, false);
         yield return mailBox.Open(parent);
-        mailBoxInfoIcon.SetActive(mailBox.displayInfoIcon);
+        displayInfoIcon = mailBox.displayInfoIcon;
+        mailBoxInfoIcon.SetActive(displayInfoIcon);
     }
 
     public void OnClickStrollButton()

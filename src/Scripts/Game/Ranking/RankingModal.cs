@@ -185,7 +185,7 @@ public class RankingModal : IModal {
     private IEnumerator OnEventRankingBtnInternal() {
         foreach (EventDetailResponseJSON.Event _data in this.eventData) {
             // イベント終了
-            if (DateTime.Compare(DateTime.Now, DateTime.ParseExact(_data.publish_end_at, "yyyy-MM-dd HH:mm:ss", null)) > 0) {
+            if (_data == this.eventDetail && DateTime.Compare(DateTime.Now, DateTime.ParseExact(_data.publish_end_at, "yyyy-MM-dd HH:mm:ss", null)) > 0) {
                 eventRankingBtn.SetActive(false);
                 yield return gameManager.modal.CreateAlert().Init(gameManager.text).Open(this.parent, GameTextKey.EVENT_OVER);
                 yield break;

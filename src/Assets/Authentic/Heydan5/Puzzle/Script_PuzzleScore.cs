@@ -86,7 +86,7 @@ public class PuzzleScore
 		_score.value += value;
 		onReceiveScore.Invoke(this);
 
-		if(_stars.value < 3 && _score.value >= _starScores[_stars.value].value)
+		while(_stars.value < 3 && _score.value >= _starScores[_stars.value].value)
 		{
 			_stars.value++;
 			onReceiveStar.Invoke(this);

@@ -229,7 +229,7 @@ public class GardenView : MonoBehaviour
 				{
 					array2[0].id = gameManager.saveData.GardenCharacterId;
 				}
-				else
+				else if (json.response.characters.Length > 0)
 				{
 					json.response.characters[UnityEngine.Random.Range(0, json.response.characters.Length)].id = gameManager.saveData.GardenCharacterId;
 				}

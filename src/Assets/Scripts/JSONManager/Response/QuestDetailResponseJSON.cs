@@ -95,6 +95,7 @@ public class QuestDetailResponseJSON : IResponseJSON
 		public int goods_id;
 		public int goods_type;
 
+		[Serializable]
 		public class Setting
 		{
 			public int goods_id;

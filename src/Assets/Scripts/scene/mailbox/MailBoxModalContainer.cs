@@ -242,17 +242,17 @@ public class MailBoxModalContainer : MonoBehaviour
 
     public void OnGiftScroll(Vector2 pos)
     {
-        StartCoroutine(LoadContent(giftTab));
+        giftTab.controller.RenderScrollContent();
     }
 
     public void OnMessageScroll(Vector2 pos)
     {
-        StartCoroutine(LoadContent(messageTab));
+        messageTab.controller.RenderScrollContent();
     }
 
     public void OnLikeScroll(Vector2 pos)
     {
-        StartCoroutine(LoadContent(likeTab));
+        likeTab.controller.RenderScrollContent();
     }
 
     private IEnumerator LoadContent(Tabs tab)

@@ -199,6 +199,13 @@ public class MessageBoxController : IMailBoxController
             GameAPIRequest<MessageReplyResponseJSON> _requestReply = gameManager.api.Post(new MessageReplyRequestJSON(_request));
             yield return _requestReply.Send();
 
+            if (_requestReply.result.status > 1)
+            {
+                loading.Close();
+                yield return gameManager.modal.CreateAlert().OpenWithRawText(parentTop, _requestReply.result.message);
+                yield break;
+            }
+
             yield return Instantiate(confirmSendHeartModalPrefab).GetComponent<ConfirmSendHeartModal>().Init(gameManager, parentTop).Open();
 
             CheckSendBtnOff(data.user_id);

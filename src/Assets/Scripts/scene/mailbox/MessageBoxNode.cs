@@ -68,6 +68,8 @@ public class MessageBoxNode : INode
         {
             case 0:
                 btnObj.SetActive(true);
+                btn.image.sprite = getBtnSprite;
+                btnText.text = "GET";
                 _itemName = gameManager.text.GetText(GameTextKey.GetNameKey(messageData.goods.type, messageData.goods.id));
                 descriptionText.text = _itemName + "が届いたよ♪";
                 break;

@@ -101,6 +101,12 @@ public class EventRankingNode : INode {
         var _request = this.gameManager.api.Post(new MessageSendRequestJSON(0, this.rankData.user_id, 1, 1));
         yield return _request.Send();
 
+        if (_request.result.status > 1) {
+            _loading.Close();
+            yield return this.gameManager.modal.CreateAlert().OpenWithRawText(this.canvasTF, _request.result.message);
+            yield break;
+        }
+
         this.rankData.remaining_time += 30;
 
         // リストから呼ばれた時だけ処理を行う

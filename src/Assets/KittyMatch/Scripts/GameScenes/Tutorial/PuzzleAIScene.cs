@@ -14,6 +14,11 @@ public class PuzzleAIScene : IGameScene
         using (UnityWebRequest www = UnityWebRequest.Get("https://static.puzzle-assets.example/dev/quest/puzzle_" + stageId + ".json"))
         {
             yield return www.Send();
+            if (www.isError || www.responseCode >= 400)
+            {
+                Debug.Log("ERROR : puzzle_" + stageId + " - " + www.error);
+                yield break;
+            }
             json = JsonUtility.FromJson<PuzzleJSON>( www.downloadHandler.text );
         }
 

@@ -52,7 +52,7 @@ public class PuzzleController
     {
         if (!interactable) return;
         if (selectedBoostType == PuzzleBoostType.Wand || selectedBoostType == PuzzleBoostType.Powder || selectedBoostType == PuzzleBoostType.Circle) return;
-        if (!source.hasPiece && !source.hasPiece) return;
+        if (!source.hasPiece && !target.hasPiece) return;
         if (selectedBoostType == PuzzleBoostType.Broom)
         {
             taskManager.Add(new BroomBoostTask(source, target));

@@ -15,6 +15,8 @@ public class FriendListController : IFriendListController {
 
     private List<IModalScrollViewData> dataList = new List<IModalScrollViewData>();
 
+    private bool isLoading = false;
+
     public override IEnumerator Init(FriendListModal.Tabs tab, GameManager gameManager, Transform canvasTF, FriendListModal modal) {
         this.tab = tab;
         this.gameManager = gameManager;
@@ -45,7 +47,8 @@ public class FriendListController : IFriendListController {
     }
 
     private IEnumerator CallApiInternal() {
-        if (tab.isNextLoad) {
+        if (tab.isNextLoad && !isLoading) {
+            isLoading = true;
             var request = gameManager.api.Post(new PlayFriendsListRequestJSON((int)tab.tabType, tab.offset, tab.limit));
             yield return request.Send();
 
@@ -55,6 +58,7 @@ public class FriendListController : IFriendListController {
             foreach (var friend in request.result.response) {
                 scrollView.Add(friend);
             }
+            isLoading = false;
             scrollView.SetContentHeight();
         }
     }

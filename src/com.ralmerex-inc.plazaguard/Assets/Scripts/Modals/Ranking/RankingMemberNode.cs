@@ -191,6 +191,13 @@ public class RankingMemberNode : INode
 
 		yield return _request.Send();
 
+		if(_request.result.status > 1)
+		{
+			loading.Close();
+			yield return gameManager.modal.CreateAlert().OpenWithRawText(parentTop, _request.result.message);
+			yield break;
+		}
+
 		rankData.remaining_time += 30;
 
 		modal.CheckAllNodesSendBtn(rankData.user_id);

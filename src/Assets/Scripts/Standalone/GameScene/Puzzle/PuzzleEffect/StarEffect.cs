@@ -31,6 +31,7 @@ public class StarEffect : IPuzzleEffect
         this.scalingSpeed = 0.15f;
         root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, 2000f);
         root.AnimationPlay(root.IndexGetAnimation("star"), 0);
+        this.root.gameObject.SetActive(delay == 0);
         this.isPlaying = true;
     }
 
