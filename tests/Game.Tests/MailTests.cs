@@ -537,6 +537,12 @@ namespace Game.Tests
 					start_at = "2020-01-01 00:00:00", end_at = "2099-12-31 23:59:59",
 					reward_list = { new GameServer.EventRewardData { from = 1, to = 1, goods_list = { new GameServer.GoodsData { goods_type_id = 3, goods_id = 1, give_count = 10 } } } }
 				});
+				// and one that ends in a few seconds, while the map is open
+				var ending = System.DateTime.Now.AddSeconds(3);
+				host.server.EventData.Add(new GameServer.EventData {
+					id = 2, quest_id = 5, publish_start_at = "2020-01-01 00:00:00", publish_end_at = ending.ToString("yyyy-MM-dd HH:mm:ss"),
+					start_at = "2020-01-01 00:00:00", end_at = ending.ToString("yyyy-MM-dd HH:mm:ss")
+				});
 
 				// the map opens the running event; its stage is one past the user's: no start yet
 				Enter(host);
@@ -553,7 +559,8 @@ namespace Game.Tests
 				Assert.False(Field<Toggle>(detail, "dontShowTodayToggle").gameObject.activeInHierarchy);
 				detail.OnClickCloseButton();
 
-				// the event's ranking from the ranking: Ken's score, the user out of it, the rewards, the notes
+				// the event's ranking from the ranking, once the other event is over: Ken's score, the user out of it, the rewards, the notes
+				System.Threading.Thread.Sleep(System.Math.Max(0, (int)(ending - System.DateTime.Now).TotalMilliseconds) + 1000);
 				var ranking = OpenRanking(host);
 				Assert.True(Visible(ranking, "eventRankingBtn"));
 				ranking.OnEventRankingBtn();
