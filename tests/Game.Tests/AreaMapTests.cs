@@ -29,7 +29,7 @@ namespace Game.Tests
 			var before = host.Find<AreaMapScene>();
 			host.gameManager.scene.ChangeScene(GameSceneName.AreaMap, parameter);
 			Assert.True(Engine.RunUntil(() => host.Find<AreaMapScene>() != null && host.Find<AreaMapScene>() != before
-				&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy), string.Join("\n", Engine.Errors));
+				&& !host.tipsShown), string.Join("\n", Engine.Errors));
 			return host.Find<AreaMapScene>();
 		}
 

@@ -60,6 +60,12 @@ namespace Game.Tests
 			}
 		}
 
+		// the scene manager's loading tips cover the screen
+		public bool tipsShown
+		{
+			get { return gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy; }
+		}
+
 		public bool RunUntilScene(string name)
 		{
 			return Engine.RunUntil(() => scene == name);

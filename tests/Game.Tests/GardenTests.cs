@@ -25,7 +25,7 @@ namespace Game.Tests
 			var before = host.Find<T>();
 			host.gameManager.scene.ChangeScene(name, parameter);
 			Assert.True(Engine.RunUntil(() => host.Find<T>() != null && host.Find<T>() != before
-				&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy), string.Join("\n", Engine.Errors));
+				&& !host.tipsShown), string.Join("\n", Engine.Errors));
 			return host.Find<T>();
 		}
 

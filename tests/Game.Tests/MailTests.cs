@@ -28,7 +28,7 @@ namespace Game.Tests
 			var before = Buttons(host);
 			host.gameManager.scene.ChangeScene(GameSceneName.AreaMap);
 			Assert.True(Engine.RunUntil(() => Buttons(host) != null && Buttons(host) != before
-				&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy), string.Join("\n", Engine.Errors));
+				&& !host.tipsShown), string.Join("\n", Engine.Errors));
 		}
 
 		// another user in the server's table; friends follow each other

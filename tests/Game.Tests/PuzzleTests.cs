@@ -25,7 +25,7 @@ namespace Game.Tests
 				var map = host.Find<AreaMapScene>();
 				host.gameManager.scene.ChangeScene(GameSceneName.AreaMap, AreaMapScene.Parameter.CreateReturnOption(AreaMapType.Story, upToStageId, 1, false));
 				Assert.True(Engine.RunUntil(() => host.Find<AreaMapScene>() != map && host.gameManager.data.stone == stones
-					&& !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy));
+					&& !host.tipsShown));
 			}
 			return user;
 		}

@@ -20,7 +20,7 @@ namespace Game.Tests
 			using (var host = new GameHost()) {
 				// the title waits for the tap on screen: the loading tips are gone
 				host.Boot(tapTitle: false);
-				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.Find<TitleScene>() != null && !host.gameManager.transform.Find("sceneManager/tipsView").gameObject.activeInHierarchy));
+				Assert.True(UnityEngine.StandIn.Engine.RunUntil(() => host.Find<TitleScene>() != null && !host.tipsShown));
 				host.TapTitle();
 
 				Assert.True(host.RunUntilScene("AreaMap"));
