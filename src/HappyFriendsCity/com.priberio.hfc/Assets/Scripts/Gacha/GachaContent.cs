@@ -61,11 +61,11 @@ public class GachaContent : MonoBehaviour {
 				.Where(result => int.Parse(result.title) == type)
 				.Select(result => result.description);
 
-			var array = arrResults.ToArray();
+			var descriptions = arrResults.ToArray();
 
-			if (array.Length > 0)
+			if (descriptions.Length > 0)
 			{
-				noticeData = JsonUtility.FromJson<NoticeData>(array[0]);
+				noticeData = JsonUtility.FromJson<NoticeData>(descriptions[0]);
 			}
 		}
 
