@@ -54,11 +54,11 @@ public class AdfurikunSDKAdapter : MonoBehaviour, IRewardedVideoOperation {
 	}
 
 	private void MovieRewardCallback(System.Collections.ArrayList vars) {
-		var dic = (AdfurikunMovieRewardUtility.ADF_MovieStatus)vars[0];
-		var dic2 = (string)vars[1];
-		var dic3 = (string)vars[2];
+		var status = (AdfurikunMovieRewardUtility.ADF_MovieStatus)vars[0];
+		var appId = (string)vars[1];
+		var adnetworkKey = (string)vars[2];
 
-		switch (dic) {
+		switch (status) {
 			case AdfurikunMovieRewardUtility.ADF_MovieStatus.PREPARE_SUCCESS:
 				canPlay = true;
 				Debug.Log("準備完了");
