@@ -42,7 +42,7 @@ public class AdMobSDKAdapter : IRewardedVideoOperation {
 		if (isRectangleViewLoaded) {
 			rectangleView.Show();
 		} else {
-			rectangleView = new BannerView(string.Empty, AdSize.MediumRectangle, AdPosition.Bottom);
+			rectangleView = new BannerView(RectangleViewUnitId, AdSize.MediumRectangle, AdPosition.Bottom);
 			rectangleView.OnAdLoaded += OnRectangleLoaded;
 
 			AdRequest adRequest = new AdRequest.Builder().AddTestDevice("SIMULATOR").Build();
