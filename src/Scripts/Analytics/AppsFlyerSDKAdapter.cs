@@ -68,8 +68,8 @@ public class AppsFlyerSDKAdapter {
 	/// </summary>
 	/// <param name="id">Identifier.</param>
 	public void TrackPuzzleItemEvent(int id) {
-		var _content = new Dictionary<string, string> ();
-		AppsFlyer.trackRichEvent("PuzzleItem_" + id, _content);
+		var content = new Dictionary<string, string> ();
+		AppsFlyer.trackRichEvent("PuzzleItem_" + id, content);
 	}
 
 	/// <summary>
