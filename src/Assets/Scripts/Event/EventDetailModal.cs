@@ -83,7 +83,7 @@ public class EventDetailModal : IModal
 
     private AreaMapType GetAreaMapType(int questId)
     {
-        if (questId >= 100000)
+        if (questId >= AreaMapScene.CHALLENGE_MAP_ID)
         {
             return AreaMapType.Challenge;
         }

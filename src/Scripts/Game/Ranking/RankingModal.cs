@@ -131,7 +131,7 @@ public class RankingModal : IModal {
     private IEnumerator ChangeTab(Tabs tab) {
         if (!tab.toggle.isOn) {
             tab.scrollView.SetActive(false);
-            tab.titleText.color = new Color32(183, 52, 0, 255);
+            tab.titleText.color = Colors.BROWN;
             yield break;
         }
         tab.scrollView.SetActive(true);
