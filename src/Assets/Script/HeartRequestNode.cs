@@ -86,7 +86,7 @@ public class HeartRequestNode : INode
             yield break;
         }
 
-        GameAPIRequest<MessageSendResponseJSON> _request = gameManager.api.Post(new MessageSendRequestJSON(1, int.Parse(data.user_id), 1, 1));
+        GameAPIRequest<MessageSendResponseJSON> _request = gameManager.api.Post(new MessageSendRequestJSON(1, int.Parse(data.user_id), (int)MessageSendCategory.Heart, 1));
 
         yield return _request.Send();
 

@@ -98,7 +98,7 @@ public class EventRankingNode : INode {
             yield break;
         }
 
-        var _request = this.gameManager.api.Post(new MessageSendRequestJSON(0, this.rankData.user_id, 1, 1));
+        var _request = this.gameManager.api.Post(new MessageSendRequestJSON(0, this.rankData.user_id, (int)MessageSendCategory.Heart, 1));
         yield return _request.Send();
 
         if (_request.result.status > 1) {

@@ -187,7 +187,7 @@ public class RankingMemberNode : INode
 			yield break;
 		}
 
-		GameAPIRequest<MessageSendResponseJSON> _request = gameManager.api.Post(new MessageSendRequestJSON(0, int.Parse(rankData.user_id), 1 /* 応援 */, 1));
+		GameAPIRequest<MessageSendResponseJSON> _request = gameManager.api.Post(new MessageSendRequestJSON(0, int.Parse(rankData.user_id), (int)MessageSendCategory.Heart, 1));
 
 		yield return _request.Send();
 
