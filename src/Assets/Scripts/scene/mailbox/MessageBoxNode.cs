@@ -41,8 +41,7 @@ public class MessageBoxNode : INode
     public override void InitWithController(GameManager gameManager, IModal modal, IModalScrollController controller, Transform canvasTF)
     {
         this.gameManager = gameManager;
-        IMailBoxController _mailBoxController = controller as IMailBoxController;
-        this.controller = _mailBoxController as MessageBoxController;
+        this.controller = controller as MessageBoxController;
         this.canvasTF = canvasTF;
     }
 

@@ -71,10 +71,7 @@ public class PresentBoxNode : INode
         GameAssetBundleLoader<Sprite> loader = gameManager.assetBundle.Icon(GameUtil.GetIconName(data.goods.type, data.goods.id));
         yield return loader.Load();
 
-        Sprite thumbnailImg = null;
-        thumbnailImg = loader.asset;
-
-        nodeThumbnail.SetThumbnail(thumbnailImg, this);
+        nodeThumbnail.SetThumbnail(loader.asset, this);
     }
 
     public void OnClickBtn()
