@@ -12,8 +12,8 @@ public class GardenSaveRequestJSON : IRequestJSON
 		request = new Request();
 		request.garden = new List<Garden> ();
 
-		for (int row = 0; row < 4; row++) {
-			for (int col = 0; col < 4; col++) {
+		for (int row = 0; row < GardenUtil.SectionGridHeight; row++) {
+			for (int col = 0; col < GardenUtil.SectionGridWidth; col++) {
 				Garden garden = new Garden () {
 					offset = new Offset () {
 						x = col,
@@ -34,13 +34,13 @@ public class GardenSaveRequestJSON : IRequestJSON
 			UnityEngine.Debug.Log (gardenDecoration.cell.column + "," + gardenDecoration.cell.row);
 			Deco deco = new Deco () {
 				id = gardenDecoration.id,
-				x = gardenDecoration.cell.column % 12,
-				y = gardenDecoration.cell.row % 12,
+				x = gardenDecoration.cell.column % GardenUtil.SectionCellWidth,
+				y = gardenDecoration.cell.row % GardenUtil.SectionCellHeight,
 				is_reversed = gardenDecoration.isReversed ? 1 : 0
 			};
 
-			int xAt = gardenDecoration.cell.column / 12;
-			int yAt = gardenDecoration.cell.row / 12;
+			int xAt = gardenDecoration.cell.column / GardenUtil.SectionCellWidth;
+			int yAt = gardenDecoration.cell.row / GardenUtil.SectionCellHeight;
 
 			for (int j = 0; j < request.garden.Count; j++) {
 				Garden garden = request.garden [j];
