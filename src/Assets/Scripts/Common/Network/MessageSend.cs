@@ -23,7 +23,7 @@ public class MessageSendRequestJSON : IRequestJSON
 	public Request request;
 	
 	// コンストラクタ
-    public MessageSendRequestJSON(int messageType, int userId, int itemId = 1, int itemType = 1)
+    public MessageSendRequestJSON(int messageType, int userId, int itemId = (int)MessageSendCategory.Heart, int itemType = 1)
     {
 		// パラメータ代入
 		this.request = new Request()
