@@ -5,8 +5,8 @@ public class PresentIconGenerator : BaseAreaMapIconGenerator {
     GameObject presentIconPrefab;
 
     public void CreateIcon(Vector2 pos) {
-        GameObject obj1 = Create(presentIconPrefab);
-        Vector2 pos1 = new Vector2(pos.x + 60f, pos.y - 5f);
-        obj1.GetComponent<RectTransform>().anchoredPosition = pos1;
+        GameObject iconObj = Create(presentIconPrefab);
+        Vector2 iconPos = new Vector2(pos.x + 60f, pos.y - 5f);
+        iconObj.GetComponent<RectTransform>().anchoredPosition = iconPos;
     }
 }

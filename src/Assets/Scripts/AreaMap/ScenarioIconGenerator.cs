@@ -6,10 +6,10 @@ public class ScenarioIconGenerator : BaseAreaMapIconGenerator {
     GameObject scenarioIconPrefab;
 
     public void CreateIcon(Vector2 pos, int novelID) {
-        GameObject obj2 = Create(scenarioIconPrefab);
-        Vector2 pos2 = new Vector2(pos.x - 70f, pos.y + 40f);
-        obj2.GetComponent<RectTransform>().anchoredPosition = pos2;
-        obj2.GetComponent<Button>().onClick.AddListener(() => OnClick(novelID));
+        GameObject iconObj = Create(scenarioIconPrefab);
+        Vector2 iconPos = new Vector2(pos.x - 70f, pos.y + 40f);
+        iconObj.GetComponent<RectTransform>().anchoredPosition = iconPos;
+        iconObj.GetComponent<Button>().onClick.AddListener(() => OnClick(novelID));
     }
 
     void OnClick(int novelID) {
