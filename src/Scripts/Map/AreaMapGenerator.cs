@@ -384,9 +384,9 @@ public class AreaMapGenerator : MonoBehaviour {
         switch (MapType)
         {
             default:
-                return 0;
+                return AreaMapScene.STORY_MAP_ID;
             case AreaMapType.Challenge:
-                return 100000;
+                return AreaMapScene.CHALLENGE_MAP_ID;
         }
     }
 }
