@@ -99,11 +99,11 @@ public class AreaMapGenerator : MonoBehaviour {
     /// </summary>
     /// <param name="canvasTF">キャンバスのTransform :　エリアがロードしてから利用するため（卯月ちゃんタップ）</param>
     /// <param name="gameManager">ゲームマネージャクラス</param>
-    /// <param name="_userRequest">ユーザーリクエスト</param>
+    /// <param name="userResponse">ユーザー情報のレスポンス</param>
     /// <param name="parameter">パラメータクラス</param>
     /// <param name="eventData">イベントのデータ。EventStageIDを特定するのに使う</param>
     /// <returns></returns>
-    public IEnumerator Init(Transform canvasTF, GameManager gameManager, UserGetResponseJSON.Response _userRequest, AreaMapScene.Parameter parameter, EventDetailResponseJSON.Event[] eventData = null)
+    public IEnumerator Init(Transform canvasTF, GameManager gameManager, UserGetResponseJSON.Response userResponse, AreaMapScene.Parameter parameter, EventDetailResponseJSON.Event[] eventData = null)
     {
         this.gameManager = gameManager;
         this.canvasTF = canvasTF;
@@ -130,15 +130,15 @@ public class AreaMapGenerator : MonoBehaviour {
         MapType = parameter.mapType;
 
         Transform groundTransform = this.transform;
-        for (var childCount = 0; childCount < groundTransform.childCount; childCount++)
+        for (var childIndex = 0; childIndex < groundTransform.childCount; childIndex++)
             {
-                Destroy(groundTransform.GetChild(childCount).gameObject);
+                Destroy(groundTransform.GetChild(childIndex).gameObject);
         }
 
         // とりあえずエリアIDを調べるためにリクエスト
-        var _headQuestId = this.GetHeadQuestId(_userRequest.head_of_stage);
+        var _headQuestId = this.GetHeadQuestId(userResponse.head_of_stage);
         Debug.Log("[AreaMapGenerator] Head of quest_id  = " + _headQuestId);
-        Debug.Log("[AreaMapGenerator] Head of title  = " + _userRequest.head_of_stage.title);
+        Debug.Log("[AreaMapGenerator] Head of title  = " + userResponse.head_of_stage.title);
         var _areaMapRequest = this.gameManager.api.Post(new QuestDetailRequestJSON(_headQuestId));
         yield return _areaMapRequest.Send();
 
@@ -147,7 +147,7 @@ public class AreaMapGenerator : MonoBehaviour {
         this.MaxAreaID = _areaMapRequest.result.response.parent_total - 1;
         Debug.Log("[AreaMapGenerator] Max area id = " + this.MaxAreaID);
 
-        if (_userRequest.head_of_stage.IsDefault())
+        if (userResponse.head_of_stage.IsDefault())
         {
             this.ClearedAreaID = 0;
             this.ClearedStageID = 0;
@@ -155,7 +155,7 @@ public class AreaMapGenerator : MonoBehaviour {
         else
         {
             this.ClearedAreaID = (from id in this.areaIdList where id.Value == _areaMapRequest.result.response.id select id).Single().Key;
-            this.ClearedStageID = int.Parse(_userRequest.head_of_stage.title) % 15;
+            this.ClearedStageID = int.Parse(userResponse.head_of_stage.title) % 15;
 
             if (this.ClearedStageID == 0)
             {
@@ -172,7 +172,7 @@ public class AreaMapGenerator : MonoBehaviour {
 
         CurrentAreaID = this.ClearedAreaID;
 
-        var currentQuestId = this.GetCurrentQuestId(parameter, _userRequest);
+        var currentQuestId = this.GetCurrentQuestId(parameter, userResponse);
 
         if (_headQuestId != currentQuestId)
         {
