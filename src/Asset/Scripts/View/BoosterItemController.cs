@@ -35,7 +35,7 @@ public class BoosterItemContentController : MonoBehaviour
 
 	public int[] GetItemIdList()
 	{
-		return nodeList.Where (id => id.GetBoostBtnPressed ()).Select (list => list.GetBoostItemId ()).ToArray ();
+		return nodeList.Where (node => node.GetBoostBtnPressed ()).Select (node => node.GetBoostItemId ()).ToArray ();
 	}
 
 	void SetNodesDescriptionImage()
