@@ -55,8 +55,7 @@ public class BoosterItemNode : MonoBehaviour
 		if (count <= 0 && !btn_on.enabled) {
 			StartCoroutine (LoadNodeBoostItems());
 		} else {
-			int temp = btn_on.enabled ? 1 : -1;
-			count += temp;
+			count += btn_on.enabled ? 1 : -1;
 			btn_on.enabled = !btn_on.enabled;
 			numberText.text = "x" + count.ToString ();	
 		}
