@@ -16,7 +16,7 @@ public class ConditionTargetGimicNode : MonoBehaviour {
 	/// <param name="count">Count.</param>
 	public void Init(Sprite thumbnail, int count, int target) { 
         thumbnailImage.sprite = thumbnail;
-		if (target == 5) {
+		if (target == (int)PuzzleMissionType.Mana) {
 			multiplyer.SetActive (false);
 		} else {
 			imageCounter.value = count;
