@@ -75,7 +75,7 @@ public class GameNovelManager : MonoBehaviour, IPointerClickHandler
         this.effectLayer.sortingOrder = this.view.sortingOrder + 1;
         this.backgroundLayer.sortingOrder = this.effectLayer.sortingOrder + 1;
         this.uiLayer.sortingOrder = this.backgroundLayer.sortingOrder + 1;
-        this.novelCamera.orthographicSize = ((float)Screen.height) / 2f;
+        this.novelCamera.orthographicSize = Screen.height / 2f;
         this.actions.Add(this.text.GetInstance(this.assetBundleManager, lang, userName));
         this.actions.Add(this.character.GetInstance(this.assetBundleManager));
         this.actions.Add(this.fade.GetInstance());
