@@ -29,9 +29,9 @@ public class NovelActionCharacter : MonoBehaviour, NovelActionInterface
 	//次表示の為に初期化
 	public void Init()
 	{
-		foreach (Image at in characters)
+		foreach (Image character in characters)
 		{
-			at.gameObject.SetActive(false);
+			character.gameObject.SetActive(false);
 		}
 		characterAsset.Clear();
 	}
@@ -67,13 +67,13 @@ public class NovelActionCharacter : MonoBehaviour, NovelActionInterface
 	{
 		foreach (NovelData.CharacterData value in data.Character)
 		{
-			Image ac = characters[value.Position];
+			Image character = characters[value.Position];
 			if (!value.IsEnable)
 			{
-				ac.gameObject.SetActive(value.IsEnable);
+				character.gameObject.SetActive(value.IsEnable);
 				continue;
 			}
-			ac.rectTransform.anchoredPosition = initPositions[value.Position] + value.OffsetPosition;
+			character.rectTransform.anchoredPosition = initPositions[value.Position] + value.OffsetPosition;
 			string key = value.Character + "_" + value.Face;
 			ChangeCharacter(value.Position, key);
 		}
