@@ -46,7 +46,7 @@ public class MapPresentNode : MonoBehaviour {
 		gameManager.text.SetRawText (getEndBtnText, "受け取り済み", 20);
 	}
 
-    private IEnumerator SetThumbnail(int itemID) {
+    private IEnumerator SetThumbnail(int goodsTypeId) {
         var loader = gameManager.assetBundle.Icon (GameUtil.GetIconName(rewardData.goods_type_id, rewardData.goods_id));
         yield return loader.Load ();
         thumbnailImg.sprite = loader.asset;
@@ -57,7 +57,7 @@ public class MapPresentNode : MonoBehaviour {
 		getEndBtn.SetActive (!isEnabled);
 	}
 
-	private void SetItemText(int itemID ,int count) {
+	private void SetItemText(int goodsTypeId ,int count) {
 		gameManager.text.SetRawText (itemNameText, gameManager.text.GetText(GameTextKey.GetNameKey(rewardData.goods_type_id, rewardData.goods_id)), 24);
 		itemCountText.text = "x" + count.ToString ();
 	}
