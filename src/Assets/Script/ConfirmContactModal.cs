@@ -80,9 +80,9 @@ public class ConfirmContactModal : IModal
         userInfoList.Add("OS", SystemInfo.operatingSystem);
         string version = string.Empty;
         
-        version = 30.ToString();
+        version = Config.VersionCodeForAndroid.ToString();
         userInfoList.Add("アプリVersion", version);
-        userInfoList.Add("ビルド番号", "1.1.11");
+        userInfoList.Add("ビルド番号", Config.VersionName);
         userInfoList.Add("解像度", Screen.width.ToString() + "x" + Screen.height.ToString());
 
 

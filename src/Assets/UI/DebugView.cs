@@ -56,11 +56,11 @@ public class DebugView : MonoBehaviour
         sb.Append(gameManager.data.contactId);
         sb.Append("\n");
         sb.Append("Version: ");
-        sb.Append("1.1.11");
+        sb.Append(Config.VersionName);
         sb.Append("        Build: iOS(");
-        sb.Append(131);
+        sb.Append(Config.VersionCodeForIOS);
         sb.Append(") Android(");
-        sb.Append(30);
+        sb.Append(Config.VersionCodeForAndroid);
         sb.Append(")");
         sb.Append("     WaitTime : ");
         sb.Append(gameManager.saveData.GardenGiftWaitTime.ToString());

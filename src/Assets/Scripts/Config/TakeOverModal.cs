@@ -31,7 +31,7 @@ public class TakeOverModal: IModal {
     gameManager.text.SetRawText(inputText, "引継ぎコードを入力する", 36, false);
     gameManager.text.SetRawText(titleText, "データ引継ぎ", 36, false);
     gameManager.text.SetRawText(backButtonText, "戻る", 36, false);
-    gameManager.text.SetRawText(versionText, "Ver " + "1.1.11", 36, true);
+    gameManager.text.SetRawText(versionText, "Ver " + Config.VersionName, 36, true);
 
     bool isNone = gameManager.saveData.userId != 0;
 
