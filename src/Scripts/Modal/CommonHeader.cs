@@ -53,7 +53,7 @@ public class CommonHeader : MonoBehaviour {
 
 		if (heart >= HEART_MAX_COUNT) {
 			// 通知処理.
-			this.heartCounter.text = ((string)heart.ToString()).ChangeColor("#f9ff56");
+			this.heartCounter.text = heart.ToString().ChangeColor("#f9ff56");
 			if (this.last_heart_count != heart) {
 				// 通知削除.
 				gameManager.notification.CancelHeartRecovery();

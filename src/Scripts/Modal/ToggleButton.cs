@@ -20,9 +20,9 @@ public class ToggleButton : MonoBehaviour {
 	private void OnValueChanged(bool value) {
 		if (this.off) {
 			this.off.enabled = !value;
-			this.off.color = ((string)"#FFFFFFFF").ToColor();
+			this.off.color = "#FFFFFFFF".ToColor();
 			if (!this.toggle.enabled) {
-				this.off.color = ((string)"#808080FF").ToColor();
+				this.off.color = "#808080FF".ToColor();
 			}
 		}
 	}
