@@ -32,9 +32,9 @@ public class HelpTextModal : IModal
         //Text Content
         for (int i=0;i<count;i++)
         {
-            GameObject _helpTextPrefab = Instantiate(helpTextPrefab);
-            _helpTextPrefab.transform.SetParent(scrollContent,false);
-            Text _helpText = _helpTextPrefab.GetComponent<Text>();
+            GameObject _helpTextObject = Instantiate(helpTextPrefab);
+            _helpTextObject.transform.SetParent(scrollContent,false);
+            Text _helpText = _helpTextObject.GetComponent<Text>();
             gameManager.text.SetText(_helpText, textKey + "_CONTENT_" + i, 24, true);
             
         }

@@ -7,10 +7,10 @@ public class ModalScaler : MonoBehaviour {
 			return;
 
 		Rect rect = this.GetComponent<RectTransform>().rect;
-		Rect rect2 = canvas.GetComponent<RectTransform>().rect;
-		if (rect.height > rect2.height) {
-			float num = rect2.height / rect.height;
-			this.transform.localScale = new Vector3(num, num, 1f);
+		Rect canvasRect = canvas.GetComponent<RectTransform>().rect;
+		if (rect.height > canvasRect.height) {
+			float scale = canvasRect.height / rect.height;
+			this.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 }

@@ -63,7 +63,7 @@ public class MypageScene : IGameScene
 
         garden.Init(gameManager, false);
 
-        var parameter = param as Parameter; ;
+        var parameter = param as Parameter;
         if (parameter != null)
         {
             option = parameter.option;
@@ -141,15 +141,15 @@ public class MypageScene : IGameScene
         }
 
         // おしらせのpickup
-        NoticeListResponseJSON androidRequestResult1 = null;
-        GameAPIRequest<NoticeListResponseJSON> androidRequest1 = gameManager.api.Post(new NoticeListRequestJSON("android", 3, 0, 50));
-        yield return androidRequest1.Send();
-        androidRequestResult1 = androidRequest1.result;
+        NoticeListResponseJSON pickupResult = null;
+        GameAPIRequest<NoticeListResponseJSON> pickupRequest = gameManager.api.Post(new NoticeListRequestJSON("android", 3, 0, 50));
+        yield return pickupRequest.Send();
+        pickupResult = pickupRequest.result;
         DateTime lastPickupCheckDayOfDontShowToday = DateTime.Parse(gameManager.saveData.PickupDontShowToday);
 
         if ((DateTime.Today - lastPickupCheckDayOfDontShowToday).Days > 0)
         {
-            foreach (NoticeListResponseJSON.Result result in androidRequestResult1.response.results)
+            foreach (NoticeListResponseJSON.Result result in pickupResult.response.results)
             {
                 yield return Instantiate(pickupModalPrefab).GetComponent<MypagePickupModal>().Open(this.canvas.transform, gameManager, result);
             }
@@ -163,15 +163,15 @@ public class MypageScene : IGameScene
         }
 
         // おしらせnews
-        NoticeListResponseJSON androidRequestResult2 = null;
-        GameAPIRequest<NoticeListResponseJSON> androidRequest2 = gameManager.api.Post(new NoticeListRequestJSON("android", 0, 0, 50));
-        yield return androidRequest2.Send();
-        androidRequestResult2 = androidRequest2.result;
+        NoticeListResponseJSON newsResult = null;
+        GameAPIRequest<NoticeListResponseJSON> newsRequest = gameManager.api.Post(new NoticeListRequestJSON("android", 0, 0, 50));
+        yield return newsRequest.Send();
+        newsResult = newsRequest.result;
         DateTime lastNewsCheckDayOfDontShowToday = DateTime.Parse(gameManager.saveData.NewsDontShowToday);
 
-        if (androidRequestResult2 != null && androidRequestResult2.response.results.Any(result => result.notice_type == 2) || (DateTime.Today - lastNewsCheckDayOfDontShowToday).Days > 0)
+        if (newsResult != null && newsResult.response.results.Any(result => result.notice_type == 2) || (DateTime.Today - lastNewsCheckDayOfDontShowToday).Days > 0)
         {
-            yield return Instantiate(newsModalPrefab).GetComponent<NewsModal>().Open(this.canvas.transform, gameManager, true, androidRequestResult2);
+            yield return Instantiate(newsModalPrefab).GetComponent<NewsModal>().Open(this.canvas.transform, gameManager, true, newsResult);
         }
     }
 

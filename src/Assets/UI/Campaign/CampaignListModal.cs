@@ -117,9 +117,9 @@ public class CampaignListModal : IModal
                 isNextLoad = false;
             }
 
-            foreach (NoticeListResponseJSON.Result datam in _androidrequest.result.response.results)
+            foreach (NoticeListResponseJSON.Result result in _androidrequest.result.response.results)
             {
-                scrollView.Add(datam);
+                scrollView.Add(result);
             }
             scrollView.SetContentHeight();
 
