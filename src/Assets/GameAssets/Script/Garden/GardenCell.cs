@@ -40,7 +40,7 @@ public class GardenCell
 	{
 		get
 		{
-			return !(bool)(UnityEngine.Object)decoration;
+			return !decoration;
 		}
 	}
 
@@ -48,7 +48,7 @@ public class GardenCell
 	{
 		get
 		{
-			return !(bool)(UnityEngine.Object)decoration || decoration.walkable;
+			return !decoration || decoration.walkable;
 		}
 	}
 

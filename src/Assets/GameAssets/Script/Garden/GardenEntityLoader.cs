@@ -60,7 +60,7 @@ public class GardenEntityLoader
 			return null;
 		}
 		quantity--;
-		return ((Component)UnityEngine.Object.Instantiate(decorationPrefabMap[id])).GetComponent<IGardenDecoration>();
+		return UnityEngine.Object.Instantiate(decorationPrefabMap[id]).GetComponent<IGardenDecoration>();
 	}
 
 	public IEnumerator LoadCharacterAsync(int id)
@@ -72,10 +72,10 @@ public class GardenEntityLoader
 
 	public IGardenCharacter FetchCharacter()
 	{
-		if (!(bool)(UnityEngine.Object)characterPrefab)
+		if (!characterPrefab)
 		{
 			return null;
 		}
-		return ((Component)UnityEngine.Object.Instantiate(characterPrefab)).GetComponent<IGardenCharacter>();
+		return UnityEngine.Object.Instantiate(characterPrefab).GetComponent<IGardenCharacter>();
 	}
 }

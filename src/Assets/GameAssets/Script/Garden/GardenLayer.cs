@@ -37,7 +37,7 @@ public class GardenLayer : MonoBehaviour
 		selectedSpriteLayer.CameraTarget = mainCamera;
 		spriteList = new List<IGardenSprite>();
 		canvas.sortingOrder = -30;
-		((Component)spriteLayer).GetComponent<MeshRenderer>().sortingOrder = -20;
+		spriteLayer.GetComponent<MeshRenderer>().sortingOrder = -20;
 		selectedBackgroundLayer.sortingOrder = -10;
 		selectedUILayer.sortingOrder = -10;
 	}
@@ -53,10 +53,10 @@ public class GardenLayer : MonoBehaviour
 		Collider[] array = Physics.OverlapBox(Vector3.zero, new Vector3(mainCamera.orthographicSize * mainCamera.aspect + VisibilityBoxOffset.x, mainCamera.orthographicSize + VisibilityBoxOffset.y, VisibilityBoxOffset.z));
 		for (int i = 0; i < array.Length; i++)
 		{
-			Script_SpriteStudio_Collider script_SpriteStudio_Collider = ((Component)array[i]).gameObject.GetComponent<Script_SpriteStudio_Collider>();
+			Script_SpriteStudio_Collider script_SpriteStudio_Collider = array[i].gameObject.GetComponent<Script_SpriteStudio_Collider>();
 			if (script_SpriteStudio_Collider != null)
 			{
-				((Component)((Component)script_SpriteStudio_Collider.InstanceRoot).transform.parent).GetComponent<IGardenSprite>().SetVisibleFlag();
+				script_SpriteStudio_Collider.InstanceRoot.transform.parent.GetComponent<IGardenSprite>().SetVisibleFlag();
 			}
 		}
 		for (int j = 0; j < spriteList.Count; j++)
@@ -84,7 +84,7 @@ public class GardenLayer : MonoBehaviour
 		for (int j = 0; j < spriteList.Count; j++)
 		{
 			Transform transform = spriteList[j].transform;
-			if ((float)j != transform.localPosition.z)
+			if (j != transform.localPosition.z)
 			{
 				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, j);
 			}
@@ -115,8 +115,8 @@ public class GardenLayer : MonoBehaviour
 
 	public void SetSelectedHeight(int height)
 	{
-		((Component)selectedImageLayer).transform.localPosition = new Vector3(0f, height, 0f);
-		((Component)selectedSpriteLayer).transform.localPosition = new Vector3(0f, height, 0f);
+		selectedImageLayer.transform.localPosition = new Vector3(0f, height, 0f);
+		selectedSpriteLayer.transform.localPosition = new Vector3(0f, height, 0f);
 	}
 
 	public void AddToImageLayer(IGardenImage image)
@@ -126,19 +126,19 @@ public class GardenLayer : MonoBehaviour
 
 	public void AddToSpriteLayer(IGardenSprite sprite)
 	{
-		sprite.transform.SetParent(((Component)spriteLayer).transform, worldPositionStays: false);
+		sprite.transform.SetParent(spriteLayer.transform, worldPositionStays: false);
 		sprite.SetDrawManager(spriteLayer);
 		spriteList.Insert(0, sprite);
 	}
 
 	public void AddToSelectedImageLayer(IGardenImage image)
 	{
-		image.transform.SetParent(((Component)selectedImageLayer).transform, worldPositionStays: false);
+		image.transform.SetParent(selectedImageLayer.transform, worldPositionStays: false);
 	}
 
 	public void AddToSelectedSpriteLayer(IGardenSprite sprite)
 	{
-		sprite.transform.SetParent(((Component)selectedSpriteLayer).transform, worldPositionStays: false);
+		sprite.transform.SetParent(selectedSpriteLayer.transform, worldPositionStays: false);
 		sprite.SetDrawManager(selectedSpriteLayer);
 		spriteList.Remove(sprite);
 	}

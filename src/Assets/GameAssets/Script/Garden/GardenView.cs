@@ -85,7 +85,7 @@ public class GardenView : MonoBehaviour
 	public void Init(GameManager gameManager, bool interactable)
 	{
 		this.gameManager = gameManager;
-		((Component)this).gameObject.AddComponent<CameraLayer>();
+		gameObject.AddComponent<CameraLayer>();
 		decorationList = new List<IGardenDecoration>();
 		characterList = new List<IGardenCharacter>();
 		grid = new GardenGrid();
@@ -145,7 +145,7 @@ public class GardenView : MonoBehaviour
 		{
 			for (int j = 0; j < json.response.garden.Length; j++)
 			{
-				totalCount += (float)json.response.garden[j].deco.Length;
+				totalCount += json.response.garden[j].deco.Length;
 			}
 			gameManager.scene.SetProgress(0f);
 		}
@@ -162,7 +162,7 @@ public class GardenView : MonoBehaviour
 					yield return entityLoader.LoadDecorationAsync(decorationData.id, 1, hasOwner: true);
 				}
 				IGardenDecoration decoration = entityLoader.FetchDecoration();
-				decoration.Init(grid.GetCell(Mathf.FloorToInt((float)decorationData.x + offset.x), Mathf.FloorToInt((float)decorationData.y + offset.y)), decorationData.is_reversed > 0, hasOwner: true);
+				decoration.Init(grid.GetCell(Mathf.FloorToInt(decorationData.x + offset.x), Mathf.FloorToInt(decorationData.y + offset.y)), decorationData.is_reversed > 0, hasOwner: true);
 				decoration.onTap.AddListener(OnTapDecoration);
 				decoration.Add(layer);
 				decorationList.Add(decoration);
@@ -278,7 +278,7 @@ public class GardenView : MonoBehaviour
 	{
 		decorationList.Add(decoration);
 		IGardenDecoration gardenDecoration = entityLoader.FetchDecoration();
-		if ((UnityEngine.Object)gardenDecoration != (UnityEngine.Object)null)
+		if (gardenDecoration != null)
 		{
 			gardenDecoration.Init(decoration.cell.grid.GetNextCell(decoration), isReversed: false, entityLoader.hasOwner);
 			gardenDecoration.onTap.AddListener(OnTapDecoration);

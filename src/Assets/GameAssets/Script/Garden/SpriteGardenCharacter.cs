@@ -22,7 +22,7 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 	{
 		get
 		{
-			return (UnityEngine.Object)root != (UnityEngine.Object)null && root.AnimationCheckPlay();
+			return root != null && root.AnimationCheckPlay();
 		}
 	}
 
@@ -36,12 +36,12 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 	private IEnumerator InitInternal()
 	{
 		yield return null;
-		root = ((Component)this).GetComponentInChildren<Script_SpriteStudio_Root>();
+		root = GetComponentInChildren<Script_SpriteStudio_Root>();
 		BoxCollider[] colliders = base.GetComponentsInChildren<BoxCollider>();
 		for (int a = 0; a < colliders.Length; a++)
 		{
-			((Collider)colliders[a]).enabled = true;
-			((Collider)colliders[a]).isTrigger = true;
+			colliders[a].enabled = true;
+			colliders[a].isTrigger = true;
 		}
 		SetStateMachine(new SpriteGardenCharacterStateMachine(this));
 	}
@@ -54,7 +54,7 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 
 	public void Play(string name, int times)
 	{
-		if ((UnityEngine.Object)root != (UnityEngine.Object)null)
+		if (root != null)
 		{
 			root.AnimationPlay(root.IndexGetAnimation(name), times, -1, 0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
 		}
@@ -62,7 +62,7 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 
 	public void SetDrawManager(Script_SpriteStudio_ManagerDraw drawManager)
 	{
-		if ((UnityEngine.Object)root != (UnityEngine.Object)null)
+		if (root != null)
 		{
 			root.InstanceManagerDraw = drawManager;
 		}
@@ -75,7 +75,7 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 
 	public void UpdateVisibility()
 	{
-		if (!(bool)(UnityEngine.Object)root)
+		if (!root)
 		{
 			return;
 		}

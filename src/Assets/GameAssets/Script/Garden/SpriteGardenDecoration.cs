@@ -28,12 +28,12 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 	private IEnumerator InitInternal()
 	{
 		yield return null;
-		root = ((Component)this).GetComponentInChildren<Script_SpriteStudio_Root>();
+		root = GetComponentInChildren<Script_SpriteStudio_Root>();
 		BoxCollider[] colliders = base.GetComponentsInChildren<BoxCollider>();
 		for (int a = 0; a < colliders.Length; a++)
 		{
-			((Collider)colliders[a]).enabled = true;
-			((Collider)colliders[a]).isTrigger = true;
+			colliders[a].enabled = true;
+			colliders[a].isTrigger = true;
 		}
 	}
 
@@ -51,7 +51,7 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 
 	public void SetDrawManager(Script_SpriteStudio_ManagerDraw drawManager)
 	{
-		if ((UnityEngine.Object)root != (UnityEngine.Object)null)
+		if (root != null)
 		{
 			root.InstanceManagerDraw = drawManager;
 		}
@@ -64,7 +64,7 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 
 	public void UpdateVisibility()
 	{
-		if (!(bool)(UnityEngine.Object)root)
+		if (!root)
 		{
 			return;
 		}
