@@ -208,10 +208,10 @@ public class ImageGardenDecoration : IGardenDecoration, IGardenImage, ICanvasRay
     public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
     {
         // 当たり判定を簡略化した世界座標上でのマウス位置
-        var wp = eventCamera.ScreenToWorldPoint(sp) - (transform.position - new Vector3(0, (height - 1) * 16));
+        var wp = eventCamera.ScreenToWorldPoint(sp) - (transform.position - new Vector3(0, (height - 1) * GardenCell.HalfHeight));
 
         // 当たり判定を菱形にする
-        return (Mathf.Abs(wp.x) + Mathf.Abs(2f * wp.y)) < width * 32;
+        return (Mathf.Abs(wp.x) + Mathf.Abs(2f * wp.y)) < width * GardenCell.HalfWidth;
     }
 
     Transform IGardenImage.transform { get { return transform; } }

@@ -20,9 +20,9 @@ public class GardenGrid
 	public GardenGrid()
 	{
 		cellList = new List<GardenCell>();
-		for (int i = 0; i < 48; i++)
+		for (int i = 0; i < Height; i++)
 		{
-			for (int j = 0; j < 48; j++)
+			for (int j = 0; j < Width; j++)
 			{
 				cellList.Add(new GardenCell(this, j, i));
 			}
@@ -31,7 +31,7 @@ public class GardenGrid
 
 	public GardenCell GetCell(int column, int row)
 	{
-		int num = Mathf.Clamp(column, 0, 47) + Mathf.Clamp(row, 0, 47) * 48;
+		int num = Mathf.Clamp(column, 0, MaxColumn) + Mathf.Clamp(row, 0, MaxRow) * Width;
 		return cellList[num];
 	}
 
@@ -67,7 +67,7 @@ public class GardenGrid
 
 	public bool HasCell(int column, int row)
 	{
-		return 0 <= column && column <= 47 && 0 <= row && row <= 47;
+		return 0 <= column && column <= MaxColumn && 0 <= row && row <= MaxRow;
 	}
 
 	public bool HasWalkableCell(int column, int row)
@@ -106,16 +106,16 @@ public class GardenGrid
 		{
 			return list[Random.Range(0, list.Count)];
 		}
-		return GetCell(24, 24);
+		return GetCell(HalfWidth, HalfHeight);
 	}
 
 	public GardenCell GetNextCell(IGardenDecoration decoration)
 	{
-		if (decoration.cell.column + decoration.width + (decoration.width - 1) < 48)
+		if (decoration.cell.column + decoration.width + (decoration.width - 1) < Width)
 		{
 			return GetCell(decoration.cell.column + decoration.width, decoration.cell.row);
 		}
-		if (decoration.cell.row + decoration.height + (decoration.height - 1) < 48)
+		if (decoration.cell.row + decoration.height + (decoration.height - 1) < Height)
 		{
 			return GetCell(decoration.cell.column, decoration.cell.row + decoration.height);
 		}

@@ -14,13 +14,13 @@ public static class GardenUtil
 
 	public static GardenGridPosition LocalToGrid(float x, float y)
 	{
-		float num = x / 64f;
-		float num2 = y / 32f;
-		return new GardenGridPosition(Mathf.FloorToInt(num - num2) + 24, Mathf.FloorToInt(0f - num - num2) + 24);
+		float num = x / GardenCell.Width;
+		float num2 = y / GardenCell.Height;
+		return new GardenGridPosition(Mathf.FloorToInt(num - num2) + GardenGrid.HalfWidth, Mathf.FloorToInt(0f - num - num2) + GardenGrid.HalfHeight);
 	}
 
 	public static Vector2 GridToLocal(float column, float row)
 	{
-		return new Vector2((column - row) * 32f, (0f - column - row - 1f) * 16f + 768f);
+		return new Vector2((column - row) * GardenCell.HalfWidth, (0f - column - row - 1f) * GardenCell.HalfHeight + OffsetY);
 	}
 }

@@ -90,7 +90,7 @@ public class GardenView : MonoBehaviour
 		characterList = new List<IGardenCharacter>();
 		grid = new GardenGrid();
 		entityLoader = new GardenEntityLoader(gameManager.assetBundle);
-		unlockedSectionFlags = new bool[4, 4];
+		unlockedSectionFlags = new bool[GardenUtil.SectionGridHeight, GardenUtil.SectionGridWidth];
 		onGift = new GardenCharacterEvent();
 		Camera component = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
 		layer.Init(component);
@@ -153,7 +153,7 @@ public class GardenView : MonoBehaviour
 		{
 			GardenGetResponseJSON.Garden garden = json.response.garden[i];
 			unlockedSectionFlags[garden.offset.y, garden.offset.x] = true;
-			Vector2 offset = new Vector2(garden.offset.x * 12, garden.offset.y * 12);
+			Vector2 offset = new Vector2(garden.offset.x * GardenUtil.SectionCellWidth, garden.offset.y * GardenUtil.SectionCellHeight);
 			for (int k = 0; k < garden.deco.Length; k++)
 			{
 				GardenGetResponseJSON.Deco decorationData = garden.deco[k];
@@ -177,14 +177,14 @@ public class GardenView : MonoBehaviour
 		{
 			yield return entityLoader.LoadDecorationAsync(0, 16, hasOwner: false);
 		}
-		for (int l = 0; l < 4; l++)
+		for (int l = 0; l < GardenUtil.SectionGridHeight; l++)
 		{
-			for (int m = 0; m < 4; m++)
+			for (int m = 0; m < GardenUtil.SectionGridWidth; m++)
 			{
 				if (!unlockedSectionFlags[l, m])
 				{
 					IGardenDecoration obj = entityLoader.FetchDecoration();
-					obj.Init(grid.GetCell(m * 12, l * 12), isReversed: false, hasOwner: false);
+					obj.Init(grid.GetCell(m * GardenUtil.SectionCellWidth, l * GardenUtil.SectionCellHeight), isReversed: false, hasOwner: false);
 					obj.Add(layer);
 				}
 			}
@@ -202,7 +202,7 @@ public class GardenView : MonoBehaviour
 		foreach (DradavanFriendsWalkListResponseJSON.GiveTime giveTime in give_times)
 		{
 			DateTime dateTime = DateTime.Parse(giveTime.start) + TimeSpan.FromMinutes(gameManager.saveData.GardenGiftWaitTime);
-			DateTime dateTime2 = dateTime + TimeSpan.FromMinutes(30.0);
+			DateTime dateTime2 = dateTime + TimeSpan.FromMinutes(ReceiveTime);
 			startTimeList.Add(dateTime);
 			startTimeList.Add(dateTime + TimeSpan.FromDays(1.0));
 			if (!(dateTime <= now) || !(now <= dateTime2) || (dateTime <= lastReceived && lastReceived <= dateTime2))

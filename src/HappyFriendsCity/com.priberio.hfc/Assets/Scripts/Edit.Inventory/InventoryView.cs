@@ -90,7 +90,7 @@ public class InventoryView : MonoBehaviour {
 
 		filteredList = filtered.Select((KeyValuePair<int, InventoryElementData> kvp) => { return kvp.Value; }).ToList();
 
-		scrollRect.content.sizeDelta = new Vector2(Mathf.Max(scrollRect.viewport.rect.width, filteredList.Count * 232), scrollRect.viewport.rect.height);
+		scrollRect.content.sizeDelta = new Vector2(Mathf.Max(scrollRect.viewport.rect.width, filteredList.Count * InventoryElement.Width), scrollRect.viewport.rect.height);
 		Render();
 	}
 
@@ -104,11 +104,11 @@ public class InventoryView : MonoBehaviour {
 			activeElementList.RemoveAt(i);
 		}
 
-		int graphicCullFrom = Mathf.Max(0, Mathf.FloorToInt(-scrollRect.content.anchoredPosition.x / 232f));
-		int graphicCullTo = Mathf.FloorToInt(scrollRect.viewport.rect.width + 232f);
+		int graphicCullFrom = Mathf.Max(0, Mathf.FloorToInt(-scrollRect.content.anchoredPosition.x / InventoryElement.Width));
+		int graphicCullTo = Mathf.FloorToInt(scrollRect.viewport.rect.width + InventoryElement.Width);
 
 		// 表示
-		for (int i = graphicCullFrom, offset = 0; i < filteredList.Count && offset < graphicCullTo; i++, offset += 232) {
+		for (int i = graphicCullFrom, offset = 0; i < filteredList.Count && offset < graphicCullTo; i++, offset += InventoryElement.Width) {
 			InventoryElement element;
 			if (inactiveElementList.Count > 0) {
 				element = inactiveElementList.Pop();
@@ -119,7 +119,7 @@ public class InventoryView : MonoBehaviour {
 			}
 			InventoryElementData d = filteredList[i];
 			StartCoroutine(d.LoadThumbnail(gameManager.assetBundle));
-			element.Show(i * 232 + 116, d);
+			element.Show(i * InventoryElement.Width + InventoryElement.HalfWidth, d);
 			activeElementList.Add(element);
 		}
 	}
