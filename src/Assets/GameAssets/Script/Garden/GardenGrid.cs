@@ -31,14 +31,13 @@ public class GardenGrid
 
 	public GardenCell GetCell(int column, int row)
 	{
-		int num = Mathf.Clamp(column, 0, MaxColumn) + Mathf.Clamp(row, 0, MaxRow) * Width;
-		return cellList[num];
+		return cellList[Mathf.Clamp(column, 0, MaxColumn) + Mathf.Clamp(row, 0, MaxRow) * Width];
 	}
 
 	public GardenCell GetCell(float x, float y)
 	{
-		GardenGridPosition gardenGridPosition = GardenUtil.LocalToGrid(x, y);
-		return GetCell(gardenGridPosition.column, gardenGridPosition.row);
+		GardenGridPosition position = GardenUtil.LocalToGrid(x, y);
+		return GetCell(position.column, position.row);
 	}
 
 	public void Allocate(IGardenDecoration decoration)
@@ -93,18 +92,18 @@ public class GardenGrid
 
 	public GardenCell GetRandomWalkableCell()
 	{
-		List<GardenCell> list = new List<GardenCell>();
+		List<GardenCell> walkableCellList = new List<GardenCell>();
 		for (int i = 0; i < cellList.Count; i++)
 		{
-			GardenCell gardenCell = cellList[i];
-			if (gardenCell.walkable)
+			GardenCell cell = cellList[i];
+			if (cell.walkable)
 			{
-				list.Add(gardenCell);
+				walkableCellList.Add(cell);
 			}
 		}
-		if (list.Count > 0)
+		if (walkableCellList.Count > 0)
 		{
-			return list[Random.Range(0, list.Count)];
+			return walkableCellList[Random.Range(0, walkableCellList.Count)];
 		}
 		return GetCell(HalfWidth, HalfHeight);
 	}
@@ -126,18 +125,18 @@ public class GardenGrid
 	{
 		int column = target.cell.column;
 		int row = target.cell.row;
-		int num = int.MaxValue;
+		int minDistance = int.MaxValue;
 		OutputDecorationRect(target, out int startColumn, out int startRow, out int endColumn, out int endRow);
 		for (int i = startRow; i < endRow; i++)
 		{
 			for (int j = startColumn; j < endColumn; j++)
 			{
-				int num2 = Mathf.Abs(j - source.cell.column) + Mathf.Abs(i - source.cell.row);
-				if (num2 < num)
+				int distance = Mathf.Abs(j - source.cell.column) + Mathf.Abs(i - source.cell.row);
+				if (distance < minDistance)
 				{
 					column = j;
 					row = i;
-					num = num2;
+					minDistance = distance;
 				}
 			}
 		}

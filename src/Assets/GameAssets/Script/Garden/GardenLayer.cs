@@ -50,13 +50,13 @@ public class GardenLayer : MonoBehaviour
 
 	private void UpdateSpriteVisibility()
 	{
-		Collider[] array = Physics.OverlapBox(Vector3.zero, new Vector3(mainCamera.orthographicSize * mainCamera.aspect + VisibilityBoxOffset.x, mainCamera.orthographicSize + VisibilityBoxOffset.y, VisibilityBoxOffset.z));
-		for (int i = 0; i < array.Length; i++)
+		Collider[] colliders = Physics.OverlapBox(Vector3.zero, new Vector3(mainCamera.orthographicSize * mainCamera.aspect + VisibilityBoxOffset.x, mainCamera.orthographicSize + VisibilityBoxOffset.y, VisibilityBoxOffset.z));
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Script_SpriteStudio_Collider script_SpriteStudio_Collider = array[i].gameObject.GetComponent<Script_SpriteStudio_Collider>();
-			if (script_SpriteStudio_Collider != null)
+			Script_SpriteStudio_Collider spriteCollider = colliders[i].gameObject.GetComponent<Script_SpriteStudio_Collider>();
+			if (spriteCollider != null)
 			{
-				script_SpriteStudio_Collider.InstanceRoot.transform.parent.GetComponent<IGardenSprite>().SetVisibleFlag();
+				spriteCollider.InstanceRoot.transform.parent.GetComponent<IGardenSprite>().SetVisibleFlag();
 			}
 		}
 		for (int j = 0; j < spriteList.Count; j++)
@@ -69,16 +69,16 @@ public class GardenLayer : MonoBehaviour
 	{
 		for (int i = 1; i < spriteList.Count; i++)
 		{
-			IGardenSprite gardenSprite = spriteList[i];
-			if (CompareSprite(spriteList[i - 1], gardenSprite) > 0)
+			IGardenSprite sprite = spriteList[i];
+			if (CompareSprite(spriteList[i - 1], sprite) > 0)
 			{
-				spriteList.Remove(gardenSprite);
-				int num = i - 1;
-				while (num > 0 && CompareSprite(spriteList[num - 1], gardenSprite) > 0)
+				spriteList.Remove(sprite);
+				int index = i - 1;
+				while (index > 0 && CompareSprite(spriteList[index - 1], sprite) > 0)
 				{
-					num--;
+					index--;
 				}
-				spriteList.Insert(num, gardenSprite);
+				spriteList.Insert(index, sprite);
 			}
 		}
 		for (int j = 0; j < spriteList.Count; j++)
@@ -93,20 +93,20 @@ public class GardenLayer : MonoBehaviour
 
 	private int CompareSprite(IGardenSprite source, IGardenSprite target)
 	{
-		GardenCell closestCellFrom = source.GetClosestCellFrom(target);
-		GardenCell closestCellFrom2 = target.GetClosestCellFrom(source);
-		int num = closestCellFrom2.column - closestCellFrom.column + (closestCellFrom2.row - closestCellFrom.row);
-		if (num != 0)
+		GardenCell sourceCell = source.GetClosestCellFrom(target);
+		GardenCell targetCell = target.GetClosestCellFrom(source);
+		int difference = targetCell.column - sourceCell.column + (targetCell.row - sourceCell.row);
+		if (difference != 0)
 		{
-			return num;
+			return difference;
 		}
-		num = target.renderingPriority - source.renderingPriority;
-		if (num != 0)
+		difference = target.renderingPriority - source.renderingPriority;
+		if (difference != 0)
 		{
-			return num;
+			return difference;
 		}
-		Vector3 vector = target.transform.localPosition - source.transform.localPosition;
-		if (!(vector.x - vector.y > 0f))
+		Vector3 delta = target.transform.localPosition - source.transform.localPosition;
+		if (!(delta.x - delta.y > 0f))
 		{
 			return -1;
 		}

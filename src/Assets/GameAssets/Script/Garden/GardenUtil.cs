@@ -14,9 +14,9 @@ public static class GardenUtil
 
 	public static GardenGridPosition LocalToGrid(float x, float y)
 	{
-		float num = x / GardenCell.Width;
-		float num2 = y / GardenCell.Height;
-		return new GardenGridPosition(Mathf.FloorToInt(num - num2) + GardenGrid.HalfWidth, Mathf.FloorToInt(0f - num - num2) + GardenGrid.HalfHeight);
+		float gridX = x / GardenCell.Width;
+		float gridY = y / GardenCell.Height;
+		return new GardenGridPosition(Mathf.FloorToInt(gridX - gridY) + GardenGrid.HalfWidth, Mathf.FloorToInt(0f - gridX - gridY) + GardenGrid.HalfHeight);
 	}
 
 	public static Vector2 GridToLocal(float column, float row)

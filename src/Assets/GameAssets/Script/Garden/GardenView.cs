@@ -92,10 +92,10 @@ public class GardenView : MonoBehaviour
 		entityLoader = new GardenEntityLoader(gameManager.assetBundle);
 		unlockedSectionFlags = new bool[GardenUtil.SectionGridHeight, GardenUtil.SectionGridWidth];
 		onGift = new GardenCharacterEvent();
-		Camera component = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
-		layer.Init(component);
-		contentController.Init(component);
-		decorationController.Init(component, layer, contentController, interactable);
+		Camera mainCamera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+		layer.Init(mainCamera);
+		contentController.Init(mainCamera);
+		decorationController.Init(mainCamera, layer, contentController, interactable);
 		decorationController.onAdd.AddListener(OnAddDecoration);
 		decorationController.onRemove.AddListener(OnRemoveDecoration);
 	}
@@ -177,15 +177,15 @@ public class GardenView : MonoBehaviour
 		{
 			yield return entityLoader.LoadDecorationAsync(0, 16, hasOwner: false);
 		}
-		for (int l = 0; l < GardenUtil.SectionGridHeight; l++)
+		for (int y = 0; y < GardenUtil.SectionGridHeight; y++)
 		{
-			for (int m = 0; m < GardenUtil.SectionGridWidth; m++)
+			for (int x = 0; x < GardenUtil.SectionGridWidth; x++)
 			{
-				if (!unlockedSectionFlags[l, m])
+				if (!unlockedSectionFlags[y, x])
 				{
-					IGardenDecoration obj = entityLoader.FetchDecoration();
-					obj.Init(grid.GetCell(m * GardenUtil.SectionCellWidth, l * GardenUtil.SectionCellHeight), isReversed: false, hasOwner: false);
-					obj.Add(layer);
+					IGardenDecoration decoration = entityLoader.FetchDecoration();
+					decoration.Init(grid.GetCell(x * GardenUtil.SectionCellWidth, y * GardenUtil.SectionCellHeight), isReversed: false, hasOwner: false);
+					decoration.Add(layer);
 				}
 			}
 		}
@@ -198,25 +198,24 @@ public class GardenView : MonoBehaviour
 		DateTime now = DateTime.Now;
 		DateTime lastReceived = DateTime.Parse(gameManager.saveData.GardenGiftReceived);
 		List<DateTime> startTimeList = new List<DateTime>();
-		DradavanFriendsWalkListResponseJSON.GiveTime[] give_times = json.response.give_times;
-		foreach (DradavanFriendsWalkListResponseJSON.GiveTime giveTime in give_times)
+		foreach (DradavanFriendsWalkListResponseJSON.GiveTime giveTime in json.response.give_times)
 		{
-			DateTime dateTime = DateTime.Parse(giveTime.start) + TimeSpan.FromMinutes(gameManager.saveData.GardenGiftWaitTime);
-			DateTime dateTime2 = dateTime + TimeSpan.FromMinutes(ReceiveTime);
-			startTimeList.Add(dateTime);
-			startTimeList.Add(dateTime + TimeSpan.FromDays(1.0));
-			if (!(dateTime <= now) || !(now <= dateTime2) || (dateTime <= lastReceived && lastReceived <= dateTime2))
+			DateTime giftStart = DateTime.Parse(giveTime.start) + TimeSpan.FromMinutes(gameManager.saveData.GardenGiftWaitTime);
+			DateTime giftEnd = giftStart + TimeSpan.FromMinutes(ReceiveTime);
+			startTimeList.Add(giftStart);
+			startTimeList.Add(giftStart + TimeSpan.FromDays(1.0));
+			if (!(giftStart <= now) || !(now <= giftEnd) || (giftStart <= lastReceived && lastReceived <= giftEnd))
 			{
 				continue;
 			}
 			duringGiftTime = true;
-			endTime = dateTime2;
-			if (DateTime.Parse(gameManager.saveData.GardenCharacterSetTime) < dateTime)
+			endTime = giftEnd;
+			if (DateTime.Parse(gameManager.saveData.GardenCharacterSetTime) < giftStart)
 			{
-				DradavanFriendsWalkListResponseJSON.Character[] array = json.response.characters.Where((DradavanFriendsWalkListResponseJSON.Character goods) => goods.goods_flag != 0).ToArray();
-				if (array.Length > 0)
+				DradavanFriendsWalkListResponseJSON.Character[] giftCharacters = json.response.characters.Where((DradavanFriendsWalkListResponseJSON.Character goods) => goods.goods_flag != 0).ToArray();
+				if (giftCharacters.Length > 0)
 				{
-					DradavanFriendsWalkListResponseJSON.Character character = array[UnityEngine.Random.Range(0, array.Length)];
+					DradavanFriendsWalkListResponseJSON.Character character = giftCharacters[UnityEngine.Random.Range(0, giftCharacters.Length)];
 					gameManager.saveData.GardenCharacterId = character.id;
 					gameManager.saveData.GardenCharacterSeriesId = character.series_id;
 					gameManager.saveData.GardenCharacterSetTime = now.ToString();
@@ -224,10 +223,10 @@ public class GardenView : MonoBehaviour
 			}
 			if (gameManager.saveData.GardenCharacterId != 0)
 			{
-				DradavanFriendsWalkListResponseJSON.Character[] array2 = json.response.characters.Where((DradavanFriendsWalkListResponseJSON.Character character) => character.series_id == gameManager.saveData.GardenCharacterSeriesId).ToArray();
-				if (array2.Length > 0)
+				DradavanFriendsWalkListResponseJSON.Character[] seriesCharacters = json.response.characters.Where((DradavanFriendsWalkListResponseJSON.Character character) => character.series_id == gameManager.saveData.GardenCharacterSeriesId).ToArray();
+				if (seriesCharacters.Length > 0)
 				{
-					array2[0].id = gameManager.saveData.GardenCharacterId;
+					seriesCharacters[0].id = gameManager.saveData.GardenCharacterId;
 				}
 				else if (json.response.characters.Length > 0)
 				{
@@ -236,12 +235,12 @@ public class GardenView : MonoBehaviour
 			}
 		}
 		TimeSpan minSpan = TimeSpan.MaxValue;
-		foreach (DateTime item in startTimeList)
+		foreach (DateTime startTime in startTimeList)
 		{
-			TimeSpan timeSpan = item - now;
-			if (now < item && timeSpan < minSpan)
+			TimeSpan span = startTime - now;
+			if (now < startTime && span < minSpan)
 			{
-				minSpan = timeSpan;
+				minSpan = span;
 			}
 		}
 		gameManager.notification.ScheduleGardenGift(minSpan, "ポポロキャラのプレゼント", "ポポロキャラクターズがプレゼントを持ってきたよ♪受け取れる時間は限定だから見逃さずに！");
@@ -249,17 +248,17 @@ public class GardenView : MonoBehaviour
 		{
 			DradavanFriendsWalkListResponseJSON.Character characterData = json.response.characters[i];
 			yield return entityLoader.LoadCharacterAsync(characterData.id);
-			IGardenCharacter character2 = entityLoader.FetchCharacter();
-			character2.Init(grid.GetRandomWalkableCell());
+			IGardenCharacter character = entityLoader.FetchCharacter();
+			character.Init(grid.GetRandomWalkableCell());
 			if (duringGiftTime && characterData.goods_flag > 0 && characterData.id == gameManager.saveData.GardenCharacterId)
 			{
 				GardenGiftBalloon gardenGiftBalloon = UnityEngine.Object.Instantiate(giftBalloonPrefab).GetComponent<GardenGiftBalloon>();
-				gardenGiftBalloon.Init(character2, endTime);
-				character2.SetGiftBalloon(gardenGiftBalloon);
-				character2.onGift.AddListener(OnGiftCharacter);
+				gardenGiftBalloon.Init(character, endTime);
+				character.SetGiftBalloon(gardenGiftBalloon);
+				character.onGift.AddListener(OnGiftCharacter);
 			}
-			character2.AddTo(layer);
-			characterList.Add(character2);
+			character.AddTo(layer);
+			characterList.Add(character);
 		}
 		yield return null;
 	}
@@ -277,12 +276,12 @@ public class GardenView : MonoBehaviour
 	private void OnAddDecoration(IGardenDecoration decoration)
 	{
 		decorationList.Add(decoration);
-		IGardenDecoration gardenDecoration = entityLoader.FetchDecoration();
-		if (gardenDecoration != null)
+		IGardenDecoration nextDecoration = entityLoader.FetchDecoration();
+		if (nextDecoration != null)
 		{
-			gardenDecoration.Init(decoration.cell.grid.GetNextCell(decoration), isReversed: false, entityLoader.hasOwner);
-			gardenDecoration.onTap.AddListener(OnTapDecoration);
-			decorationController.Select(gardenDecoration, entityLoader.quantity + 1);
+			nextDecoration.Init(decoration.cell.grid.GetNextCell(decoration), isReversed: false, entityLoader.hasOwner);
+			nextDecoration.onTap.AddListener(OnTapDecoration);
+			decorationController.Select(nextDecoration, entityLoader.quantity + 1);
 		}
 	}
 

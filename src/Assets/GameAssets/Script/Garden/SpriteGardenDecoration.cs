@@ -30,10 +30,10 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 		yield return null;
 		root = GetComponentInChildren<Script_SpriteStudio_Root>();
 		BoxCollider[] colliders = base.GetComponentsInChildren<BoxCollider>();
-		for (int a = 0; a < colliders.Length; a++)
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			colliders[a].enabled = true;
-			colliders[a].isTrigger = true;
+			colliders[i].enabled = true;
+			colliders[i].isTrigger = true;
 		}
 	}
 
