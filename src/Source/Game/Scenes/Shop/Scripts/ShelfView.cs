@@ -56,7 +56,7 @@ public class ShelfView : MonoBehaviour
 
 	public void Render()
 	{
-		// リストが空飛ぶときは「商品がありません」を表示する
+		// リストが空のときは「商品がありません」を表示する
 		nothingView.SetActive(filteredList.Count == 0);
 
 		// 表示している要素を非アクティブにする
@@ -73,9 +73,9 @@ public class ShelfView : MonoBehaviour
 
 		// 表示しなければならない要素範囲取得
 		var showCount = Mathf.FloorToInt(scrollRect.viewport.rect.width + ShopElement.Width);			// NOTE: ちょっとだけ多く表示しときたいので
-		int i2;
-		int j;
-		for (i2 = passedCount, j = 0; i2 < filteredList.Count && j < showCount; i2++, j += ShopElement.Width)
+		int index;
+		int offset;
+		for (index = passedCount, offset = 0; index < filteredList.Count && offset < showCount; index++, offset += ShopElement.Width)
 		{
 			ShopElement element;
 			if (0 < inactiveElementList.Count)
@@ -90,9 +90,9 @@ public class ShelfView : MonoBehaviour
 			}
 
 			// リストの要素位置更新
-			var data = filteredList[i2];
+			var data = filteredList[index];
 			StartCoroutine(data.LoadThumbnail(gameManager.assetBundle));
-			element.SetPosition(i2 * ShopElement.Width + ShopElement.HalfWidth);
+			element.SetPosition(index * ShopElement.Width + ShopElement.HalfWidth);
 			element.Show(data);
 			activeElementList.Add(element);
 		}

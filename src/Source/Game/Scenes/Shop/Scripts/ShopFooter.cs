@@ -31,9 +31,9 @@ public class ShopFooter : MonoBehaviour
 			totalPriceCounter.text = _totalPrice.value.ToString("#,0");
 
 			// 見た目の調整（カートが0なら表示しない）
-			var isMax = totalPrice <= 0;
-			cartButtonObject.SetActive(!isMax);
-			cartButtonNoneObject.SetActive(isMax);
+			var isEmpty = totalPrice <= 0;
+			cartButtonObject.SetActive(!isEmpty);
+			cartButtonNoneObject.SetActive(isEmpty);
 		}
 	}
 
@@ -64,9 +64,9 @@ public class ShopFooter : MonoBehaviour
 	private void OnHideCartView()
 	{
 		// カートボタンに戻す
-		var isMax = totalPrice <= 0;
-		cartButtonObject.SetActive(!isMax);
-		cartButtonNoneObject.SetActive(isMax);
+		var isEmpty = totalPrice <= 0;
+		cartButtonObject.SetActive(!isEmpty);
+		cartButtonNoneObject.SetActive(isEmpty);
 		purchaseButtonObject.SetActive(false);
 	}
 
