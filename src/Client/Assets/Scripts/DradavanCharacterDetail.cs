@@ -81,13 +81,13 @@ public class DradavanCharacterDetail : MonoBehaviour
     }
 
     // thumbnail
-    GameAssetBundleLoader<Texture2D> currentManster = assetBundleManager.CharacterThumbnail(detailJSON.response.character_id);
-    yield return currentManster.Load();
+    GameAssetBundleLoader<Texture2D> thumbnailLoader = assetBundleManager.CharacterThumbnail(detailJSON.response.character_id);
+    yield return thumbnailLoader.Load();
 
     textManager.SetText(titleText, "CHARACTER_SERIES_" + detailJSON.response.series_id, 32);
 
-    thumbnail.sprite = Sprite.Create(currentManster.asset,
-                                     new Rect(0.0f, 0.0f, currentManster.asset.width, currentManster.asset.height),
+    thumbnail.sprite = Sprite.Create(thumbnailLoader.asset,
+                                     new Rect(0.0f, 0.0f, thumbnailLoader.asset.width, thumbnailLoader.asset.height),
                                      Vector2.zero);
     thumbnail.SetNativeSize();
 
@@ -121,7 +121,7 @@ public class DradavanCharacterDetail : MonoBehaviour
     int index = 0;
 
     int[] haveCharacterList = listJSON.response.character_list.Where(character => character.is_have > 0)
-                                                              .Select(list => list.character_id)
+                                                              .Select(character => character.character_id)
                                                               .ToArray();
 
     index = System.Array.IndexOf(haveCharacterList, detailJSON.response.character_id);

@@ -79,7 +79,7 @@ public class DradavanCharacterSkinList : MonoBehaviour
     int index = 0;
 
     int[] haveSeriesList = seriesJSON.response.series_list.Where(series => series.is_have > 0)
-                                                          .Select(list => list.series_id)
+                                                          .Select(series => series.series_id)
                                                           .ToArray();
 
     index = Array.IndexOf(haveSeriesList, listJSON.response.series_id);
