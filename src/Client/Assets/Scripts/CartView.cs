@@ -15,7 +15,6 @@ public class CartView : MonoBehaviour
   [SerializeField]
   private GameObject shopElementPrefab = null;
 
-  // Result {
   private GameManager gameManager;
 
   private GardenView garden;
@@ -33,7 +32,6 @@ public class CartView : MonoBehaviour
   public CartViewEvent onHide { get; private set; }
 
   public bool hasElement { get { return activeElementList.Count > 0; } }
-  // Result }
 
   public void Init(GameManager gameManager, GardenView garden, Canvas canvas, Dictionary<int, ShopElementData> dataMap)
   {

@@ -49,7 +49,6 @@ public class DradavanCharacterDetail : MonoBehaviour
   [SerializeField]
   private GameObject presentElementPrefab = null;
 
-  // Result {
   private DradavanFriendsScene parent;
   private GameAssetBundleManager assetBundleManager;
   private GameTextManager textManager;
@@ -59,7 +58,6 @@ public class DradavanCharacterDetail : MonoBehaviour
   private int nextId;
 
   public bool isShowing { get; private set; }
-  // Result }
 
   public void Init(DradavanFriendsScene parent, GameAssetBundleManager assetBundleManager, GameTextManager textManager)
   {

@@ -15,7 +15,6 @@ public class DradavanCharacterList : MonoBehaviour
   [SerializeField]
   private GameObject elementPrefab = null;
 
-  // Result {
   private DradavanFriendsScene parent;
   private GameAssetBundleManager assetBundleManager;
   private GameTextManager textManager;
@@ -23,7 +22,6 @@ public class DradavanCharacterList : MonoBehaviour
   private DradavanFriendsSeriesResponseJSON seriesJSON;
 
   public bool isShowing { get; private set; }
-  // Result }
 
   public void Init(DradavanFriendsScene parent, GameAssetBundleManager assetBundleManager, GameTextManager textManager)
   {

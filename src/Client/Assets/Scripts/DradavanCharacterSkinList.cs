@@ -32,7 +32,6 @@ public class DradavanCharacterSkinList : MonoBehaviour
   [SerializeField]
   private GameObject elementPrefab = null;
 
-  // Result {
   private DradavanFriendsScene parent;
   private GameAssetBundleManager assetBundleManager;
   private GameTextManager textManager;
@@ -43,7 +42,6 @@ public class DradavanCharacterSkinList : MonoBehaviour
   private int nextId;
 
   public bool isShowing { get; private set; }
-  // Result }
 
   public void Init(DradavanFriendsScene parent, GameAssetBundleManager assetBundleManager, GameTextManager textManager)
   {
