@@ -32,7 +32,6 @@ public class DradavanCharacterSkinList : MonoBehaviour
   [SerializeField]
   private GameObject elementPrefab = null;
 
-  // Result {
   private DradavanFriendsScene parent;
   private GameAssetBundleManager assetBundleManager;
   private GameTextManager textManager;
@@ -43,7 +42,6 @@ public class DradavanCharacterSkinList : MonoBehaviour
   private int nextId;
 
   public bool isShowing { get; private set; }
-  // Result }
 
   public void Init(DradavanFriendsScene parent, GameAssetBundleManager assetBundleManager, GameTextManager textManager)
   {
@@ -79,7 +77,7 @@ public class DradavanCharacterSkinList : MonoBehaviour
     int index = 0;
 
     int[] haveSeriesList = seriesJSON.response.series_list.Where(series => series.is_have > 0)
-                                                          .Select(list => list.series_id)
+                                                          .Select(series => series.series_id)
                                                           .ToArray();
 
     index = Array.IndexOf(haveSeriesList, listJSON.response.series_id);

@@ -37,7 +37,7 @@ public class GardenLayer : MonoBehaviour
 		selectedSpriteLayer.CameraTarget = mainCamera;
 		spriteList = new List<IGardenSprite>();
 		canvas.sortingOrder = -30;
-		((Component)spriteLayer).GetComponent<MeshRenderer>().sortingOrder = -20;
+		spriteLayer.GetComponent<MeshRenderer>().sortingOrder = -20;
 		selectedBackgroundLayer.sortingOrder = -10;
 		selectedUILayer.sortingOrder = -10;
 	}
@@ -50,13 +50,13 @@ public class GardenLayer : MonoBehaviour
 
 	private void UpdateSpriteVisibility()
 	{
-		Collider[] array = Physics.OverlapBox(Vector3.zero, new Vector3(mainCamera.orthographicSize * mainCamera.aspect + VisibilityBoxOffset.x, mainCamera.orthographicSize + VisibilityBoxOffset.y, VisibilityBoxOffset.z));
-		for (int i = 0; i < array.Length; i++)
+		Collider[] colliders = Physics.OverlapBox(Vector3.zero, new Vector3(mainCamera.orthographicSize * mainCamera.aspect + VisibilityBoxOffset.x, mainCamera.orthographicSize + VisibilityBoxOffset.y, VisibilityBoxOffset.z));
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Script_SpriteStudio_Collider script_SpriteStudio_Collider = ((Component)array[i]).gameObject.GetComponent<Script_SpriteStudio_Collider>();
-			if (script_SpriteStudio_Collider != null)
+			Script_SpriteStudio_Collider spriteCollider = colliders[i].gameObject.GetComponent<Script_SpriteStudio_Collider>();
+			if (spriteCollider != null)
 			{
-				((Component)((Component)script_SpriteStudio_Collider.InstanceRoot).transform.parent).GetComponent<IGardenSprite>().SetVisibleFlag();
+				spriteCollider.InstanceRoot.transform.parent.GetComponent<IGardenSprite>().SetVisibleFlag();
 			}
 		}
 		for (int j = 0; j < spriteList.Count; j++)
@@ -69,22 +69,22 @@ public class GardenLayer : MonoBehaviour
 	{
 		for (int i = 1; i < spriteList.Count; i++)
 		{
-			IGardenSprite gardenSprite = spriteList[i];
-			if (CompareSprite(spriteList[i - 1], gardenSprite) > 0)
+			IGardenSprite sprite = spriteList[i];
+			if (CompareSprite(spriteList[i - 1], sprite) > 0)
 			{
-				spriteList.Remove(gardenSprite);
-				int num = i - 1;
-				while (num > 0 && CompareSprite(spriteList[num - 1], gardenSprite) > 0)
+				spriteList.Remove(sprite);
+				int index = i - 1;
+				while (index > 0 && CompareSprite(spriteList[index - 1], sprite) > 0)
 				{
-					num--;
+					index--;
 				}
-				spriteList.Insert(num, gardenSprite);
+				spriteList.Insert(index, sprite);
 			}
 		}
 		for (int j = 0; j < spriteList.Count; j++)
 		{
 			Transform transform = spriteList[j].transform;
-			if ((float)j != transform.localPosition.z)
+			if (j != transform.localPosition.z)
 			{
 				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, j);
 			}
@@ -93,20 +93,20 @@ public class GardenLayer : MonoBehaviour
 
 	private int CompareSprite(IGardenSprite source, IGardenSprite target)
 	{
-		GardenCell closestCellFrom = source.GetClosestCellFrom(target);
-		GardenCell closestCellFrom2 = target.GetClosestCellFrom(source);
-		int num = closestCellFrom2.column - closestCellFrom.column + (closestCellFrom2.row - closestCellFrom.row);
-		if (num != 0)
+		GardenCell sourceCell = source.GetClosestCellFrom(target);
+		GardenCell targetCell = target.GetClosestCellFrom(source);
+		int difference = targetCell.column - sourceCell.column + (targetCell.row - sourceCell.row);
+		if (difference != 0)
 		{
-			return num;
+			return difference;
 		}
-		num = target.renderingPriority - source.renderingPriority;
-		if (num != 0)
+		difference = target.renderingPriority - source.renderingPriority;
+		if (difference != 0)
 		{
-			return num;
+			return difference;
 		}
-		Vector3 vector = target.transform.localPosition - source.transform.localPosition;
-		if (!(vector.x - vector.y > 0f))
+		Vector3 delta = target.transform.localPosition - source.transform.localPosition;
+		if (!(delta.x - delta.y > 0f))
 		{
 			return -1;
 		}
@@ -115,8 +115,8 @@ public class GardenLayer : MonoBehaviour
 
 	public void SetSelectedHeight(int height)
 	{
-		((Component)selectedImageLayer).transform.localPosition = new Vector3(0f, height, 0f);
-		((Component)selectedSpriteLayer).transform.localPosition = new Vector3(0f, height, 0f);
+		selectedImageLayer.transform.localPosition = new Vector3(0f, height, 0f);
+		selectedSpriteLayer.transform.localPosition = new Vector3(0f, height, 0f);
 	}
 
 	public void AddToImageLayer(IGardenImage image)
@@ -126,19 +126,19 @@ public class GardenLayer : MonoBehaviour
 
 	public void AddToSpriteLayer(IGardenSprite sprite)
 	{
-		sprite.transform.SetParent(((Component)spriteLayer).transform, worldPositionStays: false);
+		sprite.transform.SetParent(spriteLayer.transform, worldPositionStays: false);
 		sprite.SetDrawManager(spriteLayer);
 		spriteList.Insert(0, sprite);
 	}
 
 	public void AddToSelectedImageLayer(IGardenImage image)
 	{
-		image.transform.SetParent(((Component)selectedImageLayer).transform, worldPositionStays: false);
+		image.transform.SetParent(selectedImageLayer.transform, worldPositionStays: false);
 	}
 
 	public void AddToSelectedSpriteLayer(IGardenSprite sprite)
 	{
-		sprite.transform.SetParent(((Component)selectedSpriteLayer).transform, worldPositionStays: false);
+		sprite.transform.SetParent(selectedSpriteLayer.transform, worldPositionStays: false);
 		sprite.SetDrawManager(selectedSpriteLayer);
 		spriteList.Remove(sprite);
 	}
