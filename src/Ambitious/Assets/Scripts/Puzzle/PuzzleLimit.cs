@@ -38,10 +38,10 @@ public abstract class IPuzzleLimit
         }
         protected set
         {
-            int num = Mathf.FloorToInt(_value);
+            int oldCount = Mathf.FloorToInt(_value);
             _value = value;
-            int num2 = Mathf.FloorToInt(_value);
-            if (num2 != num)
+            int newCount = Mathf.FloorToInt(_value);
+            if (newCount != oldCount)
             {
                 onChanged.Invoke(this);
             }

@@ -40,16 +40,16 @@ public abstract class IPuzzleMission
     }
     protected void OnChanged()
     {
-        bool flag = true;
+        bool allComplete = true;
         for (int i = 0; i < targetList.Count; i++)
         {
             if (targetList[i].isComplete == false)
             {
-                flag = false;
+                allComplete = false;
                 break;
             }
         }
-        isClear = flag && score.stars >= 1;
-        isComplete = flag && score.stars >= 1;
+        isClear = allComplete && score.stars >= 1;
+        isComplete = allComplete && score.stars >= 1;
     }
 }

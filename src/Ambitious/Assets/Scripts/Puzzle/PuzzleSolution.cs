@@ -111,16 +111,16 @@ public class PuzzleSolution
         isLShaped = isLShaped || target.isLShaped;
         if (!isLShaped && horizontalCount >= 3 && verticalCount >= 3)
         {
-            PuzzlePiece[] array = pieceSet.ToArray();
-            int num = horizontalCount + verticalCount - 2;
-            for (int i = 0; i < array.Length; i++)
+            PuzzlePiece[] pieces = pieceSet.ToArray();
+            int lShapeDistance = horizontalCount + verticalCount - 2;
+            for (int i = 0; i < pieces.Length; i++)
             {
-                for (int j = i + 1; j < array.Length; j++)
+                for (int j = i + 1; j < pieces.Length; j++)
                 {
-                    PuzzlePiece puzzlePiece = array[i];
-                    PuzzlePiece puzzlePiece2 = array[j];
-                    int num2 = Mathf.Abs(puzzlePiece.column - puzzlePiece2.column) + Mathf.Abs(puzzlePiece.row - puzzlePiece2.row);
-                    if (num2 >= num)
+                    PuzzlePiece piece1 = pieces[i];
+                    PuzzlePiece piece2 = pieces[j];
+                    int distance = Mathf.Abs(piece1.column - piece2.column) + Mathf.Abs(piece1.row - piece2.row);
+                    if (distance >= lShapeDistance)
                     {
                         isLShaped = true;
                         return true;

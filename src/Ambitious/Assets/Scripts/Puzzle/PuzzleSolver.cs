@@ -13,197 +13,197 @@ public class PuzzleSolver
     {
         int column = cell.column;
         int row = cell.row;
-        PuzzleSolution puzzleSolution = new PuzzleSolution(grid[column, row]);
-        PuzzleSolution puzzleSolution2 = new PuzzleSolution(grid[column, row]);
-        PuzzleSolution puzzleSolution3 = new PuzzleSolution(grid[column, row]);
-        PuzzleSolution puzzleSolution4 = new PuzzleSolution(grid[column, row]);
-        PuzzleSolution puzzleSolution5 = new PuzzleSolution(grid[column, row]);
+        PuzzleSolution solution = new PuzzleSolution(grid[column, row]);
+        PuzzleSolution leftFirstSolution = new PuzzleSolution(grid[column, row]);
+        PuzzleSolution rightFirstSolution = new PuzzleSolution(grid[column, row]);
+        PuzzleSolution upFirstSolution = new PuzzleSolution(grid[column, row]);
+        PuzzleSolution downFirstSolution = new PuzzleSolution(grid[column, row]);
         for (int i = column - 1; i >= 0; i--)
         {
-            if (!puzzleSolution2.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
+            if (!leftFirstSolution.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
             {
                 break;
             }
         }
         for (int i = column + 1; i < 8; i++)
         {
-            if (!puzzleSolution2.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
+            if (!leftFirstSolution.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
             {
                 break;
             }
         }
         for (int i = column + 1; i < 8; i++)
         {
-            if (!puzzleSolution3.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
+            if (!rightFirstSolution.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
             {
                 break;
             }
         }
         for (int i = column - 1; i >= 0; i--)
         {
-            if (!puzzleSolution3.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
+            if (!rightFirstSolution.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
             {
                 break;
             }
         }
         for (int i = row - 1; i >= 0; i--)
         {
-            if (!puzzleSolution4.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
+            if (!upFirstSolution.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
             {
                 break;
             }
         }
         for (int i = row + 1; i < 9; i++)
         {
-            if (!puzzleSolution4.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
+            if (!upFirstSolution.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
             {
                 break;
             }
         }
         for (int i = row + 1; i < 9; i++)
         {
-            if (!puzzleSolution5.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
+            if (!downFirstSolution.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
             {
                 break;
             }
         }
         for (int i = row - 1; i >= 0; i--)
         {
-            if (!puzzleSolution5.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
+            if (!downFirstSolution.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
             {
                 break;
             }
         }
-        if (puzzleSolution2.horizontalCount >= 3)
+        if (leftFirstSolution.horizontalCount >= 3)
         {
-            puzzleSolution.TryMerge(puzzleSolution2);
+            solution.TryMerge(leftFirstSolution);
         }
-        if (puzzleSolution3.horizontalCount >= 3)
+        if (rightFirstSolution.horizontalCount >= 3)
         {
-            puzzleSolution.TryMerge(puzzleSolution3);
+            solution.TryMerge(rightFirstSolution);
         }
-        if (puzzleSolution4.verticalCount >= 3)
+        if (upFirstSolution.verticalCount >= 3)
         {
-            puzzleSolution.TryMerge(puzzleSolution4);
+            solution.TryMerge(upFirstSolution);
         }
-        if (puzzleSolution5.verticalCount >= 3)
+        if (downFirstSolution.verticalCount >= 3)
         {
-            puzzleSolution.TryMerge(puzzleSolution5);
+            solution.TryMerge(downFirstSolution);
         }
         if (column > 0 && row > 0)
         {
-            PuzzleSolution puzzleSolution6 = new PuzzleSolution(grid[column, row]);
-            puzzleSolution6.TryMatch(grid[column - 1, row - 1], PuzzleSolution.Type.Square, true);
-            puzzleSolution6.TryMatch(grid[column, row - 1], PuzzleSolution.Type.Square, true);
-            puzzleSolution6.TryMatch(grid[column - 1, row], PuzzleSolution.Type.Square, true);
-            if (puzzleSolution6.squareCount == 4)
+            PuzzleSolution upperLeftSquare = new PuzzleSolution(grid[column, row]);
+            upperLeftSquare.TryMatch(grid[column - 1, row - 1], PuzzleSolution.Type.Square, true);
+            upperLeftSquare.TryMatch(grid[column, row - 1], PuzzleSolution.Type.Square, true);
+            upperLeftSquare.TryMatch(grid[column - 1, row], PuzzleSolution.Type.Square, true);
+            if (upperLeftSquare.squareCount == 4)
             {
-                puzzleSolution.TryMerge(puzzleSolution6);
+                solution.TryMerge(upperLeftSquare);
             }
         }
         if (column < 7 && row > 0)
         {
-            PuzzleSolution puzzleSolution7 = new PuzzleSolution(grid[column, row]);
-            puzzleSolution7.TryMatch(grid[column, row - 1], PuzzleSolution.Type.Square, true);
-            puzzleSolution7.TryMatch(grid[column + 1, row - 1], PuzzleSolution.Type.Square, true);
-            puzzleSolution7.TryMatch(grid[column + 1, row], PuzzleSolution.Type.Square, true);
-            if (puzzleSolution7.squareCount == 4)
+            PuzzleSolution upperRightSquare = new PuzzleSolution(grid[column, row]);
+            upperRightSquare.TryMatch(grid[column, row - 1], PuzzleSolution.Type.Square, true);
+            upperRightSquare.TryMatch(grid[column + 1, row - 1], PuzzleSolution.Type.Square, true);
+            upperRightSquare.TryMatch(grid[column + 1, row], PuzzleSolution.Type.Square, true);
+            if (upperRightSquare.squareCount == 4)
             {
-                puzzleSolution.TryMerge(puzzleSolution7);
+                solution.TryMerge(upperRightSquare);
             }
         }
         if (column > 0 && row < 8)
         {
-            PuzzleSolution puzzleSolution8 = new PuzzleSolution(grid[column, row]);
-            puzzleSolution8.TryMatch(grid[column - 1, row], PuzzleSolution.Type.Square, true);
-            puzzleSolution8.TryMatch(grid[column - 1, row + 1], PuzzleSolution.Type.Square, true);
-            puzzleSolution8.TryMatch(grid[column, row + 1], PuzzleSolution.Type.Square, true);
-            if (puzzleSolution8.squareCount == 4)
+            PuzzleSolution lowerLeftSquare = new PuzzleSolution(grid[column, row]);
+            lowerLeftSquare.TryMatch(grid[column - 1, row], PuzzleSolution.Type.Square, true);
+            lowerLeftSquare.TryMatch(grid[column - 1, row + 1], PuzzleSolution.Type.Square, true);
+            lowerLeftSquare.TryMatch(grid[column, row + 1], PuzzleSolution.Type.Square, true);
+            if (lowerLeftSquare.squareCount == 4)
             {
-                puzzleSolution.TryMerge(puzzleSolution8);
+                solution.TryMerge(lowerLeftSquare);
             }
         }
         if (column < 7 && row < 8)
         {
-            PuzzleSolution puzzleSolution9 = new PuzzleSolution(grid[column, row]);
-            puzzleSolution9.TryMatch(grid[column + 1, row], PuzzleSolution.Type.Square, true);
-            puzzleSolution9.TryMatch(grid[column, row + 1], PuzzleSolution.Type.Square, true);
-            puzzleSolution9.TryMatch(grid[column + 1, row + 1], PuzzleSolution.Type.Square, true);
-            if (puzzleSolution9.squareCount == 4)
+            PuzzleSolution lowerRightSquare = new PuzzleSolution(grid[column, row]);
+            lowerRightSquare.TryMatch(grid[column + 1, row], PuzzleSolution.Type.Square, true);
+            lowerRightSquare.TryMatch(grid[column, row + 1], PuzzleSolution.Type.Square, true);
+            lowerRightSquare.TryMatch(grid[column + 1, row + 1], PuzzleSolution.Type.Square, true);
+            if (lowerRightSquare.squareCount == 4)
             {
-                puzzleSolution.TryMerge(puzzleSolution9);
+                solution.TryMerge(lowerRightSquare);
             }
         }
-        return puzzleSolution;
+        return solution;
     }
     public PuzzleSolution[] SolveAll()
     {
         List<PuzzleSolution> list = new List<PuzzleSolution>();
         for (int i = 0; i < 9; i++)
         {
-            PuzzleSolution puzzleSolution = new PuzzleSolution(grid[0, i]);
+            PuzzleSolution horizontalSolution = new PuzzleSolution(grid[0, i]);
             for (int j = 1; j < 8; j++)
             {
-                if (!puzzleSolution.TryMatch(grid[j, i], PuzzleSolution.Type.Horizontal, false))
+                if (!horizontalSolution.TryMatch(grid[j, i], PuzzleSolution.Type.Horizontal, false))
                 {
-                    if (puzzleSolution.horizontalCount >= 3)
+                    if (horizontalSolution.horizontalCount >= 3)
                     {
-                        AddToSolutionList(list, puzzleSolution);
+                        AddToSolutionList(list, horizontalSolution);
                     }
-                    puzzleSolution = new PuzzleSolution(grid[j, i]);
+                    horizontalSolution = new PuzzleSolution(grid[j, i]);
                 }
             }
-            if (puzzleSolution.horizontalCount >= 3)
+            if (horizontalSolution.horizontalCount >= 3)
             {
-                AddToSolutionList(list, puzzleSolution);
+                AddToSolutionList(list, horizontalSolution);
             }
         }
         for (int k = 0; k < 8; k++)
         {
-            PuzzleSolution puzzleSolution2 = new PuzzleSolution(grid[k, 0]);
+            PuzzleSolution verticalSolution = new PuzzleSolution(grid[k, 0]);
             for (int l = 1; l < 9; l++)
             {
-                if (!puzzleSolution2.TryMatch(grid[k, l], PuzzleSolution.Type.Vertical, false))
+                if (!verticalSolution.TryMatch(grid[k, l], PuzzleSolution.Type.Vertical, false))
                 {
-                    if (puzzleSolution2.verticalCount >= 3)
+                    if (verticalSolution.verticalCount >= 3)
                     {
-                        AddToSolutionList(list, puzzleSolution2);
+                        AddToSolutionList(list, verticalSolution);
                     }
-                    puzzleSolution2 = new PuzzleSolution(grid[k, l]);
+                    verticalSolution = new PuzzleSolution(grid[k, l]);
                 }
             }
-            if (puzzleSolution2.verticalCount >= 3)
+            if (verticalSolution.verticalCount >= 3)
             {
-                AddToSolutionList(list, puzzleSolution2);
+                AddToSolutionList(list, verticalSolution);
             }
         }
         for (int m = 0; m < 8; m++)
         {
             for (int n = 0; n < 7; n++)
             {
-                PuzzleSolution puzzleSolution3 = new PuzzleSolution(grid[n, m]);
-                puzzleSolution3.TryMatch(grid[n + 1, m], PuzzleSolution.Type.Square, false);
-                puzzleSolution3.TryMatch(grid[n, m + 1], PuzzleSolution.Type.Square, false);
-                puzzleSolution3.TryMatch(grid[n + 1, m + 1], PuzzleSolution.Type.Square, false);
-                if (puzzleSolution3.squareCount == 4)
+                PuzzleSolution squareSolution = new PuzzleSolution(grid[n, m]);
+                squareSolution.TryMatch(grid[n + 1, m], PuzzleSolution.Type.Square, false);
+                squareSolution.TryMatch(grid[n, m + 1], PuzzleSolution.Type.Square, false);
+                squareSolution.TryMatch(grid[n + 1, m + 1], PuzzleSolution.Type.Square, false);
+                if (squareSolution.squareCount == 4)
                 {
-                    AddToSolutionList(list, puzzleSolution3);
+                    AddToSolutionList(list, squareSolution);
                 }
             }
         }
-        for (int num = 0; num < 9; num++)
+        for (int row = 0; row < 9; row++)
         {
-            for (int num2 = 0; num2 < 8; num2++)
+            for (int column = 0; column < 8; column++)
             {
-                PuzzleCell puzzleCell = grid[num2, num];
-                if (puzzleCell.hasPiece)
+                PuzzleCell cell = grid[column, row];
+                if (cell.hasPiece)
                 {
-                    if (puzzleCell.piece.color == PuzzleColorType.Rainbow)
+                    if (cell.piece.color == PuzzleColorType.Rainbow)
                     {
-                        PuzzleSolution puzzleSolution4 = Solve(puzzleCell);
-                        if (puzzleSolution4.horizontalCount >= 3 || puzzleSolution4.verticalCount >= 3 || puzzleSolution4.squareCount >= 4)
+                        PuzzleSolution rainbowSolution = Solve(cell);
+                        if (rainbowSolution.horizontalCount >= 3 || rainbowSolution.verticalCount >= 3 || rainbowSolution.squareCount >= 4)
                         {
-                            AddToSolutionList(list, puzzleSolution4);
+                            AddToSolutionList(list, rainbowSolution);
                         }
                     }
                 }
@@ -229,37 +229,37 @@ public class PuzzleSolver
         {
             for (int j = 0; j < 8; j++)
             {
-                PuzzleCell puzzleCell = grid[j, i];
-                List<PuzzleCell> list2 = new List<PuzzleCell>();
+                PuzzleCell cell = grid[j, i];
+                List<PuzzleCell> neighborList = new List<PuzzleCell>();
                 if (j + 1 < 8)
                 {
-                    list2.Add(grid[j + 1, i]);
+                    neighborList.Add(grid[j + 1, i]);
                 }
                 if (i + 1 < 9)
                 {
-                    list2.Add(grid[j, i + 1]);
+                    neighborList.Add(grid[j, i + 1]);
                 }
-                if (list2.Count == 0)
+                if (neighborList.Count == 0)
                 {
                     continue;
                 }
                 bool found = false;
-                if (!puzzleCell.hasIvy && puzzleCell.hasPiece)
+                if (!cell.hasIvy && cell.hasPiece)
                 {
-                    for (int k = 0; k < list2.Count; k++)
+                    for (int k = 0; k < neighborList.Count; k++)
                     {
-                        PuzzleCell puzzleCell2 = list2[k];
-                        if (!puzzleCell2.hasIvy && puzzleCell2.hasPiece && !grid.wallList.HasWallBetween(puzzleCell, puzzleCell2))
+                        PuzzleCell neighbor = neighborList[k];
+                        if (!neighbor.hasIvy && neighbor.hasPiece && !grid.wallList.HasWallBetween(cell, neighbor))
                         {
-                            if (puzzleCell.piece.type == PuzzlePieceType.Crystal && puzzleCell2.piece.type == PuzzlePieceType.Crystal ||
-                                puzzleCell.piece.type == PuzzlePieceType.Normal && puzzleCell2.piece.crystalType == PuzzleCrystalType.Magical ||
-                                puzzleCell.piece.crystalType == PuzzleCrystalType.Magical && puzzleCell2.piece.type == PuzzlePieceType.Normal)
+                            if (cell.piece.type == PuzzlePieceType.Crystal && neighbor.piece.type == PuzzlePieceType.Crystal ||
+                                cell.piece.type == PuzzlePieceType.Normal && neighbor.piece.crystalType == PuzzleCrystalType.Magical ||
+                                cell.piece.crystalType == PuzzleCrystalType.Magical && neighbor.piece.type == PuzzlePieceType.Normal)
                             {
                                 list.Add(new PuzzleHint
                                 {
-                                    source = puzzleCell.piece,
-                                    target = puzzleCell2.piece,
-                                    solution = new PuzzleSolution(puzzleCell.piece, puzzleCell2.piece)
+                                    source = cell.piece,
+                                    target = neighbor.piece,
+                                    solution = new PuzzleSolution(cell.piece, neighbor.piece)
                                 });
                                 found = true;
                                 break;
@@ -271,37 +271,37 @@ public class PuzzleSolver
                 {
                     continue;
                 }
-                for (int l = 0; l < list2.Count; l++)
+                for (int l = 0; l < neighborList.Count; l++)
                 {
-                    PuzzleCell puzzleCell3 = list2[l];
-                    if (!grid.CanSwap(puzzleCell, puzzleCell3))
+                    PuzzleCell neighbor = neighborList[l];
+                    if (!grid.CanSwap(cell, neighbor))
                     {
                         continue;
                     }
-                    PuzzlePiece piece = puzzleCell.piece;
-                    PuzzlePiece piece2 = list2[l].piece;
-                    puzzleCell.piece = piece2;
-                    puzzleCell3.piece = piece;
-                    PuzzleSolution puzzleSolution = Solve(puzzleCell);
-                    PuzzleSolution puzzleSolution2 = Solve(puzzleCell3);
-                    puzzleCell.piece = piece;
-                    puzzleCell3.piece = piece2;
-                    if (puzzleSolution.isMatching)
+                    PuzzlePiece piece = cell.piece;
+                    PuzzlePiece neighborPiece = neighborList[l].piece;
+                    cell.piece = neighborPiece;
+                    neighbor.piece = piece;
+                    PuzzleSolution solution = Solve(cell);
+                    PuzzleSolution neighborSolution = Solve(neighbor);
+                    cell.piece = piece;
+                    neighbor.piece = neighborPiece;
+                    if (solution.isMatching)
                     {
                         list.Add(new PuzzleHint
                         {
                             source = piece,
-                            target = piece2,
-                            solution = puzzleSolution
+                            target = neighborPiece,
+                            solution = solution
                         });
                     }
-                    if (puzzleSolution2.isMatching)
+                    if (neighborSolution.isMatching)
                     {
                         list.Add(new PuzzleHint
                         {
                             source = piece,
-                            target = piece2,
-                            solution = puzzleSolution2
+                            target = neighborPiece,
+                            solution = neighborSolution
                         });
                     }
                 }

@@ -55,9 +55,9 @@ public class PuzzleWallList : MonoBehaviour
         {
             verticalWallList[y, x] = true;
         }
-        GameObject gameObject = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
-        gameObject.transform.SetParent(parent, false);
-        gameObject.transform.localPosition = new Vector3((x - 4f) * 90f, -((y - 4.5f) * 90f + 45f), 5000 - (teleportable ? 1 : 0));
+        GameObject wall = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
+        wall.transform.SetParent(parent, false);
+        wall.transform.localPosition = new Vector3((x - 4f) * 90f, -((y - 4.5f) * 90f + 45f), 5000 - (teleportable ? 1 : 0));
     }
     private void CreateHorizontalWall(int x, int y, bool teleportable)
     {
@@ -65,10 +65,10 @@ public class PuzzleWallList : MonoBehaviour
         {
             horizontalWallList[y, x] = true;
         }
-        GameObject gameObject = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
-        gameObject.transform.SetParent(parent, false);
-        gameObject.transform.localPosition = new Vector3((x - 4f) * 90f + 45f, -((y - 4.5f) * 90f), 5000 - (teleportable ? 1 : 0));
-        gameObject.transform.Rotate(0f, 0f, 90f);
+        GameObject wall = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
+        wall.transform.SetParent(parent, false);
+        wall.transform.localPosition = new Vector3((x - 4f) * 90f + 45f, -((y - 4.5f) * 90f), 5000 - (teleportable ? 1 : 0));
+        wall.transform.Rotate(0f, 0f, 90f);
     }
     public bool HasWallBetween(PuzzleCell cell1, PuzzleCell cell2)
     {

@@ -7,18 +7,18 @@ public class GlassMission : IPuzzleMission
         : base(score)
     {
         type = PuzzleMissionType.Glass;
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < 9; i++)
         {
             for (int j = 0; j < 8; j++)
             {
                 if (grid[j, i].hasGlass)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Glass, num));
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Glass, count));
         eventManager.cell.onRemoveGlass.AddListener(OnRemoveGlass);
     }
     private void OnRemoveGlass(PuzzleCell cell)

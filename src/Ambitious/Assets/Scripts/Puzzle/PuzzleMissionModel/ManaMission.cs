@@ -7,7 +7,7 @@ public class ManaMission : IPuzzleMission
         : base(score)
     {
         type = PuzzleMissionType.Mana;
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < 9; i++)
         {
             for (int j = 0; j < 8; j++)
@@ -15,11 +15,11 @@ public class ManaMission : IPuzzleMission
                 PuzzleCell puzzleCell = grid[j, i];
                 if (puzzleCell.exists && puzzleCell.hasMana == false)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Mana, num));
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Mana, count));
         eventManager.cell.onSpreadMana.AddListener(OnSpreadMana);
     }
     private void OnSpreadMana(PuzzleCell cell)

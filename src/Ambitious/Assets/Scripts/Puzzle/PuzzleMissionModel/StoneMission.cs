@@ -7,7 +7,7 @@ public class StoneMission : IPuzzleMission
         : base(score)
     {
         type = PuzzleMissionType.Stone;
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < 9; i++)
         {
             for (int j = 0; j < 8; j++)
@@ -15,11 +15,11 @@ public class StoneMission : IPuzzleMission
                 PuzzleCell puzzleCell = grid[j, i];
                 if (puzzleCell.hasPiece && puzzleCell.piece.obstacleType == PuzzleObstacleType.Stone)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Stone, num));
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Stone, count));
         eventManager.piece.onRemove.AddListener(OnRemovePiece);
     }
     private void OnRemovePiece(PuzzlePiece piece)

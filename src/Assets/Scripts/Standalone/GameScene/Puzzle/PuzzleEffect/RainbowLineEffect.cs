@@ -14,8 +14,8 @@ public class RainbowLineEffect : IPuzzleEffect
     {
         root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, 3000);
         root.transform.rotation = Quaternion.identity;
-        float a = Vector2.Distance(from.localPosition, to.localPosition)/128f;
-        root.transform.localScale = new Vector3(a, a, 1f);
+        float scale = Vector2.Distance(from.localPosition, to.localPosition)/128f;
+        root.transform.localScale = new Vector3(scale, scale, 1f);
         root.transform.Rotate(0, 0, (Mathf.Atan2(to.localPosition.y - from.localPosition.y, to.localPosition.x - from.localPosition.x) * Mathf.Rad2Deg) - 45f);
         root.AnimationPlay(root.IndexGetAnimation("line"));
         root.gameObject.SetActive(true);
