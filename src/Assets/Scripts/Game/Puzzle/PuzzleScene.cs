@@ -164,7 +164,7 @@ public class PuzzleScene : IGameScene
         //チュートリアル実行
         if (gameManager.saveData.TutorialPuzzle == 0)
         {
-            GameObject go = (GameObject)Instantiate(tutorialManager);
+            GameObject go = Instantiate(tutorialManager);
             var manager = go.GetComponent<TutorialManager>();
             yield return manager.Init(4, gameManager, null);
         }

@@ -79,8 +79,8 @@ public class PuzzleContinueModal : IModal
 
     public IEnumerator OnClickPlusBtnInternal()//黒塗り＋ボタン
     {
-        GameObject _obj = Instantiate(stoneShopModalPrefab) as GameObject;
-        yield return _obj.GetComponent<StoneShopModal>().Open( parent, gameManager );
+        GameObject modalObject = Instantiate(stoneShopModalPrefab);
+        yield return modalObject.GetComponent<StoneShopModal>().Open( parent, gameManager );
     }
 
     public void OnClickCancelBtn()
@@ -96,8 +96,8 @@ public class PuzzleContinueModal : IModal
 
     public IEnumerator OnClickWatchBtnInternal()
     {
-        GameObject _obj = Instantiate(confirmWatchModalPrefab) as GameObject;
-        yield return _obj.GetComponent<PuzzleConfirmWatchModal>().Open(parent, gameManager, this);
+        GameObject modalObject = Instantiate(confirmWatchModalPrefab);
+        yield return modalObject.GetComponent<PuzzleConfirmWatchModal>().Open(parent, gameManager, this);
     }
 
     public void OnClickContinueBtn()

@@ -25,7 +25,7 @@ public class PuzzleLayer : MonoBehaviour
     protected void Start() 
     {
         float SCALE_X = 0.86f;
-		float rate = (1280 / 810.0f ) * ((float)Screen.width / (float)Screen.height); 
+		float rate = (1280 / 810.0f ) * ((float)Screen.width / Screen.height); 
 		float scale = Mathf.Min( SCALE_X, rate );
 
         gridCanvas.transform.localScale = new Vector3( scale, scale ,1 );

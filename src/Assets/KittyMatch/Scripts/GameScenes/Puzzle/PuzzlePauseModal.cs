@@ -47,6 +47,6 @@ public class PuzzlePauseModal : IModal
 
     private IEnumerator OnClickGiveButtonInternal()
     {       
-        yield return ((GameObject)Instantiate(giveupModalPrefab)).GetComponent<PuzzleGiveupModal>().Open(parent, gameManager, stageId, areaId, mapType);
+        yield return Instantiate(giveupModalPrefab).GetComponent<PuzzleGiveupModal>().Open(parent, gameManager, stageId, areaId, mapType);
     }
 }

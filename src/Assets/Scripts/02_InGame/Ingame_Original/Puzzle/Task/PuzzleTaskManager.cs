@@ -131,8 +131,6 @@ public class PuzzleTaskManager
         {
             for (int column = 0; column < 8; column++)
             {
-                PuzzleCell cell = this.grid[column, row];
-
                 this.routeMap[row, column] = false;
             }
         }
