@@ -25,14 +25,14 @@ public class PuzzleSolver
                 break;
             }
         }
-        for (int i = column + 1; i < 8; i++)
+        for (int i = column + 1; i < PuzzleGrid.Width; i++)
         {
             if (!leftFirstSolution.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
             {
                 break;
             }
         }
-        for (int i = column + 1; i < 8; i++)
+        for (int i = column + 1; i < PuzzleGrid.Width; i++)
         {
             if (!rightFirstSolution.TryMatch(grid[i, row], PuzzleSolution.Type.Horizontal, true))
             {
@@ -53,14 +53,14 @@ public class PuzzleSolver
                 break;
             }
         }
-        for (int i = row + 1; i < 9; i++)
+        for (int i = row + 1; i < PuzzleGrid.Height; i++)
         {
             if (!upFirstSolution.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
             {
                 break;
             }
         }
-        for (int i = row + 1; i < 9; i++)
+        for (int i = row + 1; i < PuzzleGrid.Height; i++)
         {
             if (!downFirstSolution.TryMatch(grid[column, i], PuzzleSolution.Type.Vertical, true))
             {
@@ -139,10 +139,10 @@ public class PuzzleSolver
     public PuzzleSolution[] SolveAll()
     {
         List<PuzzleSolution> list = new List<PuzzleSolution>();
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < PuzzleGrid.Height; i++)
         {
             PuzzleSolution horizontalSolution = new PuzzleSolution(grid[0, i]);
-            for (int j = 1; j < 8; j++)
+            for (int j = 1; j < PuzzleGrid.Width; j++)
             {
                 if (!horizontalSolution.TryMatch(grid[j, i], PuzzleSolution.Type.Horizontal, false))
                 {
@@ -158,10 +158,10 @@ public class PuzzleSolver
                 AddToSolutionList(list, horizontalSolution);
             }
         }
-        for (int k = 0; k < 8; k++)
+        for (int k = 0; k < PuzzleGrid.Width; k++)
         {
             PuzzleSolution verticalSolution = new PuzzleSolution(grid[k, 0]);
-            for (int l = 1; l < 9; l++)
+            for (int l = 1; l < PuzzleGrid.Height; l++)
             {
                 if (!verticalSolution.TryMatch(grid[k, l], PuzzleSolution.Type.Vertical, false))
                 {
@@ -191,9 +191,9 @@ public class PuzzleSolver
                 }
             }
         }
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = grid[column, row];
                 if (cell.hasPiece)
@@ -225,17 +225,17 @@ public class PuzzleSolver
     public PuzzleHint Hint()
     {
         List<PuzzleHint> list = new List<PuzzleHint>();
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < PuzzleGrid.Height; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < PuzzleGrid.Width; j++)
             {
                 PuzzleCell cell = grid[j, i];
                 List<PuzzleCell> neighborList = new List<PuzzleCell>();
-                if (j + 1 < 8)
+                if (j + 1 < PuzzleGrid.Width)
                 {
                     neighborList.Add(grid[j + 1, i]);
                 }
-                if (i + 1 < 9)
+                if (i + 1 < PuzzleGrid.Height)
                 {
                     neighborList.Add(grid[j, i + 1]);
                 }

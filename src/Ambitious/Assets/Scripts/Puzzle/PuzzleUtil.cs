@@ -4,7 +4,7 @@ public static class PuzzleUtil
 {
     public static Vector2 GridToLocal(int column, int row)
     {
-        return new Vector2((column - 4f + 0.5f) * 90f, -(row - 4.5f + 0.5f) * 90f);
+        return new Vector2((column - PuzzleGrid.HalfWidth + 0.5f) * PuzzleCell.Size, -(row - PuzzleGrid.HalfHeight + 0.5f) * PuzzleCell.Size);
     }
     public static Vector2 WorldToRect(Vector3 worldPosition, RectTransform rectTransform)
     {

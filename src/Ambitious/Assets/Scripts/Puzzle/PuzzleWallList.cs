@@ -22,9 +22,9 @@ public class PuzzleWallList : MonoBehaviour
             PuzzleJSON.Position position = json.wall_horizontal[i];
             CreateHorizontalWall(position.x, 9 - position.y, false);
         }
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < PuzzleGrid.Height; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < PuzzleGrid.Width; j++)
             {
                 PuzzleCell puzzleCell = grid[j, i];
                 if (!puzzleCell.featherCollector)
@@ -57,7 +57,7 @@ public class PuzzleWallList : MonoBehaviour
         }
         GameObject wall = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
         wall.transform.SetParent(parent, false);
-        wall.transform.localPosition = new Vector3((x - 4f) * 90f, -((y - 4.5f) * 90f + 45f), 5000 - (teleportable ? 1 : 0));
+        wall.transform.localPosition = new Vector3((x - PuzzleGrid.HalfWidth) * PuzzleCell.Size, -((y - PuzzleGrid.HalfHeight) * PuzzleCell.Size + PuzzleCell.HalfSize), 5000 - (teleportable ? 1 : 0));
     }
     private void CreateHorizontalWall(int x, int y, bool teleportable)
     {
@@ -67,7 +67,7 @@ public class PuzzleWallList : MonoBehaviour
         }
         GameObject wall = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
         wall.transform.SetParent(parent, false);
-        wall.transform.localPosition = new Vector3((x - 4f) * 90f + 45f, -((y - 4.5f) * 90f), 5000 - (teleportable ? 1 : 0));
+        wall.transform.localPosition = new Vector3((x - PuzzleGrid.HalfWidth) * PuzzleCell.Size + PuzzleCell.HalfSize, -((y - PuzzleGrid.HalfHeight) * PuzzleCell.Size), 5000 - (teleportable ? 1 : 0));
         wall.transform.Rotate(0f, 0f, 90f);
     }
     public bool HasWallBetween(PuzzleCell cell1, PuzzleCell cell2)

@@ -62,7 +62,7 @@ public class AroundCrystalTask : IPuzzleTask
 
     private void AddToMarkList(int column, int row)
     {
-        if (column < 0 || 8 <= column || row < 0 || 9 <= row)
+        if (column < 0 || PuzzleGrid.Width <= column || row < 0 || PuzzleGrid.Height <= row)
         {
             return;
         }
@@ -148,7 +148,7 @@ public class CrossCrystalTask : IPuzzleTask
 
         if (horizontal)
         {
-            for (int c = 0; c < 8; c++)
+            for (int c = 0; c < PuzzleGrid.Width; c++)
             {
                 AddToMarkList(c, origin.row);
             }
@@ -159,7 +159,7 @@ public class CrossCrystalTask : IPuzzleTask
 
         if (vertical)
         {
-            for (int r = 0; r < 9; r++)
+            for (int r = 0; r < PuzzleGrid.Height; r++)
             {
                 AddToMarkList(origin.column, r);
             }
@@ -170,7 +170,7 @@ public class CrossCrystalTask : IPuzzleTask
 
         if (diagonal)
         {
-            for (int i = 0; i < Mathf.Max(8, 9); i++)
+            for (int i = 0; i < Mathf.Max(PuzzleGrid.Width, PuzzleGrid.Height); i++)
             {
                 AddToMarkList(origin.column - i, origin.row - i);
                 AddToMarkList(origin.column + i, origin.row - i);
@@ -188,7 +188,7 @@ public class CrossCrystalTask : IPuzzleTask
 
     private void AddToMarkList(int column, int row)
     {
-        if (column < 0 || 8 <= column || row < 0 || 9 <= row)
+        if (column < 0 || PuzzleGrid.Width <= column || row < 0 || PuzzleGrid.Height <= row)
         {
             return;
         }
@@ -291,7 +291,7 @@ public class LargeCrossCrystalTask : IPuzzleTask
 
         if (horizontal)
         {
-            for (int c = 0; c < 8; c++)
+            for (int c = 0; c < PuzzleGrid.Width; c++)
             {
                 AddToMarkList(c, origin.row - 1);
                 AddToMarkList(c, origin.row);
@@ -304,7 +304,7 @@ public class LargeCrossCrystalTask : IPuzzleTask
 
         if (vertical)
         {
-            for (int r = 0; r < 9; r++)
+            for (int r = 0; r < PuzzleGrid.Height; r++)
             {
                 AddToMarkList(origin.column - 1, r);
                 AddToMarkList(origin.column, r);
@@ -319,7 +319,7 @@ public class LargeCrossCrystalTask : IPuzzleTask
 
     private void AddToMarkList(int column, int row)
     {
-        if (column < 0 || 8 <= column || row < 0 || 9 <= row)
+        if (column < 0 || PuzzleGrid.Width <= column || row < 0 || PuzzleGrid.Height <= row)
         {
             return;
         }

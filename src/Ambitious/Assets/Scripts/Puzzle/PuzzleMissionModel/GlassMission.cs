@@ -8,9 +8,9 @@ public class GlassMission : IPuzzleMission
     {
         type = PuzzleMissionType.Glass;
         int count = 0;
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < PuzzleGrid.Height; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < PuzzleGrid.Width; j++)
             {
                 if (grid[j, i].hasGlass)
                 {

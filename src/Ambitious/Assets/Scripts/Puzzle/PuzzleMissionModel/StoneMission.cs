@@ -8,9 +8,9 @@ public class StoneMission : IPuzzleMission
     {
         type = PuzzleMissionType.Stone;
         int count = 0;
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < PuzzleGrid.Height; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < PuzzleGrid.Width; j++)
             {
                 PuzzleCell puzzleCell = grid[j, i];
                 if (puzzleCell.hasPiece && puzzleCell.piece.obstacleType == PuzzleObstacleType.Stone)

@@ -51,9 +51,9 @@ public abstract class IPuzzleTask
     {
         List<PuzzleCell> cellList = new List<PuzzleCell>();
 
-        for (int r = 0; r < 9; r++)
+        for (int r = 0; r < PuzzleGrid.Height; r++)
         {
-            for (int c = 0; c < 8; c++)
+            for (int c = 0; c < PuzzleGrid.Width; c++)
             {
                 PuzzleCell cell = grid[c, r];
 

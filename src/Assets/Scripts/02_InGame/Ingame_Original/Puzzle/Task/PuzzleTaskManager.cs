@@ -37,7 +37,7 @@ public class PuzzleTaskManager
         this.taskList = new List<IPuzzleTask>();
 
         this.solver = new PuzzleSolver(grid);
-        this.routeMap = new bool[9, 8];
+        this.routeMap = new bool[PuzzleGrid.Height, PuzzleGrid.Width];
 
         this.isPlaying = false;
 
@@ -97,9 +97,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -127,17 +127,17 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 this.routeMap[row, column] = false;
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -153,9 +153,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -166,9 +166,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -186,9 +186,9 @@ public class PuzzleTaskManager
 
         // End of Rearrange
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -200,9 +200,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -222,9 +222,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -232,9 +232,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -362,9 +362,9 @@ public class PuzzleTaskManager
 
     private bool IsGridStable()
     {
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -389,9 +389,9 @@ public class PuzzleTaskManager
 
         List<PuzzleCell> list = new List<PuzzleCell>();
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             

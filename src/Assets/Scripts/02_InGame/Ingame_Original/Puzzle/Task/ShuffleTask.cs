@@ -17,9 +17,9 @@ public class ShuffleTask : IPuzzleTask
         List<PuzzleCell> cellList = new List<PuzzleCell>();
         List<PuzzlePiece> pieceList = new List<PuzzlePiece>();
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
