@@ -271,25 +271,25 @@ public class PuzzleGrid : MonoBehaviour
                 switch (slot.chip)
                 {
                     case "VLineBomb":
-                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Vline, 10);
+                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Vline, PuzzleCrystalPower.Vline);
                         break;
                     case "HLineBomb":
-                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Hline, 10);
+                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Hline, PuzzleCrystalPower.Hline);
                         break;
                     case "CrossBomb":
-                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Cross, 30);
+                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Cross, PuzzleCrystalPower.Cross);
                         break;
                     case "SimpleBomb":
-                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Around, 20);
+                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Around, PuzzleCrystalPower.Around);
                         break;
                     case "Ladybird":
-                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Star, 100);
+                        piece = this.pieceManager.CreateCrystal(colorType, PuzzleCrystalType.Star, PuzzleCrystalPower.Star);
                         break;
                     case "UltraColorBomb":
-                        piece = this.pieceManager.CreateCrystal(PuzzleColorType.None, PuzzleCrystalType.Magical, 40);
+                        piece = this.pieceManager.CreateCrystal(PuzzleColorType.None, PuzzleCrystalType.Magical, PuzzleCrystalPower.Magical);
                         break;
                     case "RaindowBomb":
-                        piece = this.pieceManager.CreateCrystal(PuzzleColorType.Rainbow, PuzzleCrystalType.Rainbow, 30);
+                        piece = this.pieceManager.CreateCrystal(PuzzleColorType.Rainbow, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.Rainbow);
                         break;
                     default:
                         piece = this.pieceManager.CreateNormal(colorType);

@@ -68,40 +68,40 @@ public class MatchPieceTask : IPuzzleTask
 
             if (this.solution.horizontalCount + this.solution.verticalCount >= 8)
             {
-                crystal = this.grid.pieceManager.CreateCrystal(PuzzleColorType.Rainbow, PuzzleCrystalType.Rainbow, 30);
+                crystal = this.grid.pieceManager.CreateCrystal(PuzzleColorType.Rainbow, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.Rainbow);
                 this.soundManager.bomb_create.Play();
             }
             else if (this.solution.horizontalCount >= 5 || this.solution.verticalCount >= 5)
             {
-                crystal = this.grid.pieceManager.CreateCrystal(PuzzleColorType.None, PuzzleCrystalType.Magical, 40);
+                crystal = this.grid.pieceManager.CreateCrystal(PuzzleColorType.None, PuzzleCrystalType.Magical, PuzzleCrystalPower.Magical);
                 this.soundManager.bomb_create.Play();
             }
             else if (this.solution.squareCount >= 4)
             {
-                crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Star, 100);
+                crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Star, PuzzleCrystalPower.Star);
                 this.soundManager.bomb_create.Play();
             }
             else if (this.solution.horizontalCount >= 3 && this.solution.verticalCount >= 3)
             {
                 if (this.solution.isLShaped)
                 {
-                    crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Around, 20);
+                    crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Around, PuzzleCrystalPower.Around);
                     this.soundManager.bomb_create.Play();
                 }
                 else
                 {
-                    crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Cross, 30);
+                    crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Cross, PuzzleCrystalPower.Cross);
                     this.soundManager.bomb_create.Play();
                 }
             }
             else if (this.solution.horizontalCount >= 4)
             {
-                crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Vline, 10);
+                crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Vline, PuzzleCrystalPower.Vline);
                 this.soundManager.bomb_create.Play();
             }
             else if (this.solution.verticalCount >= 4)
             {
-                crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Hline, 10);
+                crystal = this.grid.pieceManager.CreateCrystal(this.solution.color, PuzzleCrystalType.Hline, PuzzleCrystalPower.Hline);
                 this.soundManager.bomb_create.Play();
             }            
 

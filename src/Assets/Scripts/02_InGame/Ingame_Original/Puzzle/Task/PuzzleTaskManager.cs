@@ -514,28 +514,28 @@ public class PuzzleTaskManager
         switch (piece.counterType)
         {
         case PuzzleCounterType.Cross8Way:
-            this.Add(new CrossCrystalTask(origin, null, true, true, true, 70, 60));
+            this.Add(new CrossCrystalTask(origin, null, true, true, true, PuzzleCrystalPower.MixCrossCross, PuzzleCrystalPower.BonusCrossCross));
             break;
         case PuzzleCounterType.SuperStar:
-            this.Add(new StarCrystalTask(origin, null, 6, PuzzleCrystalType.None, 170, 30));
+            this.Add(new StarCrystalTask(origin, null, 6, PuzzleCrystalType.None, PuzzleCrystalPower.MixStarStar, PuzzleCrystalPower.BonusStarStar));
             break;
         case PuzzleCounterType.LargeVLine:
-            this.Add(new LargeCrossCrystalTask(origin, null, false, true, 65, 50));
+            this.Add(new LargeCrossCrystalTask(origin, null, false, true, PuzzleCrystalPower.MixAroundVline, PuzzleCrystalPower.BonusAroundXline));
             break;
         case PuzzleCounterType.LargeHLine:
-            this.Add(new LargeCrossCrystalTask(origin, null, true, false, 70, 50));
+            this.Add(new LargeCrossCrystalTask(origin, null, true, false, PuzzleCrystalPower.MixAroundHline, PuzzleCrystalPower.BonusAroundXline));
             break;
         case PuzzleCounterType.LargeCross:
-            this.Add(new LargeCrossCrystalTask(origin, null, true, true, 60, 60));
+            this.Add(new LargeCrossCrystalTask(origin, null, true, true, PuzzleCrystalPower.MixAroundCross, PuzzleCrystalPower.BonusAroundCross));
             break;
         case PuzzleCounterType.LargeAround:
-            this.Add(new AroundCrystalTask(origin, null, true, 70, 70));
+            this.Add(new AroundCrystalTask(origin, null, true, PuzzleCrystalPower.MixAroundAround, PuzzleCrystalPower.BonusAroundAround));
             break;
         case PuzzleCounterType.SuperMagical:
             this.Add(new SuperMagicalCrystalTask(origin, null));
             break;
         case PuzzleCounterType.SuperRainbow:
-            this.Add(new RainbowCrystalTask(origin, null, PuzzleCrystalType.Rainbow, 100, 150));
+            this.Add(new RainbowCrystalTask(origin, null, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.MixRainbowRainbow, PuzzleCrystalPower.BonusRainbowRainbow));
             break;
         }
     }

@@ -240,25 +240,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, 30));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, PuzzleCrystalPower.BonusXlineXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, 30));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, PuzzleCrystalPower.BonusXlineXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, 60, 50));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, PuzzleCrystalPower.MixCrossXline, PuzzleCrystalPower.BonusCrossXline));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, false, 70, 50));
+                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, false, PuzzleCrystalPower.MixAroundHline, PuzzleCrystalPower.BonusAroundXline));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Hline, 45, 30));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Hline, PuzzleCrystalPower.MixStarHline, PuzzleCrystalPower.BonusStarXline));
                 break;
             case PuzzleCrystalType.Magical:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Hline, 50, 70));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Hline, 50, PuzzleCrystalPower.BonusMagicalXline));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Hline, 40, 100));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Hline, PuzzleCrystalPower.MixRainbowXLine, PuzzleCrystalPower.BonusRainbowXline));
                 break;
             }
             break;
@@ -266,25 +266,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, 30));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, PuzzleCrystalPower.BonusXlineXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, 30));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, false, 60, PuzzleCrystalPower.BonusXlineXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, 60, 50));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, PuzzleCrystalPower.MixCrossXline, PuzzleCrystalPower.BonusCrossXline));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, false, true, 65, 50));
+                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, false, true, PuzzleCrystalPower.MixAroundVline, PuzzleCrystalPower.BonusAroundXline));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Vline, 40, 30));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Vline, PuzzleCrystalPower.MixStarVline, PuzzleCrystalPower.BonusStarXline));
                 break;
             case PuzzleCrystalType.Magical:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Vline, 50, 70));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Vline, 50, PuzzleCrystalPower.BonusMagicalXline));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Vline, 40, 100));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Vline, PuzzleCrystalPower.MixRainbowXLine, PuzzleCrystalPower.BonusRainbowXline));
                 break;
             }
             break;
@@ -292,25 +292,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, 60, 50));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, PuzzleCrystalPower.MixCrossXline, PuzzleCrystalPower.BonusCrossXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, 60, 50));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, PuzzleCrystalPower.MixCrossXline, PuzzleCrystalPower.BonusCrossXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, 70, 60));
+                this.taskManager.Add(new CrossCrystalTask(origin, associated, true, true, true, PuzzleCrystalPower.MixCrossCross, PuzzleCrystalPower.BonusCrossCross));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, true, 60, 60));
+                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, true, PuzzleCrystalPower.MixAroundCross, PuzzleCrystalPower.BonusAroundCross));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Cross, 55, 50));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Cross, PuzzleCrystalPower.MixStarCross, PuzzleCrystalPower.BonusStarCross));
                 break;
             case PuzzleCrystalType.Magical:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Cross, 50, 80));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Cross, PuzzleCrystalPower.MixMagicalCross, PuzzleCrystalPower.BonusMagicalCross));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Cross, 46, 110));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Cross, PuzzleCrystalPower.MixRainbowCross, PuzzleCrystalPower.BonusRainbowCross));
                 break;
             }
             break;
@@ -318,25 +318,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, false, 70, 50));
+                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, false, PuzzleCrystalPower.MixAroundHline, PuzzleCrystalPower.BonusAroundXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, false, true, 65, 50));
+                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, false, true, PuzzleCrystalPower.MixAroundVline, PuzzleCrystalPower.BonusAroundXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, true, 60, 60));
+                this.taskManager.Add(new LargeCrossCrystalTask(origin, associated, true, true, PuzzleCrystalPower.MixAroundCross, PuzzleCrystalPower.BonusAroundCross));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new AroundCrystalTask(origin, associated, true, 70, 70));
+                this.taskManager.Add(new AroundCrystalTask(origin, associated, true, PuzzleCrystalPower.MixAroundAround, PuzzleCrystalPower.BonusAroundAround));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Around, 50, 50));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Around, PuzzleCrystalPower.MixStarAround, PuzzleCrystalPower.BonusStarAround));
                 break;
             case PuzzleCrystalType.Magical:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Around, 55, 90));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Around, PuzzleCrystalPower.MixMagicalAround, PuzzleCrystalPower.BonusMagicalAround));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Around, 45, 120));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Around, PuzzleCrystalPower.MixRainbowAround, PuzzleCrystalPower.BonusRainbowAround));
                 break;
             }
             break;
@@ -344,25 +344,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Hline, 45, 30));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Hline, PuzzleCrystalPower.MixStarHline, PuzzleCrystalPower.BonusStarXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Vline, 40, 30));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Vline, PuzzleCrystalPower.MixStarVline, PuzzleCrystalPower.BonusStarXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Cross, 55, 50));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Cross, PuzzleCrystalPower.MixStarCross, PuzzleCrystalPower.BonusStarCross));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Around, 50, 50));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 4, PuzzleCrystalType.Around, PuzzleCrystalPower.MixStarAround, PuzzleCrystalPower.BonusStarAround));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new StarCrystalTask(origin, associated, 6, PuzzleCrystalType.None, 170, 30));
+                this.taskManager.Add(new StarCrystalTask(origin, associated, 6, PuzzleCrystalType.None, PuzzleCrystalPower.MixStarStar, PuzzleCrystalPower.BonusStarStar));
                 break;
             case PuzzleCrystalType.Magical:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Star, 50, 60));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Star, PuzzleCrystalPower.MixMagicalStar, PuzzleCrystalPower.BonusMagicalStar));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Star, 40, 80));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Star, PuzzleCrystalPower.MixRainbowStar, PuzzleCrystalPower.BonusRainbowStar));
                 break;
             }
             break;
@@ -370,25 +370,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Hline, 50, 70));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Hline, 50, PuzzleCrystalPower.BonusMagicalXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Vline, 50, 70));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Vline, 50, PuzzleCrystalPower.BonusMagicalXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Cross, 50, 80));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Cross, PuzzleCrystalPower.MixMagicalCross, PuzzleCrystalPower.BonusMagicalCross));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Around, 55, 90));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Around, PuzzleCrystalPower.MixMagicalAround, PuzzleCrystalPower.BonusMagicalAround));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Star, 50, 60));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Star, PuzzleCrystalPower.MixMagicalStar, PuzzleCrystalPower.BonusMagicalStar));
                 break;
             case PuzzleCrystalType.Magical:
                 this.taskManager.Add(new SuperMagicalCrystalTask(origin, associated));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Rainbow, 120, 140));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.MixMagicalRainbow, PuzzleCrystalPower.BonusMagicalRainbow));
                 break;
            }
             break;
@@ -396,25 +396,25 @@ public class SwapTask : IPuzzleTask
             switch (crystalType2)
             {
             case PuzzleCrystalType.Hline:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Hline, 40, 100));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Hline, PuzzleCrystalPower.MixRainbowXLine, PuzzleCrystalPower.BonusRainbowXline));
                 break;
             case PuzzleCrystalType.Vline:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Vline, 40, 100));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Vline, PuzzleCrystalPower.MixRainbowXLine, PuzzleCrystalPower.BonusRainbowXline));
                 break;
             case PuzzleCrystalType.Cross:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Cross, 46, 110));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Cross, PuzzleCrystalPower.MixRainbowCross, PuzzleCrystalPower.BonusRainbowCross));
                 break;
             case PuzzleCrystalType.Around:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Around, 45, 120));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Around, PuzzleCrystalPower.MixRainbowAround, PuzzleCrystalPower.BonusRainbowAround));
                 break;
             case PuzzleCrystalType.Star:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Star, 40, 80));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Star, PuzzleCrystalPower.MixRainbowStar, PuzzleCrystalPower.BonusRainbowStar));
                 break;
             case PuzzleCrystalType.Magical:
-                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Rainbow, 120, 140));
+                this.taskManager.Add(new MagicalCrystalTask(origin, associated, color, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.MixMagicalRainbow, PuzzleCrystalPower.BonusMagicalRainbow));
                 break;
             case PuzzleCrystalType.Rainbow:
-                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Rainbow, 100, 150));
+                this.taskManager.Add(new RainbowCrystalTask(origin, associated, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.MixRainbowRainbow, PuzzleCrystalPower.BonusRainbowRainbow));
                 break;
             }
             break;
