@@ -169,7 +169,7 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
         if (this.hasGlass)
         {
             this.glassRoot = UnityEngine.Object.Instantiate<GameObject>(this.glassPrefab).GetComponent<Script_SpriteStudio_Root>();
-            this.glassRoot.transform.localPosition = new Vector3(0f, 0f, 6000f);
+            this.glassRoot.transform.localPosition = new Vector3(0f, 0f, PuzzleLayer.GlassOrder);
             this.glassRoot.transform.SetParent(this.transform, false);
 
             if (glassLife >= 3)
@@ -191,14 +191,14 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
         if (this.hasIvy)
         {
             this.ivyRoot = UnityEngine.Object.Instantiate<GameObject>(this.ivyPrefab).GetComponent<Script_SpriteStudio_Root>();
-            this.ivyRoot.transform.localPosition = new Vector3(0f, 0f, 7000f);
+            this.ivyRoot.transform.localPosition = new Vector3(0f, 0f, PuzzleLayer.IvyOrder);
             this.ivyRoot.transform.SetParent(this.transform, false);
             this.ivyRoot.AnimationPlay(this.ivyRoot.IndexGetAnimation("ivy_break"), 1, -1, 0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
             this.ivyRoot.AnimationStop();
         }
 
         this.manaRoot = UnityEngine.Object.Instantiate<GameObject>(this.manaPrefab).GetComponent<Script_SpriteStudio_Root>();
-        this.manaRoot.transform.localPosition = new Vector3(0f, 0f, 9000f);
+        this.manaRoot.transform.localPosition = new Vector3(0f, 0f, PuzzleLayer.ManaOrder);
         this.manaRoot.transform.SetParent(this.transform, false);
         this.manaRoot.AnimationPlay(this.manaRoot.IndexGetAnimation("mana"), 1, -1, 0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
 

@@ -57,7 +57,7 @@ public class PuzzleWallList : MonoBehaviour
         }
         GameObject wall = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
         wall.transform.SetParent(parent, false);
-        wall.transform.localPosition = new Vector3((x - PuzzleGrid.HalfWidth) * PuzzleCell.Size, -((y - PuzzleGrid.HalfHeight) * PuzzleCell.Size + PuzzleCell.HalfSize), 5000 - (teleportable ? 1 : 0));
+        wall.transform.localPosition = new Vector3((x - PuzzleGrid.HalfWidth) * PuzzleCell.Size, -((y - PuzzleGrid.HalfHeight) * PuzzleCell.Size + PuzzleCell.HalfSize), PuzzleLayer.WallOrder - (teleportable ? 1 : 0));
     }
     private void CreateHorizontalWall(int x, int y, bool teleportable)
     {
@@ -67,7 +67,7 @@ public class PuzzleWallList : MonoBehaviour
         }
         GameObject wall = Object.Instantiate(teleportable ? warpbarPrefab : wallPrefab);
         wall.transform.SetParent(parent, false);
-        wall.transform.localPosition = new Vector3((x - PuzzleGrid.HalfWidth) * PuzzleCell.Size + PuzzleCell.HalfSize, -((y - PuzzleGrid.HalfHeight) * PuzzleCell.Size), 5000 - (teleportable ? 1 : 0));
+        wall.transform.localPosition = new Vector3((x - PuzzleGrid.HalfWidth) * PuzzleCell.Size + PuzzleCell.HalfSize, -((y - PuzzleGrid.HalfHeight) * PuzzleCell.Size), PuzzleLayer.WallOrder - (teleportable ? 1 : 0));
         wall.transform.Rotate(0f, 0f, 90f);
     }
     public bool HasWallBetween(PuzzleCell cell1, PuzzleCell cell2)

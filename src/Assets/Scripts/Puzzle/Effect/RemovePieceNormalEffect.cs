@@ -22,7 +22,7 @@ public class RemovePieceNormalEffect : IPuzzleEffect
 	
 	public RemovePieceNormalEffect Play(PuzzlePiece piece)
 	{
-		root.transform.localPosition = new Vector3(piece.view.transform.localPosition.x, piece.view.transform.localPosition.y, 4000f);
+		root.transform.localPosition = new Vector3(piece.view.transform.localPosition.x, piece.view.transform.localPosition.y, PuzzleLayer.PieceEffectOrder);
 		root.AnimationPlay(root.IndexGetAnimation("small"), 1, -1, 0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
 		root.HideSetForce(0, false, false);
 		return this;

@@ -93,14 +93,14 @@ public abstract class IPuzzlePieceView
 			case PuzzlePieceState.Swap:
 				moveSpeed += 3f;
 				UnityEngine.Vector2 swapLocalPosition = UnityEngine.Vector2.MoveTowards(root.transform.localPosition, destination.localPosition, moveSpeed);
-				root.transform.localPosition = new UnityEngine.Vector3(swapLocalPosition.x, swapLocalPosition.y, 8000f);
+				root.transform.localPosition = new UnityEngine.Vector3(swapLocalPosition.x, swapLocalPosition.y, PuzzleLayer.PieceOrder);
 				break;
 			case PuzzlePieceState.Move:
 				if(moving)
 				{
 					moveSpeed += 2f;
 					UnityEngine.Vector2 moveLocalPosition = UnityEngine.Vector2.MoveTowards(root.transform.localPosition, destination.localPosition, moveSpeed);
-					UnityEngine.Vector3 leapLocalPosition = new UnityEngine.Vector3(moveLocalPosition.x, moveLocalPosition.y, 8000f);
+					UnityEngine.Vector3 leapLocalPosition = new UnityEngine.Vector3(moveLocalPosition.x, moveLocalPosition.y, PuzzleLayer.PieceOrder);
 					if(UnityEngine.Vector2.Distance(leapLocalPosition, destination.localPosition) < 1f)
 					{
 						if(bounce)
@@ -137,7 +137,7 @@ public abstract class IPuzzlePieceView
 					{
 						bounceSpeed += 1f;
 						UnityEngine.Vector2 bounceLocalPosition = UnityEngine.Vector2.MoveTowards(root.transform.localPosition, destination.localPosition, bounceSpeed);
-						root.transform.localPosition = new UnityEngine.Vector3(bounceLocalPosition.x, bounceLocalPosition.y, 8000f);
+						root.transform.localPosition = new UnityEngine.Vector3(bounceLocalPosition.x, bounceLocalPosition.y, PuzzleLayer.PieceOrder);
 
 						if(UnityEngine.Vector2.Distance(root.transform.localPosition, destination.localPosition) < 1f)
 						{ bounce = false; }
@@ -151,7 +151,7 @@ public abstract class IPuzzlePieceView
 
 					if(scale < 0.5f)
 					{
-						root.transform.localPosition = new UnityEngine.Vector3(destination.localPosition.x, destination.localPosition.y, 8000f);
+						root.transform.localPosition = new UnityEngine.Vector3(destination.localPosition.x, destination.localPosition.y, PuzzleLayer.PieceOrder);
 						scaleRate = 0.1f;
 					}
 					else if(scale >= 1f)
@@ -189,7 +189,7 @@ public abstract class IPuzzlePieceView
 	/// </summary>
 	private void SetPosition()
 	{
-		root.transform.localPosition = new UnityEngine.Vector3(destination.localPosition.x, destination.localPosition.y, 8000f);
+		root.transform.localPosition = new UnityEngine.Vector3(destination.localPosition.x, destination.localPosition.y, PuzzleLayer.PieceOrder);
 		root.transform.localScale = UnityEngine.Vector3.one;
 	}
 
@@ -207,7 +207,7 @@ public abstract class IPuzzlePieceView
 		hinting = false;
 		moving = false;
 
-		UnityEngine.Vector3 idleLocalPosition = new UnityEngine.Vector3(destination.localPosition.x, destination.localPosition.y, 8000f);
+		UnityEngine.Vector3 idleLocalPosition = new UnityEngine.Vector3(destination.localPosition.x, destination.localPosition.y, PuzzleLayer.PieceOrder);
 		switch(destination.gravity)
 		{
 			case PuzzleGravityType.Top:

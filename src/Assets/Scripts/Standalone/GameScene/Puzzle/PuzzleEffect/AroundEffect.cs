@@ -14,7 +14,7 @@ public class AroundEffect : IPuzzleEffect
 
     public void Play(PuzzleCell cell)
     {
-        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, 3000);
+        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, PuzzleLayer.SkillOrder);
         this.root.AnimationPlay(this.root.IndexGetAnimation("around"));
         this.root.gameObject.SetActive(true);
     }

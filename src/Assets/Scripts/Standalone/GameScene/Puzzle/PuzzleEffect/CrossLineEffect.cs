@@ -14,7 +14,7 @@ public class CrossLineEffect : IPuzzleEffect
 
     public void Play(PuzzleCell cell, float rotation, bool large)
     {
-        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, 3000);
+        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, PuzzleLayer.SkillOrder);
         this.root.transform.rotation = Quaternion.Euler(0, 0, rotation);
         this.root.AnimationPlay(this.root.IndexGetAnimation(large ? "3_line" : "1_line"));
         this.root.gameObject.SetActive(true);

@@ -14,7 +14,7 @@ public class ExplodingCrystalEffect : IPuzzleEffect
 
     public void Play(PuzzleCell cell)
     {
-        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, 4000f);
+        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, PuzzleLayer.PieceEffectOrder);
         root.AnimationPlay(root.IndexGetAnimation("cristal_frontstar"), 0);
         root.HideSetForce(0, false, false);
     }

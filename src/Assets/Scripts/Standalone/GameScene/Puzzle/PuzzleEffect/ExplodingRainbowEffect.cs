@@ -15,7 +15,7 @@ public class ExplodingRainbowEffect : IPuzzleEffect
 
     public void Play(PuzzleCell cell)
     {
-        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, 2000f);
+        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, PuzzleLayer.Skill2Order);
         root.AnimationPlay(root.IndexGetAnimation("frontenergy"), 1);
         root.HideSetForce(0, false, false);
         this.isLooping = false;

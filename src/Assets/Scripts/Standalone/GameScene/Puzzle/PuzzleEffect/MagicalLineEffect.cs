@@ -14,7 +14,7 @@ public class MagicalLineEffect : IPuzzleEffect
 
     public void Play(PuzzleCell from, PuzzleCell to)
     {
-        root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, 3000);
+        root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, PuzzleLayer.SkillOrder);
         root.transform.rotation = Quaternion.identity;
         root.transform.localScale = new Vector3(1f, Vector2.Distance(from.localPosition, to.localPosition)/1000f, 1f);
         root.transform.Rotate(0, 0, (Mathf.Atan2(to.localPosition.y - from.localPosition.y, to.localPosition.x - from.localPosition.x) * Mathf.Rad2Deg) - 90f);

@@ -20,7 +20,7 @@ public class MagicalStarEffect : IPuzzleEffect
         this.from = from;
         this.to = to;
         this.currentFrame = 0;
-        this.root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, 2000);
+        this.root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, PuzzleLayer.Skill2Order);
         root.AnimationPlay(root.IndexGetAnimation("star"), 0);
         this.root.gameObject.SetActive(true);
     }
@@ -30,7 +30,7 @@ public class MagicalStarEffect : IPuzzleEffect
         currentFrame++;
         if (currentFrame <= 8)
         {
-            this.root.transform.localPosition = new Vector3(Mathf.Lerp(from.localPosition.x, to.localPosition.x, currentFrame / 8f), Mathf.Lerp(from.localPosition.y, to.localPosition.y, currentFrame / 8f), 2000);
+            this.root.transform.localPosition = new Vector3(Mathf.Lerp(from.localPosition.x, to.localPosition.x, currentFrame / 8f), Mathf.Lerp(from.localPosition.y, to.localPosition.y, currentFrame / 8f), PuzzleLayer.Skill2Order);
         }
     }
 

@@ -18,7 +18,7 @@ public class RainbowFireEffect : IPuzzleEffect
 
     public void Play(PuzzleCell cell)
     {
-        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, 2000);
+        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, PuzzleLayer.Skill2Order);
         root.AnimationPlay(root.IndexGetAnimation("flame"), 0);
         this.root.gameObject.SetActive(true);
         this.count = 10;
@@ -47,7 +47,7 @@ public class RainbowFireEffect : IPuzzleEffect
             return;
         }
         Vector2 pos = Vector2.MoveTowards(this.root.transform.localPosition, to.localPosition, 33f);
-        this.root.transform.localPosition = new Vector3(pos.x, pos.y, 2000);
+        this.root.transform.localPosition = new Vector3(pos.x, pos.y, PuzzleLayer.Skill2Order);
         if (Vector2.Distance(this.root.transform.localPosition, to.localPosition) < 1f)
         {
             this.isPlaying = false;

@@ -12,7 +12,7 @@ public class RainbowLineEffect : IPuzzleEffect
 
     public void Play(PuzzleCell from, PuzzleCell to)
     {
-        root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, 3000);
+        root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, PuzzleLayer.SkillOrder);
         root.transform.rotation = Quaternion.identity;
         float scale = Vector2.Distance(from.localPosition, to.localPosition)/128f;
         root.transform.localScale = new Vector3(scale, scale, 1f);

@@ -12,7 +12,7 @@ public class RemovePieceCrystalEffect : IPuzzleEffect
 
     public RemovePieceCrystalEffect Play(PuzzlePiece piece)
     {
-        this.root.transform.localPosition = new UnityEngine.Vector3(piece.view.transform.localPosition.x, piece.view.transform.localPosition.y, 4000f);
+        this.root.transform.localPosition = new UnityEngine.Vector3(piece.view.transform.localPosition.x, piece.view.transform.localPosition.y, PuzzleLayer.PieceEffectOrder);
         this.root.AnimationPlay(this.root.IndexGetAnimation("middle"));
         this.root.HideSetForce(0, false, false);
         return this;

@@ -29,7 +29,7 @@ public class StarEffect : IPuzzleEffect
         this.ascentSpeed = 24f;
         this.scale = 1f;
         this.scalingSpeed = 0.15f;
-        root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, 2000f);
+        root.transform.localPosition = new Vector3(from.localPosition.x, from.localPosition.y, PuzzleLayer.Skill2Order);
         root.AnimationPlay(root.IndexGetAnimation("star"), 0);
         this.root.gameObject.SetActive(delay == 0);
         this.isPlaying = true;
@@ -54,7 +54,7 @@ public class StarEffect : IPuzzleEffect
         {
             Vector2 pos = Vector2.Lerp(from.localPosition, to.localPosition, currentFrame/30f);
             pos.y += ascentOffset;
-            this.root.transform.localPosition = new Vector3(pos.x, pos.y, 3000f);
+            this.root.transform.localPosition = new Vector3(pos.x, pos.y, PuzzleLayer.SkillOrder);
             this.root.transform.localScale = new Vector3(scale, scale, 1f);
             ascentSpeed -= 1.6f;
             scalingSpeed -= 0.01f;

@@ -14,7 +14,7 @@ public class SuperMagicalEffect : IPuzzleEffect
 
     public void Play(PuzzleCell cell)
     {
-        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, 2000f);
+        this.root.transform.localPosition = new Vector3(cell.localPosition.x, cell.localPosition.y, PuzzleLayer.Skill2Order);
         root.AnimationPlay(root.IndexGetAnimation("magical_magical"), 1);
         this.root.gameObject.SetActive(true);
     }
