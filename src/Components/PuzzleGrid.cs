@@ -137,7 +137,7 @@ public class PuzzleGrid : MonoBehaviour
         {
             PuzzleJSON.Slot slot = json.slots[i];
             PuzzleCell cell = this.cellList[8 - slot.position.y, slot.position.x];
-            cell.Show(slot.jelly_level, slot.block_type == "Branch" ? 1 : 0, !string.IsNullOrEmpty(slot.jam), slot.generator, json.target == 4 && slot.tags.Length > 0, slot.gravity.ToEnum<PuzzleGravityType>());
+            cell.Show(slot.jelly_level, slot.block_type == "Branch" ? 1 : 0, !string.IsNullOrEmpty(slot.jam), slot.generator, json.target == (int)PuzzleMissionType.Feather && slot.tags.Length > 0, slot.gravity.ToEnum<PuzzleGravityType>());
         }
 
         this.wallList.Init(this.gridLayerTransform, this, json);

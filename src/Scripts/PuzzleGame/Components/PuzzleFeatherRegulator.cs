@@ -10,7 +10,7 @@ public class PuzzleFeatherRegulator
     {
         this.grid = grid;
         this.limit = limit;
-        featherCount = json.target == 4 ? json.targetSugarDropsCount : 0;
+        featherCount = json.target == (int)PuzzleMissionType.Feather ? json.targetSugarDropsCount : 0;
     }
 
     public bool ShouldCreateFeather()

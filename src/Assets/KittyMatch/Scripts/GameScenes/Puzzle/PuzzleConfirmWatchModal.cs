@@ -37,7 +37,7 @@ public class PuzzleConfirmWatchModal : IModal
         var ad = loader.result.response.ads.Where(tmpAd => tmpAd.id == AD_SETTING).SingleOrDefault();
         if( ad != null )
         {
-            adId = 1;
+            adId = AD_SETTING;
             var limit = ad.limit_count;
             var todayCount = ad.today_count;
             var restCount = limit - todayCount;
