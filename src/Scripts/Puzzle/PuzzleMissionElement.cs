@@ -27,7 +27,7 @@ public class PuzzleMissionElement : MonoBehaviour
 		switch (target.type) {
 		case PuzzleMissionTargetType.White:  
 			image.sprite = sprites[0];
-			eventManager.piece.onRemove.AddListener(OnRemoveRedPiece);
+			eventManager.piece.onRemove.AddListener(OnRemoveWhitePiece);
 			break;
 		case PuzzleMissionTargetType.Pink:   
 			image.sprite = sprites[1];
@@ -98,7 +98,7 @@ public class PuzzleMissionElement : MonoBehaviour
 	public void Dispose()
 	{
 		switch (target.type) {
-		case PuzzleMissionTargetType.White:  eventManager.piece.onRemove.RemoveListener(OnRemoveRedPiece);    break;
+		case PuzzleMissionTargetType.White:  eventManager.piece.onRemove.RemoveListener(OnRemoveWhitePiece);  break;
 		case PuzzleMissionTargetType.Pink:   eventManager.piece.onRemove.RemoveListener(OnRemovePinkPiece);   break;
 		case PuzzleMissionTargetType.Yellow: eventManager.piece.onRemove.RemoveListener(OnRemoveYellowPiece); break;
 		case PuzzleMissionTargetType.Green:  eventManager.piece.onRemove.RemoveListener(OnRemoveGreenPiece);  break;
@@ -111,7 +111,7 @@ public class PuzzleMissionElement : MonoBehaviour
 		}
 	}
 
-	private void OnRemoveRedPiece(PuzzlePiece piece) {
+	private void OnRemoveWhitePiece(PuzzlePiece piece) {
 		if (piece.type != PuzzlePieceType.Normal || piece.color != PuzzleColorType.White) { return; }
 		InitParticle(piece);
 	}
