@@ -37,7 +37,7 @@ public class PuzzleTaskManager
         this.taskList = new List<IPuzzleTask>();
 
         this.solver = new PuzzleSolver(grid);
-        this.routeMap = new bool[9, 8];
+        this.routeMap = new bool[PuzzleGrid.Height, PuzzleGrid.Width];
 
         this.isPlaying = false;
 
@@ -97,9 +97,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -127,19 +127,17 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
-                PuzzleCell cell = this.grid[column, row];
-
                 this.routeMap[row, column] = false;
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -155,9 +153,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -168,9 +166,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -188,9 +186,9 @@ public class PuzzleTaskManager
 
         // End of Rearrange
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -202,9 +200,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -224,9 +222,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
 
@@ -234,9 +232,9 @@ public class PuzzleTaskManager
             }
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -364,9 +362,9 @@ public class PuzzleTaskManager
 
     private bool IsGridStable()
     {
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -391,9 +389,9 @@ public class PuzzleTaskManager
 
         List<PuzzleCell> list = new List<PuzzleCell>();
 
-        for (int row = 0; row < 9; row++)
+        for (int row = 0; row < PuzzleGrid.Height; row++)
         {
-            for (int column = 0; column < 8; column++)
+            for (int column = 0; column < PuzzleGrid.Width; column++)
             {
                 PuzzleCell cell = this.grid[column, row];
             
@@ -516,28 +514,28 @@ public class PuzzleTaskManager
         switch (piece.counterType)
         {
         case PuzzleCounterType.Cross8Way:
-            this.Add(new CrossCrystalTask(origin, null, true, true, true, 70, 60));
+            this.Add(new CrossCrystalTask(origin, null, true, true, true, PuzzleCrystalPower.MixCrossCross, PuzzleCrystalPower.BonusCrossCross));
             break;
         case PuzzleCounterType.SuperStar:
-            this.Add(new StarCrystalTask(origin, null, 6, PuzzleCrystalType.None, 170, 30));
+            this.Add(new StarCrystalTask(origin, null, 6, PuzzleCrystalType.None, PuzzleCrystalPower.MixStarStar, PuzzleCrystalPower.BonusStarStar));
             break;
         case PuzzleCounterType.LargeVLine:
-            this.Add(new LargeCrossCrystalTask(origin, null, false, true, 65, 50));
+            this.Add(new LargeCrossCrystalTask(origin, null, false, true, PuzzleCrystalPower.MixAroundVline, PuzzleCrystalPower.BonusAroundXline));
             break;
         case PuzzleCounterType.LargeHLine:
-            this.Add(new LargeCrossCrystalTask(origin, null, true, false, 70, 50));
+            this.Add(new LargeCrossCrystalTask(origin, null, true, false, PuzzleCrystalPower.MixAroundHline, PuzzleCrystalPower.BonusAroundXline));
             break;
         case PuzzleCounterType.LargeCross:
-            this.Add(new LargeCrossCrystalTask(origin, null, true, true, 60, 60));
+            this.Add(new LargeCrossCrystalTask(origin, null, true, true, PuzzleCrystalPower.MixAroundCross, PuzzleCrystalPower.BonusAroundCross));
             break;
         case PuzzleCounterType.LargeAround:
-            this.Add(new AroundCrystalTask(origin, null, true, 70, 70));
+            this.Add(new AroundCrystalTask(origin, null, true, PuzzleCrystalPower.MixAroundAround, PuzzleCrystalPower.BonusAroundAround));
             break;
         case PuzzleCounterType.SuperMagical:
             this.Add(new SuperMagicalCrystalTask(origin, null));
             break;
         case PuzzleCounterType.SuperRainbow:
-            this.Add(new RainbowCrystalTask(origin, null, PuzzleCrystalType.Rainbow, 100, 150));
+            this.Add(new RainbowCrystalTask(origin, null, PuzzleCrystalType.Rainbow, PuzzleCrystalPower.MixRainbowRainbow, PuzzleCrystalPower.BonusRainbowRainbow));
             break;
         }
     }

@@ -7,19 +7,19 @@ public class ManaMission : IPuzzleMission
         : base(score)
     {
         type = PuzzleMissionType.Mana;
-        int num = 0;
-        for (int i = 0; i < 9; i++)
+        int count = 0;
+        for (int i = 0; i < PuzzleGrid.Height; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < PuzzleGrid.Width; j++)
             {
                 PuzzleCell puzzleCell = grid[j, i];
                 if (puzzleCell.exists && puzzleCell.hasMana == false)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Mana, num));
+        targetList.Add(new PuzzleMissionTarget(PuzzleMissionTargetType.Mana, count));
         eventManager.cell.onSpreadMana.AddListener(OnSpreadMana);
     }
     private void OnSpreadMana(PuzzleCell cell)
