@@ -16,10 +16,10 @@ public class GardenVisitRequestJSON : IRequestJSON
 [Serializable]
 public class GardenVisitResponseJSON : IResponseJSON
 {
-	public Reponse response;
+	public Response response;
 
 	[Serializable]
-	public class Reponse
+	public class Response
 	{
 		public int user_id;
 	}
