@@ -16,7 +16,7 @@ public class UserGoodsUseRequestJSON : IRequestJSON
     {
         request = new Request
         {
-            goods_type = "puzzle",
+            goods_type = UserGoodsListRequestJSON.PuzzleBoost,
             goods_id = id
         };
     }
