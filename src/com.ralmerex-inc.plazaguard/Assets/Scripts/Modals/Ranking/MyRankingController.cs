@@ -29,7 +29,7 @@ public class MyRankingController : MonoBehaviour
 	// ================================================================
 	public IEnumerator Init(int tabType, RankingListResponseJSON.MyRank data, GameManager gameManager)
 	{
-		if(tabType == 1)
+		if(tabType == (int)RankingModal.TabType.Puzzle)
 		{
 			if(string.IsNullOrEmpty(data.name))
 			{
@@ -64,7 +64,7 @@ public class MyRankingController : MonoBehaviour
 
 		starImg.SetActive(false);
 		followerTextObj.SetActive(false);
-		if(type == 1)
+		if(type == (int)RankingModal.TabType.Puzzle)
 		{
 			starImg.SetActive(true);
 		}
