@@ -44,9 +44,9 @@ public class FriendNode : INode {
         }
 
         var coloredStageString = ("ステージ" + friendData.clear_stage_no).ChangeColor("#e61e54");
-        var taggignString = coloredStageString + DESCRIPTION_MESSAGE;
+        var descriptionString = coloredStageString + DESCRIPTION_MESSAGE;
         gameManager.text.SetRawText(nameText, nameText.text, 22, true);
-        gameManager.text.SetRawText(descriptionText, taggignString, 18, true);
+        gameManager.text.SetRawText(descriptionText, descriptionString, 18, true);
 
         ChangeSendBtn(friendData.remaining_time <= 0);
 
