@@ -188,8 +188,7 @@ public class PresentBoxController : IMailBoxController
 
                     if (removeNode != null)
                     {
-                        int index = removeNode.index;
-                        scrollView.DeleteFromDataList(index);
+                        scrollView.DeleteFromDataList(removeNode.index);
                         tab.offset--;
                     }
                 }
