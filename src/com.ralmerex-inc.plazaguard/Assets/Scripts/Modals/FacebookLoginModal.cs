@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Facebookでログインするか尋ねるモーダル (閉じるだけ)
+/// Facebookでログインするか尋ねるモーダル (FacebookのSDKはないので、閉じるだけ)
 /// </summary>
 public class FacebookLoginModal : IModal {
 	public IEnumerator Open(Transform parent, GameManager gameManager) {
