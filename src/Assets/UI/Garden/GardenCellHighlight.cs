@@ -20,10 +20,10 @@ public class GardenCellHighlight : MonoBehaviour
 		Hide();
 	}
 
-	public void Show(Vector2 anchoredPosition, bool isHighlightable)
+	public void Show(Vector2 anchoredPosition, bool isPlaceable)
 	{
 		image.rectTransform.anchoredPosition = anchoredPosition;
-		image.color = isHighlightable ? placeableColor : unplaceableColor;
+		image.color = isPlaceable ? placeableColor : unplaceableColor;
 		image.enabled = true;
 	}
 

@@ -23,14 +23,14 @@ public class GardenGridHighlight : MonoBehaviour {
         int width = decoration.isReversed ? decoration.height : decoration.width;
         int height = decoration.isReversed ? decoration.width : decoration.height;
         var grid = decoration.cell.grid;
-        bool isHighlightable = grid.HasEmpty(decoration);
+        bool isPlaceable = grid.HasEmpty(decoration);
         for (int i = 0; i < height; i++)
         {
             for (int j = 0; j < width; j++)
             {
                 GardenCellHighlight highlight = GetCellHighlight(index++);
                 Vector2 anchoredPosition = GardenUtil.GridToLocal(decoration.cell.column + j, decoration.cell.row + i);
-                highlight.Show(anchoredPosition, isHighlightable);
+                highlight.Show(anchoredPosition, isPlaceable);
             }
         }
         arrowUpImage.enabled = arrowRightImage.enabled = arrowLeftImage.enabled = arrowDownImage.enabled = true;
