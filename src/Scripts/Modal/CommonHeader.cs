@@ -73,12 +73,12 @@ public class CommonHeader : MonoBehaviour {
 	}
 
 	private string GetFormattedCount(int count, int limit) {
-		string text = Mathf.Min(count, limit).ToString("#,0");
+		string formattedCount = Mathf.Min(count, limit).ToString("#,0");
 		if (count >= limit) {
 			return ("+" + limit).ChangeColor("#f9ff56");
 		}
 		else {
-			return text;
+			return formattedCount;
 		}
 	}
 	

@@ -13,14 +13,14 @@ public class ImageCounter : MonoBehaviour {
 		}
 		set {
 			this._value = value;
-			string text = Mathf.Max(0, this._value).ToString();
+			string digits = Mathf.Max(0, this._value).ToString();
 			if (this.imageDigits == null) {
 				this.Init();
 			}
-			int index = text.Length - 1;
+			int index = digits.Length - 1;
 			for (int i = this.imageDigits.Length - 1; i >= 0; i--) {
 				if (index >= 0) {
-					this.imageDigits[i].SetDigit(int.Parse(text[index].ToString()));
+					this.imageDigits[i].SetDigit(int.Parse(digits[index].ToString()));
 					this.imageDigits[i].gameObject.SetActive(true);
 				}
 				else {
