@@ -137,7 +137,7 @@ public class MypageScene : IGameScene
 
         if (this.buttonView.displayInfoIcon == false)
         {
-            this.buttonView.ShowInfoIcon(System.Linq.Enumerable.Count(loginBonusIds) > 0);
+            this.buttonView.ShowInfoIcon(loginBonusIds.Count() > 0);
         }
 
         // おしらせのpickup
