@@ -158,18 +158,18 @@ public class PuzzleSolver
                 AddToSolutionList(list, horizontalSolution);
             }
         }
-        for (int k = 0; k < PuzzleGrid.Width; k++)
+        for (int column = 0; column < PuzzleGrid.Width; column++)
         {
-            PuzzleSolution verticalSolution = new PuzzleSolution(grid[k, 0]);
-            for (int l = 1; l < PuzzleGrid.Height; l++)
+            PuzzleSolution verticalSolution = new PuzzleSolution(grid[column, 0]);
+            for (int row = 1; row < PuzzleGrid.Height; row++)
             {
-                if (!verticalSolution.TryMatch(grid[k, l], PuzzleSolution.Type.Vertical, false))
+                if (!verticalSolution.TryMatch(grid[column, row], PuzzleSolution.Type.Vertical, false))
                 {
                     if (verticalSolution.verticalCount >= 3)
                     {
                         AddToSolutionList(list, verticalSolution);
                     }
-                    verticalSolution = new PuzzleSolution(grid[k, l]);
+                    verticalSolution = new PuzzleSolution(grid[column, row]);
                 }
             }
             if (verticalSolution.verticalCount >= 3)
@@ -177,14 +177,14 @@ public class PuzzleSolver
                 AddToSolutionList(list, verticalSolution);
             }
         }
-        for (int m = 0; m < 8; m++)
+        for (int row = 0; row < 8; row++)
         {
-            for (int n = 0; n < 7; n++)
+            for (int column = 0; column < 7; column++)
             {
-                PuzzleSolution squareSolution = new PuzzleSolution(grid[n, m]);
-                squareSolution.TryMatch(grid[n + 1, m], PuzzleSolution.Type.Square, false);
-                squareSolution.TryMatch(grid[n, m + 1], PuzzleSolution.Type.Square, false);
-                squareSolution.TryMatch(grid[n + 1, m + 1], PuzzleSolution.Type.Square, false);
+                PuzzleSolution squareSolution = new PuzzleSolution(grid[column, row]);
+                squareSolution.TryMatch(grid[column + 1, row], PuzzleSolution.Type.Square, false);
+                squareSolution.TryMatch(grid[column, row + 1], PuzzleSolution.Type.Square, false);
+                squareSolution.TryMatch(grid[column + 1, row + 1], PuzzleSolution.Type.Square, false);
                 if (squareSolution.squareCount == 4)
                 {
                     AddToSolutionList(list, squareSolution);
