@@ -26,24 +26,24 @@ public class PuzzleWallList : MonoBehaviour
         {
             for (int j = 0; j < PuzzleGrid.Width; j++)
             {
-                PuzzleCell puzzleCell = grid[j, i];
-                if (!puzzleCell.featherCollector)
+                PuzzleCell cell = grid[j, i];
+                if (!cell.featherCollector)
                 {
                     continue;
                 }
-                switch (puzzleCell.gravity)
+                switch (cell.gravity)
                 {
                     case PuzzleGravityType.Top:
-                        CreateHorizontalWall(puzzleCell.column, puzzleCell.row, true);
+                        CreateHorizontalWall(cell.column, cell.row, true);
                         break;
                     case PuzzleGravityType.Right:
-                        CreateVerticalWall(puzzleCell.column + 1, puzzleCell.row, true);
+                        CreateVerticalWall(cell.column + 1, cell.row, true);
                         break;
                     case PuzzleGravityType.Left:
-                        CreateVerticalWall(puzzleCell.column, puzzleCell.row, true);
+                        CreateVerticalWall(cell.column, cell.row, true);
                         break;
                     default:
-                        CreateHorizontalWall(puzzleCell.column, puzzleCell.row + 1, true);
+                        CreateHorizontalWall(cell.column, cell.row + 1, true);
                         break;
                 }
             }

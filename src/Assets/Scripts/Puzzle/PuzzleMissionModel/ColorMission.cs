@@ -21,19 +21,19 @@ public class ColorMission : IPuzzleMission
         {
             return;
         }
-        PuzzleMissionTargetType puzzleMissionTargetType = piece.color.ToMissionTargetType();
-        if (puzzleMissionTargetType == PuzzleMissionTargetType.None)
+        PuzzleMissionTargetType targetType = piece.color.ToMissionTargetType();
+        if (targetType == PuzzleMissionTargetType.None)
         {
             return;
         }
         for (int i = 0; i < targetList.Count; i++)
         {
-            PuzzleMissionTarget puzzleMissionTarget = targetList[i];
-            if (puzzleMissionTarget.type == puzzleMissionTargetType)
+            PuzzleMissionTarget target = targetList[i];
+            if (target.type == targetType)
             {
-                puzzleMissionTarget.count--;
+                target.count--;
                 OnChanged();
-                onChanged.Invoke(puzzleMissionTarget);
+                onChanged.Invoke(target);
                 break;
             }
         }

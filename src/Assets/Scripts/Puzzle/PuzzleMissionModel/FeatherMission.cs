@@ -16,9 +16,9 @@ public class FeatherMission : IPuzzleMission
         {
             return;
         }
-        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
-        puzzleMissionTarget.count--;
+        PuzzleMissionTarget target = targetList[0];
+        target.count--;
         OnChanged();
-        onChanged.Invoke(puzzleMissionTarget);
+        onChanged.Invoke(target);
     }
 }

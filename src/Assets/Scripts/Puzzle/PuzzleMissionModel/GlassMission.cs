@@ -23,9 +23,9 @@ public class GlassMission : IPuzzleMission
     }
     private void OnRemoveGlass(PuzzleCell cell)
     {
-        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
-        puzzleMissionTarget.count--;
+        PuzzleMissionTarget target = targetList[0];
+        target.count--;
         OnChanged();
-        onChanged.Invoke(puzzleMissionTarget);
+        onChanged.Invoke(target);
     }
 }

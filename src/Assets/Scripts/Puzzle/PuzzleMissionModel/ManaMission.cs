@@ -12,8 +12,8 @@ public class ManaMission : IPuzzleMission
         {
             for (int j = 0; j < PuzzleGrid.Width; j++)
             {
-                PuzzleCell puzzleCell = grid[j, i];
-                if (puzzleCell.exists && puzzleCell.hasMana == false)
+                PuzzleCell cell = grid[j, i];
+                if (cell.exists && cell.hasMana == false)
                 {
                     count++;
                 }
@@ -24,9 +24,9 @@ public class ManaMission : IPuzzleMission
     }
     private void OnSpreadMana(PuzzleCell cell)
     {
-        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
-        puzzleMissionTarget.count--;
+        PuzzleMissionTarget target = targetList[0];
+        target.count--;
         OnChanged();
-        onChanged.Invoke(puzzleMissionTarget);
+        onChanged.Invoke(target);
     }
 }

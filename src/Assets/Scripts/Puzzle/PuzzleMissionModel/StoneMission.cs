@@ -12,8 +12,8 @@ public class StoneMission : IPuzzleMission
         {
             for (int j = 0; j < PuzzleGrid.Width; j++)
             {
-                PuzzleCell puzzleCell = grid[j, i];
-                if (puzzleCell.hasPiece && puzzleCell.piece.obstacleType == PuzzleObstacleType.Stone)
+                PuzzleCell cell = grid[j, i];
+                if (cell.hasPiece && cell.piece.obstacleType == PuzzleObstacleType.Stone)
                 {
                     count++;
                 }
@@ -28,9 +28,9 @@ public class StoneMission : IPuzzleMission
         {
             return;
         }
-        PuzzleMissionTarget puzzleMissionTarget = targetList[0];
-        puzzleMissionTarget.count--;
+        PuzzleMissionTarget target = targetList[0];
+        target.count--;
         OnChanged();
-        onChanged.Invoke(puzzleMissionTarget);
+        onChanged.Invoke(target);
     }
 }
