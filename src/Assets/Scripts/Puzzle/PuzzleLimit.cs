@@ -77,8 +77,7 @@ public static class PuzzleLimitFactory
 {
     public static IPuzzleLimit Create(PuzzleEventManager eventManager, PuzzleJSON json)
     {
-        PuzzleLimitType puzzleLimitType = json.limitation.ToEnum<PuzzleLimitType>();
-        switch (puzzleLimitType)
+        switch (json.limitation.ToEnum<PuzzleLimitType>())
         {
             case PuzzleLimitType.Time:
                 return new TimeLimit(eventManager, json.limit);

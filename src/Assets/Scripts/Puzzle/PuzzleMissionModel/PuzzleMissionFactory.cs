@@ -5,8 +5,7 @@ public static class PuzzleMissionFactory
 {
     public static IPuzzleMission Create(PuzzleEventManager eventManager, PuzzleGrid grid, PuzzleJSON json, PuzzleScore score)
     {
-        PuzzleMissionType puzzleMissionType = json.target.ToEnum<PuzzleMissionType>();
-        switch (puzzleMissionType)
+        switch (json.target.ToEnum<PuzzleMissionType>())
         {
             case PuzzleMissionType.Glass:
                 return new GlassMission(eventManager, grid, score);
