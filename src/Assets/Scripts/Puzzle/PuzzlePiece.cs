@@ -11,7 +11,7 @@ public class PuzzlePiece : IPuzzleRemovable
 	private PuzzleGrid grid;
 	private PuzzleSoundManager soundManager;
 
-	public safeint predcitedLife;
+	public safeint predictedLife;
 	public safeint actualLife;
 	private safeint power;
 	private safeint score;
@@ -27,7 +27,7 @@ public class PuzzlePiece : IPuzzleRemovable
 		this.soundManager = soundManager;
 
 		actualLife = new safeint(0);
-		predcitedLife = new safeint(0);
+		predictedLife = new safeint(0);
 		power = new safeint(0);
 		score = new safeint(0);
 
@@ -131,7 +131,7 @@ public class PuzzlePiece : IPuzzleRemovable
 	{ get { return swappable
 		&& !view.moving
 		&& actualLife.value > 0
-		&& predcitedLife.value == actualLife.value;
+		&& predictedLife.value == actualLife.value;
 	}}
 
 	/// <summary>
@@ -150,7 +150,7 @@ public class PuzzlePiece : IPuzzleRemovable
 	/// Returns whether a piece can be marked
 	/// </summary>
 	public bool markable
-	{ get { return predcitedLife.value > 0 && type != PuzzlePieceType.Feather; }}
+	{ get { return predictedLife.value > 0 && type != PuzzlePieceType.Feather; }}
 
 	/// <summary>
 	/// Returns whether a piece can be mutated
@@ -162,7 +162,7 @@ public class PuzzlePiece : IPuzzleRemovable
 	// Functions
 
 	/// <summary>
-	/// Initiailizes a view, type, color type and current state
+	/// Initializes a view, type, color type and current state
 	/// </summary>
 	public void Init(IPuzzlePieceView view, PuzzlePieceType type, PuzzleColorType color, PuzzleCrystalType crystalType, PuzzleObstacleType obstacleType, int life, int power, PuzzleCounterType counterType)
 	{
@@ -173,7 +173,7 @@ public class PuzzlePiece : IPuzzleRemovable
 		this.obstacleType = obstacleType;
 		this.counterType = counterType;
 
-		predcitedLife.value = life;
+		predictedLife.value = life;
 		actualLife.value = life;
 		this.power.value = power;
 		score.value = 0;
@@ -298,10 +298,10 @@ public class PuzzlePiece : IPuzzleRemovable
 	}
 
 	/// <summary>
-	/// Decreases a predcited life
+	/// Decreases a predicted life
 	/// </summary>
 	public void SetMark()
-	{ predcitedLife.value--; }
+	{ predictedLife.value--; }
 
 	/// <summary>
 	/// Decreases an actual life

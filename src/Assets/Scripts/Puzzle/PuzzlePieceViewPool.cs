@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Class implementeing the piece view pool
+/// Class implementing the piece view pool
 /// </summary>
 public class PuzzlePieceViewPool<T> where T : IPuzzlePieceView, new()
 {

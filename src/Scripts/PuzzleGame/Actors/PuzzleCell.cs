@@ -31,7 +31,7 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
 
     private safeint ivyPredictedLife;
 
-    private safeint ivyAcutualLife;
+    private safeint ivyActualLife;
 
     private Script_SpriteStudio_Root glassRoot;
 
@@ -66,7 +66,7 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
 
     public bool hasIvy
     {
-        get { return this.ivyAcutualLife.value > 0; }
+        get { return this.ivyActualLife.value > 0; }
     }
 
     public bool hasMana { get; private set; }
@@ -149,7 +149,7 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
         this.localPosition = PuzzleUtil.GridToLocal(column, row);
         this.glassLife = new safeint(0);
         this.ivyPredictedLife = new safeint(0);
-        this.ivyAcutualLife = new safeint(0);
+        this.ivyActualLife = new safeint(0);
         this.isLocked = false;
         this.GetComponent<RectTransform>().anchoredPosition = this.localPosition;
         this.GetComponent<Image>().enabled = false;
@@ -160,7 +160,7 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
         this.exists = true;
         this.glassLife.value = glassLife;
         this.ivyPredictedLife.value = ivyLife;
-        this.ivyAcutualLife.value = ivyLife;
+        this.ivyActualLife.value = ivyLife;
         this.hasMana = hasMana;
         this.pieceGenerator = pieceGenerator;
         this.featherCollector = featherCollector;
@@ -234,9 +234,9 @@ public class PuzzleCell : MonoBehaviour, IPuzzleRemovable, IPointerEnterHandler,
         if (!this.hasIvy)
             return;
 
-        this.ivyAcutualLife.value--;
+        this.ivyActualLife.value--;
 
-        if (this.ivyAcutualLife.value <= 0)
+        if (this.ivyActualLife.value <= 0)
         {
             this.ivyRoot.AnimationPlay(this.ivyRoot.IndexGetAnimation("ivy_break"), 1, -1, 0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
             this.soundManager.ivy.Play();
