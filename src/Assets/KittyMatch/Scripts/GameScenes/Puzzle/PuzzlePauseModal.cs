@@ -42,10 +42,10 @@ public class PuzzlePauseModal : IModal
 
     public void OnClickGiveupButton()
     {
-        StartCoroutine(OnClickGiveButtonInternal());
+        StartCoroutine(OnClickGiveupButtonInternal());
     }
 
-    private IEnumerator OnClickGiveButtonInternal()
+    private IEnumerator OnClickGiveupButtonInternal()
     {       
         yield return Instantiate(giveupModalPrefab).GetComponent<PuzzleGiveupModal>().Open(parent, gameManager, stageId, areaId, mapType);
     }
