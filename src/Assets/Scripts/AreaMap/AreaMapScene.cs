@@ -210,7 +210,7 @@ public class AreaMapScene : IGameScene {
     }
 
     private bool IsMoveThumbnail() {
-        return parameter.isFirstClear && (bool)GameObject.FindWithTag("Thumbnail");
+        return parameter.isFirstClear && GameObject.FindWithTag("Thumbnail");
     }
 
     public IEnumerator OnScenario(int novelId) {
