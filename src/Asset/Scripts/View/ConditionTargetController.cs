@@ -118,17 +118,17 @@ public class ConditionTargetController : MonoBehaviour {
 	Sprite GetSimpleSprite (int colorID)
 	{
 		switch (colorID) {
-		case 0:
+		case (int)PuzzleMissionTargetType.White:
 			return gimicSprites.chips.white;
-		case 1:
+		case (int)PuzzleMissionTargetType.Pink:
 			return gimicSprites.chips.pink;
-		case 2:
+		case (int)PuzzleMissionTargetType.Yellow:
 			return gimicSprites.chips.yellow;
-		case 3:
+		case (int)PuzzleMissionTargetType.Green:
 			return gimicSprites.chips.green;
-		case 4:
+		case (int)PuzzleMissionTargetType.Blue:
 			return gimicSprites.chips.blue;
-		case 5:
+		case (int)PuzzleMissionTargetType.Black:
 			return gimicSprites.chips.black;
 		default:
 			return gimicSprites.chips.white;
