@@ -187,8 +187,8 @@ public class StageDetailModal : IModal
     private IEnumerator StageStartProcess() {
         if (gameManager.data.heart >= this.play_cost) {
             int[] itemIdList = controller.boosterItemContentController.GetItemIdList ();
-            foreach (int id in itemIdList) {
-                Debug.Log (id);
+            foreach (int itemId in itemIdList) {
+                Debug.Log (itemId);
             }
             gameManager.scene.ChangeScene (GameSceneName.Puzzle, new PuzzleScene.Parameter () { 
                 stageId = 		id,
