@@ -124,7 +124,7 @@ public class GardenView : MonoBehaviour
 	{
 		if (!decorationController.isSelected)
 		{
-			base.StartCoroutine(LoadInternal(id, quantity, hasOwner));
+			StartCoroutine(LoadInternal(id, quantity, hasOwner));
 		}
 	}
 
@@ -252,7 +252,7 @@ public class GardenView : MonoBehaviour
 			character.Init(grid.GetRandomWalkableCell());
 			if (duringGiftTime && characterData.goods_flag > 0 && characterData.id == gameManager.saveData.GardenCharacterId)
 			{
-				GardenGiftBalloon gardenGiftBalloon = UnityEngine.Object.Instantiate(giftBalloonPrefab).GetComponent<GardenGiftBalloon>();
+				GardenGiftBalloon gardenGiftBalloon = Instantiate(giftBalloonPrefab).GetComponent<GardenGiftBalloon>();
 				gardenGiftBalloon.Init(character, endTime);
 				character.SetGiftBalloon(gardenGiftBalloon);
 				character.onGift.AddListener(OnGiftCharacter);

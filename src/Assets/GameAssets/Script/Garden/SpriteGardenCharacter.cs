@@ -30,14 +30,14 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 	{
 		base.Init(cell);
 		visibleFlag = false;
-		base.StartCoroutine(InitInternal());
+		StartCoroutine(InitInternal());
 	}
 
 	private IEnumerator InitInternal()
 	{
 		yield return null;
 		root = GetComponentInChildren<Script_SpriteStudio_Root>();
-		BoxCollider[] colliders = base.GetComponentsInChildren<BoxCollider>();
+		BoxCollider[] colliders = GetComponentsInChildren<BoxCollider>();
 		for (int i = 0; i < colliders.Length; i++)
 		{
 			colliders[i].enabled = true;
@@ -99,7 +99,7 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 	{
 		get
 		{
-			return base.transform;
+			return transform;
 		}
 	}
 }

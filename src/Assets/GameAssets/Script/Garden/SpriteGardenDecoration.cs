@@ -22,14 +22,14 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 	{
 		base.Init(cell, isReversed, hasOwner);
 		visibleFlag = false;
-		base.StartCoroutine(InitInternal());
+		StartCoroutine(InitInternal());
 	}
 
 	private IEnumerator InitInternal()
 	{
 		yield return null;
 		root = GetComponentInChildren<Script_SpriteStudio_Root>();
-		BoxCollider[] colliders = base.GetComponentsInChildren<BoxCollider>();
+		BoxCollider[] colliders = GetComponentsInChildren<BoxCollider>();
 		for (int i = 0; i < colliders.Length; i++)
 		{
 			colliders[i].enabled = true;
@@ -94,7 +94,7 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 	{
 		get
 		{
-			return base.transform;
+			return transform;
 		}
 	}
 }
