@@ -16,11 +16,11 @@ public static class GardenUtil
 	{
 		float gridX = x / GardenCell.Width;
 		float gridY = y / GardenCell.Height;
-		return new GardenGridPosition(Mathf.FloorToInt(gridX - gridY) + GardenGrid.HalfWidth, Mathf.FloorToInt(0f - gridX - gridY) + GardenGrid.HalfHeight);
+		return new GardenGridPosition(Mathf.FloorToInt(gridX - gridY) + GardenGrid.HalfWidth, Mathf.FloorToInt(-gridX - gridY) + GardenGrid.HalfHeight);
 	}
 
 	public static Vector2 GridToLocal(float column, float row)
 	{
-		return new Vector2((column - row) * GardenCell.HalfWidth, (0f - column - row - 1f) * GardenCell.HalfHeight + OffsetY);
+		return new Vector2((column - row) * GardenCell.HalfWidth, (-column - row - 1f) * GardenCell.HalfHeight + OffsetY);
 	}
 }

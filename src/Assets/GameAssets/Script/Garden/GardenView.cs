@@ -132,7 +132,7 @@ public class GardenView : MonoBehaviour
 	{
 		yield return entityLoader.LoadDecorationAsync(id, quantity, hasOwner);
 		IGardenDecoration decoration = entityLoader.FetchDecoration();
-		decoration.Init(grid.GetCell(0f - contentController.rectTransform.anchoredPosition.x, 0f - contentController.rectTransform.anchoredPosition.y), false, hasOwner);
+		decoration.Init(grid.GetCell(-contentController.rectTransform.anchoredPosition.x, -contentController.rectTransform.anchoredPosition.y), false, hasOwner);
 		decoration.onTap.AddListener(OnTapDecoration);
 		decorationController.Select(decoration, entityLoader.quantity + 1);
 	}
