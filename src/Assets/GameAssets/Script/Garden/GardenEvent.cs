@@ -2,7 +2,4 @@ using UnityEngine.Events;
 
 public class GardenEvent : UnityEvent<IGardenDecoration>
 {
-	public GardenEvent()
-	{
-	}
 }

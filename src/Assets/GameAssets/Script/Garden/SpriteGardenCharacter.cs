@@ -6,10 +6,6 @@ public class SpriteGardenCharacter : IGardenCharacter, IGardenSprite
 	private Script_SpriteStudio_Root root;
 	private bool visibleFlag;
 
-	public SpriteGardenCharacter()
-	{
-	}
-
 	public GardenRenderingPriority renderingPriority
 	{
 		get

@@ -6,10 +6,6 @@ public class SpriteGardenDecoration : IGardenDecoration, IGardenSprite
 	private Script_SpriteStudio_Root root;
 	private bool visibleFlag;
 
-	public SpriteGardenDecoration()
-	{
-	}
-
 	public GardenRenderingPriority renderingPriority
 	{
 		get
