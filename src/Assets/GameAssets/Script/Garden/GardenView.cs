@@ -124,7 +124,7 @@ public class GardenView : MonoBehaviour
 	{
 		if (!decorationController.isSelected)
 		{
-			base.StartCoroutine(LoadInternal(id, quantity, hasOwner));
+			StartCoroutine(LoadInternal(id, quantity, hasOwner));
 		}
 	}
 
@@ -132,7 +132,7 @@ public class GardenView : MonoBehaviour
 	{
 		yield return entityLoader.LoadDecorationAsync(id, quantity, hasOwner);
 		IGardenDecoration decoration = entityLoader.FetchDecoration();
-		decoration.Init(grid.GetCell(0f - contentController.rectTransform.anchoredPosition.x, 0f - contentController.rectTransform.anchoredPosition.y), false, hasOwner);
+		decoration.Init(grid.GetCell(-contentController.rectTransform.anchoredPosition.x, -contentController.rectTransform.anchoredPosition.y), false, hasOwner);
 		decoration.onTap.AddListener(OnTapDecoration);
 		decorationController.Select(decoration, entityLoader.quantity + 1);
 	}
@@ -252,7 +252,7 @@ public class GardenView : MonoBehaviour
 			character.Init(grid.GetRandomWalkableCell());
 			if (duringGiftTime && characterData.goods_flag > 0 && characterData.id == gameManager.saveData.GardenCharacterId)
 			{
-				GardenGiftBalloon gardenGiftBalloon = UnityEngine.Object.Instantiate(giftBalloonPrefab).GetComponent<GardenGiftBalloon>();
+				GardenGiftBalloon gardenGiftBalloon = Instantiate(giftBalloonPrefab).GetComponent<GardenGiftBalloon>();
 				gardenGiftBalloon.Init(character, endTime);
 				character.SetGiftBalloon(gardenGiftBalloon);
 				character.onGift.AddListener(OnGiftCharacter);
