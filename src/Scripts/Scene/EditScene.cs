@@ -32,7 +32,7 @@ public class EditScene : IGameScene {
 		GameAPIRequest<GardenGetResponseJSON> gardenRequest = this.gameManager.api.Post(new GardenGetRequestJSON(gameManager.saveData.userId));
 		yield return gardenRequest.Send();
 		yield return this.garden.Import(gardenRequest.result, false);
-		GameAPIRequest<UserGoodsListResponseJSON> inventoryRequest = this.gameManager.api.Post(new UserGoodsListRequestJSON("deco"));
+		GameAPIRequest<UserGoodsListResponseJSON> inventoryRequest = this.gameManager.api.Post(new UserGoodsListRequestJSON(UserGoodsListRequestJSON.Decoration));
 		yield return inventoryRequest.Send();
 		this.inventory.Import(inventoryRequest.result);
 

@@ -109,7 +109,7 @@ public class StageDetailModal : IModal
         gameManager.text.SetText(target, "QUEST_DESCRIPTION_" + puzzleData.target, 24);
         
         // ブーストアイテムを渡して表示
-        var _requestBoost = gameManager.api.Post (new UserGoodsListRequestJSON ("boost"));
+        var _requestBoost = gameManager.api.Post (new UserGoodsListRequestJSON (UserGoodsListRequestJSON.StageBoost));
         yield return _requestBoost.Send ();
 
         // 特定条件でブーストアイテムを選択できないようにする。
@@ -274,7 +274,7 @@ public class StageDetailModal : IModal
             yield return loader.Send();
 
             // ブーストアイテムを渡して表示
-            var _requestBoost = gameManager.api.Post (new UserGoodsListRequestJSON ("boost"));
+            var _requestBoost = gameManager.api.Post (new UserGoodsListRequestJSON (UserGoodsListRequestJSON.StageBoost));
             yield return _requestBoost.Send ();
             controller.boosterItemContentController.SetNodesCount(_requestBoost.result.response);
 

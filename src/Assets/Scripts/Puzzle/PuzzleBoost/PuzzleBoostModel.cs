@@ -50,7 +50,7 @@ public class PuzzleBoost
     public PuzzleBoostModelEvent onChanged { get; private set; }
     public IEnumerator Refresh()
     {
-        GameAPIRequest<UserGoodsListResponseJSON> boostRequest = gameManager.api.Post(new UserGoodsListRequestJSON("puzzle"));
+        GameAPIRequest<UserGoodsListResponseJSON> boostRequest = gameManager.api.Post(new UserGoodsListRequestJSON(UserGoodsListRequestJSON.PuzzleBoost));
         yield return boostRequest.Send();
         for (int i = 0; i < boostRequest.result.response.Length; i++)
         {
