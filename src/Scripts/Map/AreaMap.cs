@@ -190,8 +190,8 @@ public class AreaMap : MonoBehaviour {
     /// </summary>
     public void Delete()
     {
-        base.name = "pool[type_" + (this.currentAreaID % 2) + "]";   // プール作成ぶん
-        base.gameObject.SetActive(false);
+        this.name = "pool[type_" + (this.currentAreaID % 2) + "]";   // プール作成ぶん
+        this.gameObject.SetActive(false);
 
         for (var i = 0; i < this.stageObjs.Length; i++)
         {
