@@ -40,7 +40,7 @@ public class GachaTopPhase : MonoBehaviour
 		var response = request.result.response;
 		// ガチャの種別でユニークにして降順に並び替えたコレクションを取得する
 		var uniqueType = response
-			.Select (type => type.display_type)
+			.Select (element => element.display_type)
 			.Distinct ()
 			.OrderByDescending(x=>x)
 			.ToArray ();
