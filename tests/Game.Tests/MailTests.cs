@@ -590,6 +590,14 @@ namespace Game.Tests
 				Assert.True(Visible(detail, "startButtonObject"));
 				detail.OnClickStartButton();
 				Assert.Equal("3", Shown(host.RunUntilOpen<StageDetailModal>(), "stageNumberText"));
+
+				// and from My Page's event button: the area map opens the event's stage, not the stage of the event's id
+				host.gameManager.scene.ChangeScene(GameSceneName.Mypage);
+				Assert.True(host.RunUntilScene("Mypage"));
+				host.Find<EventButtonView>().OnClick();
+				host.RunUntilOpen<EventDetailModal>().OnClickStartButton();
+				Assert.True(host.RunUntilScene("AreaMap"));
+				Assert.Equal("3", Shown(host.RunUntilOpen<StageDetailModal>(), "stageNumberText"));
 			}
 		}
 	}

@@ -76,7 +76,7 @@ public class EventDetailModal : IModal
         {
             gameManager.scene.ChangeScene(
                 GameSceneName.AreaMap,
-                AreaMapScene.Parameter.CreateReturnOption(GetAreaMapType(json.quest_id), json.id, json.quest_id, true)
+                AreaMapScene.Parameter.CreateReturnOption(GetAreaMapType(json.quest_id), json.quest_id, json.quest_id, true)
             );
         }
     }
